@@ -1,0 +1,14 @@
+using System;
+namespace GaltaNia.Common
+{
+    /// <summary>
+    /// Status labels are compared as exact strings, so changing the text breaks matching stored
+    /// values.
+    /// </summary>
+    public static class Constants
+    {
+        public const string In_Progress = "In Progress";
+        public const string Done = "Done";
+
+    }
+}

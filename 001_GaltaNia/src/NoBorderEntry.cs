@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace GaltaNia
+{
+	/// <summary>
+	/// Adds nothing to Entry; all behaviour comes from Entry itself.
+	/// </summary>
+	public class NoBorderEntry : Entry
+	{
+		public NoBorderEntry()
+		{
+		}
+	}
+}

@@ -1,0 +1,46 @@
+using System;
+using GaltaNia.Common;
+using GaltaNia.Crews;
+using GaltaNia.Orders;
+using GaltaNia.Resources;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+namespace GaltaNia.ProfileCrew
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CrewProfileStepPage : StepPageBase
+    {
+        private readonly ICrewDisplayModel _Model;
+
+        public bool IsLoaded { get; set; }
+
+        /// <summary>
+        /// Hands the base class this page's one-pixel bar from the XAML.
+        /// </summary>
+        protected override ProgressBar ProgressBar => WizardProgressBar;
+
+        public CrewProfileStepPage(ICrewDisplayModel model)
+        {
+            _Model = model;
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// OnAppearing runs each time the page is shown, so Bind reloads the crew data on every
+        /// return to this step, not only on first display.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                await Bind();
+            });
+        }
+
+        protected override void OnDisappearing()
+        {
+            // Clearing IsLoaded on leaving marks the data stale until the next Bind.
+            IsLoaded = false;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Resources;
+using GaltaNia.Crews;
+using GaltaNia.Model;
+using GaltaNia.Resources;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GaltaNia.ProfileCrew.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ProfileTimingCell : ContentView
+    {
+        /// <summary>
+        /// Builds a read-only row from one timing model; the times are shown as plain label text,
+        /// not editable pickers.
+        /// </summary>
+        public ProfileTimingCell(CrewJobTimingModel model)
+        {
+            InitializeComponent();
+			BindingContext = model;
+            // The short day name comes from GetShortDayName, declared in another part of this
+            // class.
+            lblDayName.Text = GetShortDayName(model.Day);
+			timePickerFrom.Text = model.Start;
+			timePickerTo.Text = model.End;
+        }
+    }
+}

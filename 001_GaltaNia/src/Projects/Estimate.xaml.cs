@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using GaltaNia.Core;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using GaltaNia.Leads;
+using GaltaNia.Projects.Views.Detail;
+using GaltaNia.Widgets;
+
+namespace GaltaNia.Projects
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Estimate : ContentPage
+    {
+        public Guid LeadId { get; set; }
+
+        public bool IsLoaded { get; set; }
+
+        public Estimate (Guid LeadId)
+        {
+            this.LeadId = LeadId;
+            InitializeComponent();
+
+            MessagingCenter.Subscribe<EstimateActionsView>(this, "CrewHired", CrewHired);
+            // The notice stays hidden until Bind finds no estimates.
+            NoDataLayout.IsVisible = false;
+        }
+
+        protected async override void OnAppearing()
+        {
+            // IsLoaded is set only after Bind succeeds, so returning from the crew profile modal
+            // does not rebuild the list, while a failed load is retried the next time the page
+            // appears.
+            if (!IsLoaded)
+            {
+                try
+                {
+                    SystemValidations.Dialog.ShowLoading();
+
+                    await Bind();
+
+                    IsLoaded = true;
+                }
+                catch (Exception ex)
+                {
+
+                }
+                finally
+                {
+                    SystemValidations.Dialog.HideLoading();
+                }
+            }
+        }
+
+        async Task Bind()
+        {
+            List<CustomerLeadEstimateModel> model = await Controllers.CrewController.GetCrewEstimates(LeadId);
+
+            // default here is the int 0, so an empty list shows the notice.
+            if (model.Count.Equals(default))
+            {
+                NoDataLayout.IsVisible = true;
+            }
+            else
+            {
+                // Estimates are added by descending rating. A hired estimate goes to index 0,
+                // ahead of higher-rated ones already added, and the break stops the loop there.
+                foreach (var item in model.OrderByDescending(a => a.crew.Rating))
+                {
+                    EstimateActionsView actionsView = new EstimateActionsView(item, LeadId);
+                    if (item.IsHired)
+                    {
+                        stkMain.Children.Insert(0, actionsView);
+
+                        break;
+                    }
+                    else
+                    {
+                        stkMain.Children.Add(actionsView);
+                    }
+                }
+
+                // This subscription is made only in the non-empty branch. Because of the IsLoaded
+                // guard, it is registered at most once per page.
+                MessagingCenter.Subscribe<CrewProfileView>(this, "ViewCrewProfile", async (crewProfile) =>
+                {
+                    await Navigation.PushModalAsync(new NavigationPage(new InMarketplaceCrewViewerPage(crewProfile.crewEstimate.crew, LeadId))
+                    {
+                        Title = GaltaNia.Core.SystemValidations.Accounts.Summary
+                    });
+                });
+            }
+        }
+    }
+}

@@ -1,0 +1,186 @@
+using GaltaNia.Analytics;
+using GaltaNia.AppService;
+using GaltaNia.Controls;
+using GaltaNia.EntityModel;
+using GaltaNia.Helpers;
+using GaltaNia.Models;
+using GaltaNia.Orders;
+using GaltaNia.Projects.ViewModels;
+using GaltaNia.Resources;
+using GaltaNia.Services;
+using Newtonsoft.Json;
+using Syncfusion.SfRating.XForms;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GaltaNia.Projects.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AddServices : ContentPage
+    {
+        /// <summary>
+        /// Guards against re-entry while a save is awaiting; it is reset after each attempt so the
+        /// button works again, including after the non-inspector warning.
+        /// </summary>
+        bool isSaveClicked = false;
+
+        /// <summary>
+        /// Holds the last value sent by any CheckBoxTile through the "TileChecked" message, so it
+        /// reflects the most recent toggle, not whether any tile is currently checked.
+        /// </summary>
+        public bool _IsTileChecked { get; set; }
+
+        public event EventHandler NewServicesAdded;
+
+        public List<ServiceModel> _Data { get; set; }
+
+        public Guid SubProgramId { get; set; }
+
+        public AddServices(List<ServiceModel> data)
+        {
+            InitializeComponent();
+
+            _Data = data;
+
+            BindingContext = data;
+
+            // SubProgramId is still its default empty Guid here, because property initializers on
+            // the caller run only after the constructor returns.
+            GetServiceHeading(this.SubProgramId);
+
+            // Only unselected services get tiles; already-selected ones stay in _Data and are
+            // still included in the grouping on save.
+            TransformData(data.Where(x => !x.IsSelected).ToList());
+
+            MessagingCenter.Subscribe<CheckBoxTile, bool>(this, "TileChecked", TileChecked);
+
+        }
+
+        private void TileChecked(CheckBoxTile arg1, bool arg)
+        {
+            this._IsTileChecked = arg;
+        }
+
+        private void TransformData(List<ServiceModel> data)
+        {
+            isSaveClicked = false;
+            // Clearing ServiceStack also removes TileStack declared in the XAML, leaving only the
+            // generated headings and tiles.
+            ServiceStack.Children.Clear();
+            if (data != null)
+            {
+                if (data.Count() > 0)
+                {
+                    // One heading per GroupName in key order, then its tiles by SortingOrder; a
+                    // null GroupName sorts first.
+                    foreach (var items in data.GroupBy(c => c.GroupName).OrderBy(c => c.Key))
+                    {
+                        ServiceStack.Children.Add(new Label()
+                        {
+                            Text = items.Key,
+                            FontSize = 21,
+                            Margin = new Thickness(0, 10, 0, 10),
+                            TextColor = (Color)Application.Current.Resources["Primary"],
+                            LineBreakMode = LineBreakMode.WordWrap,
+                            HorizontalOptions = LayoutOptions.FillAndExpand,
+                            VerticalOptions = LayoutOptions.FillAndExpand
+                        });
+
+                        foreach (var item in items.OrderBy(c => c.SortingOrder))
+                        {
+                            ServiceStack.Children.Add(new CheckBoxTile(item) { VerticalOptions = LayoutOptions.StartAndExpand });
+                        }
+                    }
+                }
+            }
+        }
+
+        private async void NextButton_Clicked(object sender, EventArgs e)
+        {
+            if (!isSaveClicked)
+            {
+                //Save button clicked
+                isSaveClicked = true;
+
+                var isInspector = await AppDataStore.Current.IsInspector();
+
+                if (isInspector)
+                {
+                    /*
+                     * If User is Inspector 
+                     * then Group Services for Caluculation
+                     * */
+
+                    //Grouping With AQL
+
+                    var AQLSampledServices = _Data.Where(c => c.IsThresholdValueRequired && c.IsSwitch);
+
+                    if (AQLSampledServices != null)
+                    {
+                        if (AQLSampledServices.Count() > 0)
+                        {
+                            foreach (var service in AQLSampledServices)
+                            {
+                                // Batches are fetched one service at a time, each awaited before
+                                // the next.
+                                service._Batches = await GetAQLGroupedBatches(service);
+                            }
+                        }
+                    }
+
+                    if (this._IsTileChecked)
+                    {
+                        var grpdParentServices = _Data.GroupBy(x => x.ItemParentId);
+
+                        foreach (var grp in grpdParentServices)
+                        {
+                            // Parents with two or more services are grouped, but only selected
+                            // ones with no decimal, numeric or text value and no BatchAndSample
+                            // object; single services are completed directly.
+                            if (grp.Count() >= 2)
+                            {
+                                Group(grp.Where(x => x.IsSelected && string.IsNullOrWhiteSpace(x.ValueDecimal) && string.IsNullOrWhiteSpace(x.ValueNumeric) && string.IsNullOrWhiteSpace(x.ValueText) && !(x.ValueObject is BatchAndSample)));
+                            }
+                            else
+                            {
+                                foreach (var item in grp)
+                                {
+                                    item.CompleteMeasurement();
+                                }
+                            }
+                        }
+                    }
+
+                    // A short pause before notifying the caller and closing the modal.
+                    await Task.Delay(100);
+
+                    // The sender is null, so handlers cannot rely on it to identify this page.
+                    NewServicesAdded?.Invoke(null, new WizardButtonEventArgs(ButtonName.Next.TranslatedString()) { });
+
+                    await Navigation.PopModalAsync();
+
+                    OnDisappearing();
+
+                }
+                else
+                {
+                    await App.Current.MainPage.DisplayAlert(
+                        AboutResources.alert,
+                        AboutResources.you_are_not_allowed_to_update_anything_in_a_sent_order,
+                        AboutResources.close);
+                }
+
+                isSaveClicked = false;
+            }
+        }
+        protected override void OnDisappearing()
+        {
+
+        }
+
+    }
+}

@@ -1,0 +1,168 @@
+using GaltaNia.Controls;
+using GaltaNia.Leads.ViewModel;
+using GaltaNia.Orders;
+using GaltaNia.Resources;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GaltaNia.Projects.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EditServicePage : ContentPage
+    {
+        /// <summary>
+        /// Set while a save or an add is in progress so that repeated taps are ignored.
+        /// </summary>
+        bool _Isloaded;
+        bool _IsTapped;
+        public LaborDetailModel _Model { get; set; }
+        public System.Collections.Generic.List<ServiceModel> Services { get; set; }
+        public EditServicePage(LaborDetailModel model)
+        {
+            InitializeComponent();
+            _Model = model;
+            // The controls stay hidden until BindData receives a non-empty service list.
+            SaveButton.IsVisible = false;
+            AddButton.IsVisible = false;
+            LableQuestion.IsVisible = false;
+            // Loading is queued on the main thread, so the constructor returns before any data
+            // arrives.
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                await Bind();
+            });
+        }
+        async Task Bind()
+        {
+            try
+            {
+                // Any failure is swallowed here, which leaves the page with its controls hidden.
+                Services = await InformationProvider.Instance.GetServices(_Model.ProjectId, _Model.SourceId);
+                BindData(Services);
+
+
+            }
+            catch (TaskCanceledException ex)
+            {
+            }
+            catch (System.Exception ex)
+            {
+
+            }
+        }
+        void BindData(System.Collections.Generic.List<ServiceModel> data)
+        {
+            if (data != null && data.Count() > 0)
+            {
+                SaveButton.IsVisible = true;
+                AddButton.IsVisible = true;
+                LableQuestion.IsVisible = true;
+                // Clearing first keeps a second bind from duplicating the cells.
+                ServicesLayout.Children.Clear();
+                foreach (var service in data)
+                {
+                    // A service gets a cell if the job already has a line for it or it is already
+                    // flagged as selected.
+                    if (_Model.Data.Any(x => x.ServiceId == service.Id) || service.IsSelected)
+                    {
+                        var obj = _Model.Data.Where(x => x.ServiceId == service.Id).FirstOrDefault();
+                        service.IsSelected = true;
+                        // The quantity comes from the job's existing line, or is 1 for a service
+                        // that has no line yet.
+                        service.Quantity = obj != null ? Convert.ToDecimal(obj.Quantity) : Convert.ToDecimal(1);
+                        ServicesLayout.Children.Add(new ServiceQuantityCell(service, OnServiceRemoved));
+                    }
+                }
+            }
+        }
+        void OnServiceRemoved(ServiceQuantityCell cell, ServiceModel data)
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                var services = BindingContext as System.Collections.Generic.List<ServiceModel>;
+                // The last selected service cannot be removed; the user is shown an alert instead.
+                if (services.Count(c => c.IsSelected) == 1)
+                {
+                    DisplayAlert(Resources.Global.PleaseCorrectFollowing, "Atleast one service is required.", Resources.Global.Ok);
+                }
+                else
+                {
+                    // The service is unflagged, its job line is dropped, and then its cell is
+                    // removed.
+                    data.IsSelected = false;
+                    var val = _Model.Data.Where(x => x.ServiceId == data.Id).FirstOrDefault();
+                    _Model.Data.Remove(val);
+                    ServicesLayout.Children.Remove(cell);
+
+                }
+            });
+        }
+        async void SaveButton_Clicked(object sender, EventArgs e)
+        {
+            // This ignores taps while a confirmation or request is still pending.
+            if (_IsTapped)
+                return;
+            _IsTapped = true;
+            try
+            {
+                // Nothing is sent unless the user confirms.
+                if (await DisplayAlert(Resources.Global.ModifingText, Resources.Global.AreYouWantToModify, Resources.Global.Yes, Resources.Global.No))
+                {
+                    if (await InformationProvider.Instance.UpdateModify(_Model.Id, ProjectType.ModifyOngoing.ToString(), true))
+                    {
+                        await DisplayAlert(Resources.Global.Success, Resources.Global.RequestToModifyMessage, Resources.Global.Ok);
+                        // The finally block still runs after this return.
+                        await Navigation.PopModalAsync();
+                        return;
+                    }
+                    else
+                        await DisplayAlert(Resources.Global.Fail, Resources.Global.OperationFailed, Resources.Global.Ok);
+                }
+            }
+            catch (Exception ex)
+            {
+                Helpers.Logger.AddToLog(ex.ToString(), memberName: "SaveButton_Clicked");
+                await DisplayAlert(Resources.Global.Fail, Resources.Global.OperationFailed, Resources.Global.Ok);
+            }
+            finally
+            {
+                // The flag is reset on every path, so the button works again after a failure or a
+                // cancel.
+                _IsTapped = false;
+            }
+        }
+
+        void AddButton_Clicked(object sender, EventArgs e)
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                _IsTapped = true;
+                // This replaces the loaded list with the full catalogue of services.
+                Services = await InformationProvider.Instance.GetAllServices();
+                // ForEach does not await the async lambda, so images keep loading after BindData
+                // runs.
+                Services.ForEach(async c => await c.ToImageSourceAsyc());
+                var services = BindingContext as System.Collections.Generic.List<ServiceModel>;
+                if (services != null)
+                {
+                    // Only services that are not selected are kept when the binding context is a
+                    // service list.
+                    Services = Services?.Where(c => !c.IsSelected).ToList();
+                    if (!(Services?.Count > 0))
+                    {
+                        var selectedServices = Services.Where(c => c.IsSelected == false).ToList();
+                        Services.Clear();
+                        Services = selectedServices;
+                    }
+                }
+                BindData(Services);
+                if (_IsTapped)
+                    _IsTapped = false;
+            });
+        }
+
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using GaltaNia.Leads.ViewModel;
+using GaltaNia.Services.SerivceNavigation;
+
+namespace GaltaNia.Projects.Pages.InMarketplace
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EditMaterialPage : ContentPage
+    {
+        public MaterialDetailModel _Model { get; set; }
+        public EditMaterialPage(MaterialDetailModel model)
+        {
+            InitializeComponent();
+            this._Model = model;
+            // The Editor binds Text to Description on this same instance, so edits land in the
+            // caller's model as typed; saving performs no separate write.
+            BindingContext = _Model;
+        }
+        async void OnSave(object sender, EventArgs e)
+        {
+            var confirm = await DisplayAlert("Alert", "Are you sure you want to save this material?", "Yes", "No");
+            if (confirm)
+            {
+                // Declining the prompt keeps the page open; edits already sit in the model either
+                // way.
+                await NavigationService.PopModalAsync();
+            }
+        }
+    }
+}

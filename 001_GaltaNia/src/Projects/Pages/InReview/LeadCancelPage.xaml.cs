@@ -1,0 +1,61 @@
+using GaltaNia.Resources;
+using GaltaNia.Service;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+
+namespace GaltaNia.Projects.Pages.InReview
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LeadCancelPage : ContentPage
+    {
+        /// <summary>
+        /// Lead being cancelled; set from the constructor and passed unchanged to LeadCancel on
+        /// save.
+        /// </summary>
+        public Guid _LeadId { get; set; }
+        public LeadCancelPage(Guid LeadId)
+        {
+            InitializeComponent();
+
+            CancelReasonPicker.ItemsSource = new List<string>() { Global.NotInterested, Global.PostedByMistake, Global.Other };
+            _LeadId = LeadId;
+           
+            // Preselecting the first reason keeps SelectedItem non-null, so OnSave can call
+            // ToString on it without a check.
+            CancelReasonPicker.SelectedIndex = 0;
+
+
+        }
+
+        async void OnSave(object sender, EventArgs e)
+        {
+            // Nothing is sent unless the user confirms; declining leaves the page open with its
+            // input.
+            var answer = await DisplayAlert(Global.Cancel, Global.SureCancelLead, Global.Ok, Global.Cancel);
+            if (answer)
+            {
+                await Task.Delay(200);
+                // The note goes as typed and may be null if the editor was never edited.
+                var response = await App.DataManager.LeadCancel(_LeadId, CancelReasonPicker.SelectedItem.ToString()  ,CancelDescription.Text);
+                if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                {
+                   DependencyService.Get<IPopupAlert>().LongAlert(Global.LeadCanceledSucesfully);
+                   // Only a 200 OK response leaves the page; any other status shows the returned
+                   // message and stays.
+                   await Navigation.PopAsync();
+                }
+
+                else
+                {
+                    await DisplayAlert("Error", response.Message, "ok");
+                }
+            }
+
+        }
+
+    }
+}

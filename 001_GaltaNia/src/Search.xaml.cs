@@ -1,0 +1,151 @@
+using System;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Xamarin.Forms.Xaml;
+using GaltaNia.EmergencyHire;
+
+namespace GaltaNia
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Search : ContentPage
+    {
+        private readonly SearchService _Service;
+
+        public bool IsSubProgramSelected { get; set; }
+        public bool _Tabbed { get; set; }
+
+        public Search()
+        {
+            InitializeComponent();
+
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
+            On<iOS>().SetUseSafeArea(true);
+
+            ToolbarItems.Add(new ToolbarItem(GaltaNia.Resources.Global.Cancel, "cancel.png", CancelClicked, ToolbarItemOrder.Default, 0));
+
+            _Service = new SearchService();
+            ResultsListView.ItemTapped += ResultsListView_ItemTapped;
+
+            // Bind the top 5 sub programs as the initial ListView ItemsSource
+            ResultsListView.ItemsSource = _Service.SearchTopFive();
+        }
+
+        protected override void OnAppearing()
+        {
+            _Tabbed = false;
+            IsSubProgramSelected = false;
+            SearchEntry.Focus();
+        }
+
+        private async void ResultsListView_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            if (e.Item is SearchResults item)
+            {
+                // Blocks a second tap from starting another wizard while one is in progress;
+                // OnAppearing clears the flag when the page shows again.
+                if (!IsSubProgramSelected)
+                {
+                    IsSubProgramSelected = true;
+                    // ProgramId must be set on every result, since Value throws on a null
+                    // Nullable.
+                    await ContactDecisionAsync(item.Id, item.ProgramId.Value, item.ShowQuantityStep);
+                }
+            }
+        }
+
+        private void SearchEntry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (!string.IsNullOrWhiteSpace(SearchEntry.Text))
+            {
+                ResultsListView.Header = string.Empty;
+                // Header and margin change as a pair; the else branch restores both.
+                ResultsListView.Margin = new Thickness(0, -15, 0, 0);
+            }
+            else
+            {
+                ResultsListView.Margin = new Thickness(0, 0, 0, 0);
+                ResultsListView.Header = "     Popular Services";
+            }
+
+            // Runs on every keystroke, so empty or whitespace-only text also goes to Search rather
+            // than back to SearchTopFive.
+            ResultsListView.ItemsSource = _Service.Search(e.NewTextValue);
+        }
+
+        private async void CancelTap_Tapped(object sender, EventArgs e)
+        {
+            await Navigation.PopModalAsync();
+        }
+
+        private async void CancelClicked()
+        {
+            // Repeated toolbar taps would pop the modal more than once; the flag lets only the
+            // first through until OnAppearing resets it.
+            if (!_Tabbed)
+            {
+                _Tabbed = true;
+                await Navigation.PopModalAsync();
+            }
+        }
+
+        private async Task ContactDecisionAsync(Guid subProgramId, Guid programId, bool showQuantityStep)
+        {
+            // Tapped a Community Service Listing , launch Emergency Hire Wizard
+            var wizard = new EmergencyHireWizard(Navigation, subProgramId, programId);
+
+            if (showQuantityStep)
+            {
+                // Not awaited, so this method returns before the wizard launches.
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await wizard.LaunchAsync(true);
+                });
+            }
+            else
+            {
+
+
+                var dialogQuantity = Acr.UserDialogs.UserDialogs.Instance.ConfirmAsync(new Acr.UserDialogs.ConfirmConfig
+                {
+                    Message = wizard.CurrentWizardStep.CurrentQuestion.QuestionText,
+                    OkText = GaltaNia.Resources.Global.Yes,
+                    CancelText = GaltaNia.Resources.Global.No
+                });
+
+                var ok = await dialogQuantity;
+                if (ok)
+                {
+                  // ok is always true here, so the saved answer is the string "True".
+                  var r = wizard.SaveResponse(ok.ToString());
+                  if (r.Status == NextWizardStepStatus.Next)
+                  {
+                      await wizard.LaunchAsync(isQuestionPreloaded:true);
+                  }
+                  else
+                  {
+                      await Navigation.PopModalAsync();
+                  }                    
+                }
+                else
+                {
+                    // A No answer saves nothing; a second No keeps the user on this page.
+                    var dialogConfirm = Acr.UserDialogs.UserDialogs.Instance.ConfirmAsync(new Acr.UserDialogs.ConfirmConfig
+                    {
+                        Message = GaltaNia.Resources.Global.AreYouSureYouWantToExitTheProcessQuestionMark,
+                        OkText = GaltaNia.Resources.Global.Yes,
+                        CancelText = GaltaNia.Resources.Global.No
+                    });
+
+                    var b = await dialogConfirm;
+                    if (b)
+                    {
+                        await Navigation.PopModalAsync();
+                    }
+                }
+            }
+
+        }
+    }
+}

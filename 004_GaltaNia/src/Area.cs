@@ -1,0 +1,16 @@
+using System;
+
+namespace GaltaNia
+{
+    /// <summary>
+    /// Area of a city; CityId null leaves the area unattached to any city.
+    /// </summary>
+    public class Area : DomainObject
+    {
+
+
+        public string Name { get; set; }
+        public Guid? CityId { get; set; }
+
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Threading.Tasks;
+
+namespace GaltaNia.Jobs {
+	/// <summary>
+	/// Job actions; each returns true when it succeeds.
+	/// </summary>
+	public interface IJobsService {
+		Task<Boolean> CompleteJob(CompleteJobModel model);
+		Task<Boolean> BustJob(CancelJobModel model);
+		Task<Boolean> AddNote(AddJobNoteModel model);
+	}
+}

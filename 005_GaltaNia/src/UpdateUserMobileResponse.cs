@@ -1,0 +1,12 @@
+using GaltaNia.Api;
+
+namespace GaltaNia
+{
+    public class UpdateUserMobileResponse : RestResponse
+    {
+        /// <summary>
+        /// True when the server applied the update.
+        /// </summary>
+        public bool Success { get; set; }
+    }
+}
