@@ -10,6 +10,6 @@ namespace GaltaNia
     {
         public override string Resource => "api/command/ChangeUserPassword";
 
-        public ChangePasswordVM Model { get; set; }
+        public Admin.ChangePasswordModel Model { get; set; }
     }
 }

@@ -15,7 +15,7 @@ namespace GaltaNia {
 		/// <summary>
 		/// Synchronous, unlike IAdminService.ChangePassword, and it takes a different model.
 		/// </summary>
-		bool ChangePassword(ChangePasswordVM vm);
+		bool ChangePassword(Admin.ChangePasswordModel vm);
 
 		Task UploadProfileToServer(string fileName, Stream stream);
 

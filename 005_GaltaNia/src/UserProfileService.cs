@@ -19,7 +19,7 @@ namespace GaltaNia
         /// Returns true whatever the server says; the request task is started but never awaited, so
         /// its outcome and any exception are not observed here.
         /// </summary>
-        public bool ChangePassword(ChangePasswordVM vm)
+        public bool ChangePassword(Admin.ChangePasswordModel vm)
         {
             var response = Registry.ApiService().ExecuteAsync<ChangePasswordResponse>(new ChangePasswordRequest() { Model = vm });
             return true;

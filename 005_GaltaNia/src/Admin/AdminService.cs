@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using GaltaNia.Foundation;
 using GaltaNia.Api;
 using GaltaNia.Data;
 using GaltaNia.Logging;

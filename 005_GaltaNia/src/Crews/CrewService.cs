@@ -1,7 +1,5 @@
 using GaltaNia.Api;
 using GaltaNia.Logging;
-using GaltaNia.Stories;
-using GaltaNia.Users;
 using System;
 using System.Collections.Generic;
 using System.Linq;

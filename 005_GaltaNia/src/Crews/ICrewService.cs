@@ -1,9 +1,6 @@
-using GaltaNia.Schedule;
-using GaltaNia.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using TaskStatus = GaltaNia.Tasks.TaskStatus;
 
 namespace GaltaNia.Crews {
 	/// <summary>

@@ -12,8 +12,8 @@ namespace GaltaNia.Leads
         /// </summary>
         public GetCustomerLeadNotesResponse()
         {
-            Data = new List<NoteModel>();
+            Data = new List<Notes.NoteModel>();
         }
-        public ICollection<NoteModel> Data { get; set; }
+        public ICollection<Notes.NoteModel> Data { get; set; }
     }
 }

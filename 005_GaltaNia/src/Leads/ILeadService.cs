@@ -1,11 +1,6 @@
 using GaltaNia.Identity;
 using GaltaNia.Leads.ViewModel;
 using GaltaNia.Orders;
-using GaltaNia.Pre;
-using GaltaNia.Quotes;
-using GaltaNia.Schedule;
-using GaltaNia.Sites;
-using GaltaNia.Terms;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -2,7 +2,6 @@ using GaltaNia.Api;
 using GaltaNia.Helpers;
 using GaltaNia.Identity;
 using GaltaNia.Leads.ViewModel;
-using GaltaNia.Mapper;
 using GaltaNia.Notes;
 using GaltaNia.Orders;
 using Plugin.Connectivity;

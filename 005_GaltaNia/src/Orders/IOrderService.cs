@@ -1,7 +1,6 @@
 using GaltaNia.Crews;
 using GaltaNia.Leads.ViewModel;
 using GaltaNia.Notes;
-using GaltaNia.Payments;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -5,17 +5,12 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using GaltaNia.Api;
-using GaltaNia.Constants;
 using GaltaNia.Crews;
-using GaltaNia.Extensions;
-using GaltaNia.Foundation;
 using GaltaNia.Helpers;
 using GaltaNia.Identity;
-using GaltaNia.IoC;
 using GaltaNia.Leads;
 using GaltaNia.Leads.ViewModel;
 using GaltaNia.Logging;
-using GaltaNia.Model;
 using GaltaNia.Notes;
 using GaltaNia.Orders.ViewModel;
 using Xamarin.Forms;
@@ -279,7 +274,7 @@ namespace GaltaNia.Orders
                     BusinessName = model.BusinessName,
                     ProfileImage = CommonHelper.ProfileSource(model.ProfileImage)
                 },
-                JobSummary = new JobSummaryModel()
+                JobSummary = new Orders.ViewModel.JobSummaryModel()
                 {
 
                      
@@ -290,7 +285,7 @@ namespace GaltaNia.Orders
                         Created=CommonHelper.TimeAgo(model.Created)
                    
                 },
-                JobDetail=new JobDetailModel()
+                JobDetail=new Orders.ViewModel.JobDetailModel()
                 {
                     Detail=model.ProjectDescription,
                     JobAppt=model.JobAppt,
@@ -459,9 +454,9 @@ namespace GaltaNia.Orders
             return reuslt;
         }
 
-        public async  Task<List<NoteModel>> GetCustomerOrderNotes(Guid OrderId)
+        public async  Task<List<Notes.NoteModel>> GetCustomerOrderNotes(Guid OrderId)
         {
-            var Notes = new List<NoteModel>();
+            var Notes = new List<Notes.NoteModel>();
             IApiService apiService = Registry.ApiService();
             try
             {

@@ -2,13 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GaltaNia.Crews;
-using GaltaNia.Constants;
-using GaltaNia.Extensions;
-using GaltaNia.Foundation;
 using GaltaNia.Identity;
-using GaltaNia.IoC;
 using GaltaNia.Leads;
-using GaltaNia.Model;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 

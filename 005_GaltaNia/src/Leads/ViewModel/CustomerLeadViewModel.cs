@@ -12,7 +12,7 @@ namespace GaltaNia.Leads.ViewModel
         public CustomerLeadDetailViewModel()
         {
             // Starts empty so the survey answers can be bound before any data arrives.
-            OtherRequirments = new List<Notes.CustomerSurveyAnswerModel>();
+            OtherRequirments = new List<CustomerSurveyAnswerModel>();
         }
         /// <summary>
         /// Null when no tradesperson is tied to the lead.
@@ -25,7 +25,7 @@ namespace GaltaNia.Leads.ViewModel
         public LaborDetailModel LabourDetail { get; set; }
         public MaterialDetailModel MaterialDetail { get; set; }
         public ProProfileViewModel ProProfile { get; set; }
-        public ICollection<Notes.CustomerSurveyAnswerModel> OtherRequirments { get; set; }
+        public ICollection<CustomerSurveyAnswerModel> OtherRequirments { get; set; }
 
     }
 

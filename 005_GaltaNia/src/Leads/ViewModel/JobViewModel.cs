@@ -15,7 +15,7 @@ namespace GaltaNia.Leads.ViewModel
         {
             LaborDetail = new List<ProLaborEstimateModel>();
             MaterialDetail = new List<ProMaterialEstimateModel>();
-            SurveyAnswers = new List<Model.CustomerSurveyAnswerModel>();
+            SurveyAnswers = new List<CustomerSurveyAnswerModel>();
 
         }
 
@@ -72,7 +72,7 @@ namespace GaltaNia.Leads.ViewModel
         public double? Longitude { get; set; }
         public double? Latitude { get; set; }
         public double? Accuracy { get; set; }
-        public List<Model.CustomerSurveyAnswerModel> SurveyAnswers { get; set; }
+        public List<CustomerSurveyAnswerModel> SurveyAnswers { get; set; }
     }
     /// <summary>
     /// List-row projection of a hire. Dates and amounts arrive as preformatted strings for direct
@@ -182,12 +182,12 @@ namespace GaltaNia.Leads.ViewModel
     {
         public LaborDetailModel()
         {
-            Data = new List<Model.CustomerLeadRequirementlModel>();
+            Data = new List<CustomerLeadRequirementlModel>();
         }
         public Guid LeadId { get; set; }
         public string Description { get; set; }
         public string Amount { get; set; }
-        public List<GaltaNia.Model.CustomerLeadRequirementlModel> Data { get; set; }
+        public List<CustomerLeadRequirementlModel> Data { get; set; }
         public Guid SubProgramId { get; set; }
         public bool IsProAttached { get; set; }
         public bool ShowQuantityStep { get; set; }
@@ -318,12 +318,12 @@ namespace GaltaNia.Leads.ViewModel
     {
         public MaterialDetailModel()
         {
-            Data = new List<Model.CustomerLeadRequirementlModel>();
+            Data = new List<CustomerLeadRequirementlModel>();
         }
         public Guid LeadId { get; set; }
         public string Description { get; set; }
         public Double Amount { get; set; }
-        public List<GaltaNia.Model.CustomerLeadRequirementlModel> Data { get; set; }
+        public List<CustomerLeadRequirementlModel> Data { get; set; }
         public bool IsProAttached { get; set; }
     }
     public class ProjectViewModel
