@@ -4,7 +4,9 @@ using System;
 namespace GaltaNia
 {
     /// <summary>
-    /// Compiled-in settings. Every value is a constant, so changing one means rebuilding the app.
+    /// Compiled-in settings. Every value but ServerUrl is a constant, so changing one means
+    /// rebuilding the app; ServerUrl reads the environment variable GALTANIA_SERVER_URL when it is
+    /// set.
     /// </summary>
     public static class AppSettings
     {
@@ -16,7 +18,7 @@ namespace GaltaNia
         {
             get
             {
-                return "https://www.jobsportal.example/";
+                return Environment.GetEnvironmentVariable("GALTANIA_SERVER_URL") ?? "https://www.jobsportal.example/";
             }
         }
 
