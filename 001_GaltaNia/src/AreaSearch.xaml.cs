@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using GaltaNia.Model;
 using Newtonsoft.Json;
 using System.Net.Http;
 

@@ -1,7 +1,4 @@
 using System;
-using GaltaNia.Cells;
-using GaltaNia.Foundation;
-using GaltaNia.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -31,7 +28,7 @@ namespace GaltaNia
             NavigationPage.SetHasBackButton(this, false);
             var searchToolbarItem = new ToolbarItem
             {
-                Text = Resources.Global.Search,
+                Text = GaltaNia.Resources.Global.Search,
                 Icon = "search.png"
             };
             searchToolbarItem.Clicked += SearchToolbarItem_Clicked;
@@ -39,7 +36,7 @@ namespace GaltaNia
             var Tap = new TapGestureRecognizer();
             Tap.Tapped += SearchTapGesture_Tapped;
             SearchBottomButton.GestureRecognizers.Add(Tap);
-            Title = Resources.Global.Programs;
+            Title = GaltaNia.Resources.Global.Programs;
             // Only Explore sends this message; rebuilding the tiles picks up Name or UrduName for
             // the new language.
             MessagingCenter.Subscribe<Explore>(this, "event.system.languagechanged", UpdateLanguage);
@@ -47,10 +44,10 @@ namespace GaltaNia
 
         private void UpdateLanguage(Page obj)
         {
-            Title = Resources.Global.Programs;
-            BrowseLabel.Text = Resources.Global.BrowserAllOfOurServicesByCategory;
-            SearchBottomButton.Text = Resources.Global.SearchAllServices;
-            DontSeeWhatYouAreLookingFor.Text = Resources.Global.DontSeeWhatYouAreLookingFor;
+            Title = GaltaNia.Resources.Global.Programs;
+            BrowseLabel.Text = GaltaNia.Resources.Global.BrowserAllOfOurServicesByCategory;
+            SearchBottomButton.Text = GaltaNia.Resources.Global.SearchAllServices;
+            DontSeeWhatYouAreLookingFor.Text = GaltaNia.Resources.Global.DontSeeWhatYouAreLookingFor;
 
             // Null until a load finishes, so a language change before that only updates the fixed
             // texts.
@@ -86,7 +83,7 @@ namespace GaltaNia
         {
             if (!Connectivity.IsConnected)
             {
-                await DisplayAlert(Resources.Global.NoInternetConnection, Resources.Global.ConnectToInternet, Resources.Global.OK, Resources.Global.Exit);
+                await DisplayAlert(GaltaNia.Resources.Global.NoInternetConnection, GaltaNia.Resources.Global.ConnectToInternet, GaltaNia.Resources.Global.OK, GaltaNia.Resources.Global.Exit);
             }
             else
             {
@@ -124,7 +121,7 @@ namespace GaltaNia
                 var c = categories[i];
                 var tile = new LargeTile
                 {
-                    Text = Resources.Language.IsEnglish() ? c.Name : c.UrduName,
+                    Text = GaltaNia.Resources.Language.IsEnglish() ? c.Name : c.UrduName,
                     ImageSource = Source(c.TileFilePath),
                     DataItem = c,
                     OnTapped = OnCategorySelected

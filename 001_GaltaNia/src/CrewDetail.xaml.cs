@@ -4,7 +4,6 @@ using System.Linq;
 using Acr.UserDialogs;
 using FFImageLoading.Forms;
 using GaltaNia.Crews;
-using GaltaNia.Foundation;
 using GaltaNia.HireCrew;
 using GaltaNia.Helpers;
 using Plugin.Messaging;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using GaltaNia.Admin;
 using GaltaNia.Controls;
 using GaltaNia.EmergencyHire;
-using GaltaNia.Foundation;
 using GaltaNia.Projects;
 using Plugin.AzurePushNotification.Abstractions;
 using Xamarin.Forms;

@@ -44,18 +44,18 @@ namespace GaltaNia
 
 		void RefreshLanguage()
 		{
-			SignIn.Text = Resources.Global.SignIn;
+			SignIn.Text = GaltaNia.Resources.Global.SignIn;
 
-			SignupButton.Text = Resources.Global.SignUp;
-			LoginButton.Text = Resources.Global.LoginEnter;
+			SignupButton.Text = GaltaNia.Resources.Global.SignUp;
+			LoginButton.Text = GaltaNia.Resources.Global.LoginEnter;
 
-			LoginFacebook.Text = Resources.Global.LoginWithFacebook;
+			LoginFacebook.Text = GaltaNia.Resources.Global.LoginWithFacebook;
 
-			EmailEntry.Placeholder = Resources.Global.Email;
-			PasswordEntry.Placeholder = Resources.Global.Password;
+			EmailEntry.Placeholder = GaltaNia.Resources.Global.Email;
+			PasswordEntry.Placeholder = GaltaNia.Resources.Global.Password;
 
-			Or.Text = Resources.Global.Or;
-			FogotPasswordButton.Text = Resources.Global.ForgotPassword;
+			Or.Text = GaltaNia.Resources.Global.Or;
+			FogotPasswordButton.Text = GaltaNia.Resources.Global.ForgotPassword;
 		}
 
 
@@ -90,7 +90,7 @@ namespace GaltaNia
                 // changing any state.
                 if (response.Status == FacebookActionStatus.Completed)
                 {
-                    OverlayDialogLoader.Show(Resources.Global.LoadingAlertMessage);
+                    OverlayDialogLoader.Show(GaltaNia.Resources.Global.LoadingAlertMessage);
 
                     var accessToken = CrossFacebookClient.Current.ActiveToken;
 
@@ -124,7 +124,7 @@ namespace GaltaNia
                     {
                         // Shown again because the continuation above has already hidden the first
                         // loader.
-                        GaltaNia.Controls.OverlayDialogLoader.Show(Resources.Global.LoadingAlertMessage);
+                        GaltaNia.Controls.OverlayDialogLoader.Show(GaltaNia.Resources.Global.LoadingAlertMessage);
 
                         GaltaNia.Identity.SignInStatus status;
 
@@ -153,7 +153,7 @@ namespace GaltaNia
                         }
                         else
                         {
-                            await CKAlert.FailureMessage(Resources.Global.ProfileNotCondpletedErrorMessage);
+                            await CKAlert.FailureMessage(GaltaNia.Resources.Global.ProfileNotCondpletedErrorMessage);
                         }
                     }
                     catch (System.Exception ex)
@@ -161,7 +161,7 @@ namespace GaltaNia
 
 
                         hideLoaderDialog();
-                        GaltaNia.Controls.CKAlert.FailureMessage(Resources.Global.ErrorException + ex.Message);
+                        GaltaNia.Controls.CKAlert.FailureMessage(GaltaNia.Resources.Global.ErrorException + ex.Message);
                     }
 
                     // Runs after success, failure and the catch, so the loader is closed on every
@@ -231,7 +231,7 @@ namespace GaltaNia
 			try
 			{
 
-				OverlayDialogLoader.Show(Resources.Global.LoadingAlertMessage);
+				OverlayDialogLoader.Show(GaltaNia.Resources.Global.LoadingAlertMessage);
 
 				GaltaNia.Identity.SignInStatus status;
 
@@ -271,7 +271,7 @@ namespace GaltaNia
 				hideLoaderDialog();
 				// Both messages are joined with a space, so "Error" and "timeout" become "Error
 				// timeout".
-				GaltaNia.Controls.CKAlert.FailureMessage(Resources.Global.ErrorException + " " + ex.Message);
+				GaltaNia.Controls.CKAlert.FailureMessage(GaltaNia.Resources.Global.ErrorException + " " + ex.Message);
 			}
 		}
 

@@ -1,4 +1,3 @@
-using GaltaNia.Components;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,7 +3,6 @@ using GaltaNia.Messaging;
 using Plugin.AzurePushNotification;
 using Plugin.AzurePushNotification.Abstractions;
 using System;
-using GaltaNia.Services;
 using Xamarin.Forms;
 
 
@@ -47,6 +46,24 @@ namespace GaltaNia
             // Replacing MainPage drops the whole navigation stack, so back cannot return to pages
             // of the ended session.
             App.Current.MainPage = new NavigationPage(login);            
+        }
+
+        /// <summary>
+        /// Hands a received notification to whoever listens, e.g. an open chat appends the message.
+        /// </summary>
+        public void OnNotificationReceived(object sender, AzurePushNotificationDataEventArgs args)
+        {
+            MessagingCenter.Send(this, DomainEvent.NotificationReceived, args);
+        }
+
+        /// <summary>
+        /// Kept as the last opened notification until it is marked handled, so a page that opens
+        /// later can still route to it.
+        /// </summary>
+        public void OnNotificationOpened(object sender, AzurePushNotificationResponseEventArgs args)
+        {
+            LastEvent = args;
+            MessagingCenter.Send(this, DomainEvent.NotificationOpened, args);
         }
 
         public void MarkNotificationIsHandled()

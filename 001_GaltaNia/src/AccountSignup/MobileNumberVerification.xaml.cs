@@ -2,7 +2,6 @@ using System;
 using GaltaNia.Common;
 using GaltaNia.Helpers;
 using GaltaNia.Messaging.Sms;
-using GaltaNia.Service.API.Sms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -26,7 +25,7 @@ namespace GaltaNia.AccountSignup
 
             if (Device.RuntimePlatform == "iOS")
             {
-                Title = Resources.Global.SignUp;
+                Title = GaltaNia.Resources.Global.SignUp;
             }
 
             SmsVerificationCode.Keyboard = Keyboard.Numeric;
@@ -50,25 +49,25 @@ namespace GaltaNia.AccountSignup
 
                     if (String.IsNullOrWhiteSpace(SmsVerificationCode.Text))
                     {
-                        errorList.Add(Resources.Global.CodeIsRequired);
+                        errorList.Add(GaltaNia.Resources.Global.CodeIsRequired);
                     }
                     else
                     {
                         if (!IsValidCode(SmsVerificationCode.Text))
                         {
-                            errorList.Add(Resources.Global.PleaseEnterValidCode);
+                            errorList.Add(GaltaNia.Resources.Global.PleaseEnterValidCode);
                         }
                         else
                         {
                             if (signUpModel.SmsVerificationCode != Convert.ToInt32(SmsVerificationCode.Text))
-                                errorList.Add(Resources.Global.PleaseEnterValidCode);
+                                errorList.Add(GaltaNia.Resources.Global.PleaseEnterValidCode);
                         }
                     }
 
                     if (errorList.Count > 0)
                     {
-                        await DisplayAlert(Resources.Global.PleaseCorrectFollowing,
-                            String.Join(Environment.NewLine, errorList), Resources.Global.Ok);
+                        await DisplayAlert(GaltaNia.Resources.Global.PleaseCorrectFollowing,
+                            String.Join(Environment.NewLine, errorList), GaltaNia.Resources.Global.Ok);
 
                         _IsTapped = false;
 
@@ -97,45 +96,45 @@ namespace GaltaNia.AccountSignup
             {
                 if (ResendTry < 2)
                 {
-                    await DisplayAlert(Resources.Global.AlertTitleSuccess, Resources.Global.SmsVeriyCode, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.AlertTitleSuccess, GaltaNia.Resources.Global.SmsVeriyCode, GaltaNia.Resources.Global.Ok);
                 }
                 else if (ResendTry == 2)
                 {
-                    await DisplayAlert(Resources.Global.AlertTitleSuccess, Resources.Global.SmsOneTime, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.AlertTitleSuccess, GaltaNia.Resources.Global.SmsOneTime, GaltaNia.Resources.Global.Ok);
                 }
                 else if (ResendTry > 2)
                 {
-                    await DisplayAlert(Resources.Global.AlertTitleError, Resources.Global.GetInTouch, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.AlertTitleError, GaltaNia.Resources.Global.GetInTouch, GaltaNia.Resources.Global.Ok);
                 }
             }
             else if (smsResponse == SmsResponse.Error)
             {
                 if (ResendTry < 2)
                 {
-                    await DisplayAlert(Resources.Global.AlertTitleError, Resources.Global.SmsNotRecieve, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.AlertTitleError, GaltaNia.Resources.Global.SmsNotRecieve, GaltaNia.Resources.Global.Ok);
                 }
                 else if (ResendTry == 2)
                 {
-                    await DisplayAlert(Resources.Global.AlertTitleSuccess, Resources.Global.SmsOneTime, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.AlertTitleSuccess, GaltaNia.Resources.Global.SmsOneTime, GaltaNia.Resources.Global.Ok);
                 }
                 else 
                 {
-                    await DisplayAlert(Resources.Global.AlertTitleError, Resources.Global.GetInTouch, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.AlertTitleError, GaltaNia.Resources.Global.GetInTouch, GaltaNia.Resources.Global.Ok);
                 }
             }
             else
             {
                 if (ResendTry < 2)
                 {
-                    await DisplayAlert(Resources.Global.AlertTitleError, Resources.Global.ServiceNotAvalibale, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.AlertTitleError, GaltaNia.Resources.Global.ServiceNotAvalibale, GaltaNia.Resources.Global.Ok);
                 }
                 else if (ResendTry == 2)
                 {
-                    await DisplayAlert(Resources.Global.AlertTitleSuccess, Resources.Global.SmsOneTime, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.AlertTitleSuccess, GaltaNia.Resources.Global.SmsOneTime, GaltaNia.Resources.Global.Ok);
                 }
                 else 
                 {
-                    await DisplayAlert(Resources.Global.AlertTitleError, Resources.Global.GetInTouch, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.AlertTitleError, GaltaNia.Resources.Global.GetInTouch, GaltaNia.Resources.Global.Ok);
                 }
             }
         }

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using Acr.UserDialogs;
 using GaltaNia.Common;
-using GaltaNia.Foundation;
-using GaltaNia.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

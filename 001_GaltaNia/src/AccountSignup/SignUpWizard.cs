@@ -10,7 +10,7 @@ namespace GaltaNia.AccountSignup
     public class SignUpWizard:Wizard<SignUpModel>
     {
         
-        protected override string Title=> Resources.Global.SignUp;
+        protected override string Title=> GaltaNia.Resources.Global.SignUp;
         protected override SignUpModel Model => _Model;
         /// <summary>
         /// One model instance is shared by every step, so all entries collect into a single sign-up
@@ -36,7 +36,7 @@ namespace GaltaNia.AccountSignup
             yield return new Step6();
             yield return new Step4();
             yield return new Password();
-            yield return new FinishPage{ThankYou=Resources.Global.ThankYou};            
+            yield return new FinishPage{ThankYou=GaltaNia.Resources.Global.ThankYou};            
         }
     }
 }

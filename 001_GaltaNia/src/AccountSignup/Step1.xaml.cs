@@ -8,12 +8,8 @@ using System.Text.RegularExpressions;
 
 using GaltaNia.Common;
 using GaltaNia.Data;
-using GaltaNia.Framework.Validation;
 using Plugin.Messaging;
-using GaltaNia.Service;
-using GaltaNia.UI;
 using GaltaNia.Resources;
-using GaltaNia.Framework.Configuration;
 
 namespace GaltaNia.AccountSignup
 {

@@ -5,8 +5,6 @@ using Acr.UserDialogs;
 using GaltaNia.Common;
 using GaltaNia.Data;
 using GaltaNia.Logging;
-using GaltaNia.Model;
-using GaltaNia.Model.Helpers;
 using Plugin.Connectivity;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;

@@ -10,7 +10,6 @@ using GaltaNia.Data;
 using Acr.UserDialogs;
 using FFImageLoading.Forms;
 using System.Linq;
-using GaltaNia.Model;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Step4 : StepPageBase {

@@ -1,10 +1,8 @@
 using GaltaNia.Common;
-using GaltaNia.Model.SignUpWizard;
 using GaltaNia.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using Xamarin.Forms.Xaml;
-using GaltaNia.Service.Location;
 using Plugin.Geolocator.Abstractions;
 using Plugin.Geolocator;
 using System;

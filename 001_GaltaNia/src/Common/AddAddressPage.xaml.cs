@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using GaltaNia.Foundation;
 using GaltaNia.Identity;
 using GaltaNia.Logging;
-using GaltaNia.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -40,9 +38,9 @@ namespace GaltaNia.Common {
       // Disable the back button on this page
       NavigationPage.SetHasBackButton(this, false);
 
-      Title = (_Id.HasValue) ? Resources.Global.EditAddress : Resources.Global.NewAddress;
+      Title = (_Id.HasValue) ? GaltaNia.Resources.Global.EditAddress : GaltaNia.Resources.Global.NewAddress;
 
-      ToolbarItems.Add(new ToolbarItem(Resources.Global.Cancel, "cancel.png", Cancel_Clicked));
+      ToolbarItems.Add(new ToolbarItem(GaltaNia.Resources.Global.Cancel, "cancel.png", Cancel_Clicked));
 
       service = Registry.Get<IMobileService>();
       // Cities are read once, when the page is constructed, and not refreshed while it is open.
@@ -92,8 +90,8 @@ namespace GaltaNia.Common {
 
     private void AreaSearchTapGesture_Tapped(object sender, EventArgs e) {
       if(CityPicker.SelectedItem == null) {
-        DisplayAlert(Resources.Global.PleaseCorrectFollowing,
-          Resources.Global.PleaseSelectCityFirst, Resources.Global.Cancel);
+        DisplayAlert(GaltaNia.Resources.Global.PleaseCorrectFollowing,
+          GaltaNia.Resources.Global.PleaseSelectCityFirst, GaltaNia.Resources.Global.Cancel);
 
         IsAreaTapped = false;
         return;
@@ -140,7 +138,7 @@ namespace GaltaNia.Common {
         // Get From the Server - Check in case of Internet
         if(Plugin.Connectivity.CrossConnectivity.Current.IsConnected) {
           Device.BeginInvokeOnMainThread(() =>
-            Acr.UserDialogs.UserDialogs.Instance.ShowLoading(Resources.Global.Loading, Acr.UserDialogs.MaskType.Clear));
+            Acr.UserDialogs.UserDialogs.Instance.ShowLoading(GaltaNia.Resources.Global.Loading, Acr.UserDialogs.MaskType.Clear));
 
           // Stays false unless SyncAreas finishes and returns true. If the sync throws, the
           // continuation still runs and shows the failure dialog.
@@ -165,16 +163,16 @@ namespace GaltaNia.Common {
                 else {
                   // The sync succeeded but neither the server nor local storage has areas for this
                   // city.
-                  DisplayAlert(Resources.Global.Info, Resources.Global.NoAreasFound, Resources.Global.Cancel);
+                  DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.NoAreasFound, GaltaNia.Resources.Global.Cancel);
                   IsAreaTapped = false;
                 }
               }
               else {
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 DisplayAlert(
-                  Resources.Global.Failed,
-                  Resources.Global.ProcessFailedToGetDataFromServer, 
-                  Resources.Global.Cancel);
+                  GaltaNia.Resources.Global.Failed,
+                  GaltaNia.Resources.Global.ProcessFailedToGetDataFromServer, 
+                  GaltaNia.Resources.Global.Cancel);
                 IsAreaTapped = false;
               }
             });
@@ -182,9 +180,9 @@ namespace GaltaNia.Common {
         }
         else {
           // With no connection there is nothing to sync, so the tap is released straight away.
-          DisplayAlert(Resources.Global.NoInternet,
-            Resources.Global.PleaseCheckYourInternetConnection,
-            Resources.Global.Ok);
+          DisplayAlert(GaltaNia.Resources.Global.NoInternet,
+            GaltaNia.Resources.Global.PleaseCheckYourInternetConnection,
+            GaltaNia.Resources.Global.Ok);
           IsAreaTapped = false;
         }
       }
@@ -310,7 +308,7 @@ namespace GaltaNia.Common {
 
         try {
           if(Plugin.Connectivity.CrossConnectivity.Current.IsConnected) {
-            Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.ShowLoading(Resources.Global.Loading, Acr.UserDialogs.MaskType.Clear));
+            Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.ShowLoading(GaltaNia.Resources.Global.Loading, Acr.UserDialogs.MaskType.Clear));
 
             // The first call only reports success. The second call returns the saved Address from
             // the server, with its server-side id, and that copy is what gets stored locally.
@@ -333,13 +331,13 @@ namespace GaltaNia.Common {
             else {
               Device.BeginInvokeOnMainThread(() => {
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
-                DisplayAlert(Resources.Global.Failed, Resources.Global.ProcessFailedToGetDataFromServer, Resources.Global.Ok);
+                DisplayAlert(GaltaNia.Resources.Global.Failed, GaltaNia.Resources.Global.ProcessFailedToGetDataFromServer, GaltaNia.Resources.Global.Ok);
               });
             }
           }
           else {
             // On Device 
-            Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.ShowLoading(Resources.Global.Loading, Acr.UserDialogs.MaskType.Clear));
+            Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.ShowLoading(GaltaNia.Resources.Global.Loading, Acr.UserDialogs.MaskType.Clear));
 
             // Offline, the address exists only on the device.
             service.SaveAddressOnLocal(address);
@@ -352,7 +350,7 @@ namespace GaltaNia.Common {
         }
         catch(Exception ex) {
           Logger.LogException("GetCities", ex);
-          Device.BeginInvokeOnMainThread(() => { Acr.UserDialogs.UserDialogs.Instance.ShowError(Resources.Global.SomethingWentWrongCouldSave, 5000); });
+          Device.BeginInvokeOnMainThread(() => { Acr.UserDialogs.UserDialogs.Instance.ShowError(GaltaNia.Resources.Global.SomethingWentWrongCouldSave, 5000); });
         }
         finally {
           // Runs on every path, including after an exception, so the loading mask never stays on

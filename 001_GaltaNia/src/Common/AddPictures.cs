@@ -114,7 +114,7 @@ namespace GaltaNia.Common
             {
                 // The connection is checked after the sheet closes, so the choice is ignored when
                 // offline, and an alert is shown instead.
-                var msg = await DisplayActionSheet(Resources.Global.Addphotos, Resources.Global.Cancel, null, "Open Camera", "Open Gallery");
+                var msg = await DisplayActionSheet(GaltaNia.Resources.Global.Addphotos, GaltaNia.Resources.Global.Cancel, null, "Open Camera", "Open Gallery");
                 if (CrossConnectivity.Current.IsConnected)
                 {
                     if (msg == "Open Camera")
@@ -125,12 +125,12 @@ namespace GaltaNia.Common
                 else
                 {
                     IsNextClicked = false;
-                    await DisplayAlert(Resources.Global.NoInternet, Resources.Global.PleaseCheckYourInternetConnection, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.NoInternet, GaltaNia.Resources.Global.PleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Ok);
                 }
             }
 
             else
-                await DisplayAlert(Resources.Global.Info, Resources.Global.OnlyFiveWorkImagesAllowed, Resources.Global.Ok);
+                await DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.OnlyFiveWorkImagesAllowed, GaltaNia.Resources.Global.Ok);
         }
 
         private async void OpenCameraApp()
@@ -207,7 +207,7 @@ namespace GaltaNia.Common
                             {
                                 IsNextClicked = false;
                                 _IsTapped = false;
-                                DisplayAlert(Resources.Global.Info, Resources.Global.ThereIsAProblemWithServerPleaseTryAgainLater, Resources.Global.Ok);
+                                DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.ThereIsAProblemWithServerPleaseTryAgainLater, GaltaNia.Resources.Global.Ok);
                             }
                         }
                     });
@@ -226,7 +226,7 @@ namespace GaltaNia.Common
                         _IsTapped = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await DisplayAlert(Resources.Global.Info, Resources.Global.ThereIsAProblemWithServerPleaseTryAgainLater, Resources.Global.Ok);
+                            await DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.ThereIsAProblemWithServerPleaseTryAgainLater, GaltaNia.Resources.Global.Ok);
                         });
                     }
                 }
@@ -237,7 +237,7 @@ namespace GaltaNia.Common
                     _IsTapped = false;
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await this.DisplayAlert(Resources.Global.MyPhotos_CompressionError, Resources.Global.Global_ContactForAssistance, Resources.Global.Ok);
+                        await this.DisplayAlert(GaltaNia.Resources.Global.MyPhotos_CompressionError, GaltaNia.Resources.Global.Global_ContactForAssistance, GaltaNia.Resources.Global.Ok);
                     });
                     ExceptionLogger.Instance.LogException(exception);
                 }
@@ -253,7 +253,7 @@ namespace GaltaNia.Common
             {
                 // Gallery picking can be unsupported on a device; the step then stops without
                 // asking for permission.
-                await this.DisplayAlert(Resources.Global.Info, "Photos Not Supported", Resources.Global.Ok);
+                await this.DisplayAlert(GaltaNia.Resources.Global.Info, "Photos Not Supported", GaltaNia.Resources.Global.Ok);
                 return;
             }
 
@@ -306,7 +306,7 @@ namespace GaltaNia.Common
                                 {
                                     IsNextClicked = false;
                                     _IsTapped = false;
-                                    DisplayAlert(Resources.Global.Info, Resources.Global.ThereIsAProblemWithServerPleaseTryAgainLater, Resources.Global.Ok);
+                                    DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.ThereIsAProblemWithServerPleaseTryAgainLater, GaltaNia.Resources.Global.Ok);
                                 }
                             }
                         });
@@ -325,7 +325,7 @@ namespace GaltaNia.Common
                             _IsTapped = false;
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await DisplayAlert(Resources.Global.Info, Resources.Global.ThereIsAProblemWithServerPleaseTryAgainLater, Resources.Global.Ok);
+                                await DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.ThereIsAProblemWithServerPleaseTryAgainLater, GaltaNia.Resources.Global.Ok);
                             });
                         }
                     }
@@ -336,7 +336,7 @@ namespace GaltaNia.Common
                         _IsTapped = false;
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await this.DisplayAlert(Resources.Global.MyPhotos_CompressionError, Resources.Global.Global_ContactForAssistance, Resources.Global.Ok);
+                            await this.DisplayAlert(GaltaNia.Resources.Global.MyPhotos_CompressionError, GaltaNia.Resources.Global.Global_ContactForAssistance, GaltaNia.Resources.Global.Ok);
                         });
                         ExceptionLogger.Instance.LogException(exception);
                     }
@@ -368,7 +368,7 @@ namespace GaltaNia.Common
                 {
                     IsNextClicked = false;
                     _IsTapped = false;
-                    await DisplayAlert(Resources.Global.Info, Resources.Global.ThereIsAProblemWithServerPleaseTryAgainLater, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.ThereIsAProblemWithServerPleaseTryAgainLater, GaltaNia.Resources.Global.Ok);
                 }
             }
         }
@@ -421,7 +421,7 @@ namespace GaltaNia.Common
             }
             else
             {
-                await DisplayAlert(Resources.Global.NoInternet, Resources.Global.PleaseCheckYourInternetConnection, Resources.Global.Ok);
+                await DisplayAlert(GaltaNia.Resources.Global.NoInternet, GaltaNia.Resources.Global.PleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Ok);
             }
         }
 
@@ -456,7 +456,7 @@ namespace GaltaNia.Common
             }
             else
             {
-                await DisplayAlert(Resources.Global.NoInternet, Resources.Global.PleaseCheckYourInternetConnection, Resources.Global.Ok);
+                await DisplayAlert(GaltaNia.Resources.Global.NoInternet, GaltaNia.Resources.Global.PleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Ok);
             }
         }
 

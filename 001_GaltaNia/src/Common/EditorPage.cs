@@ -61,13 +61,13 @@ namespace GaltaNia.Common
         void SetButtonText(string text)
         {
             if (!string.IsNullOrWhiteSpace(text))
-                NextButton.Text = Resources.Global.Next;
+                NextButton.Text = GaltaNia.Resources.Global.Next;
             else
             {
                 if (IsRequired)
-                    NextButton.Text = Resources.Global.Next;
+                    NextButton.Text = GaltaNia.Resources.Global.Next;
                 else
-                    NextButton.Text = Resources.Global.Skip;
+                    NextButton.Text = GaltaNia.Resources.Global.Skip;
             }
         }
 
@@ -165,7 +165,7 @@ namespace GaltaNia.Common
 
             NextButton = new Button()
             {
-                Text = Resources.Global.Next,
+                Text = GaltaNia.Resources.Global.Next,
                 Style = _NextButtonStyle,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.End

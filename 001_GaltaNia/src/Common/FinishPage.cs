@@ -100,7 +100,7 @@ namespace GaltaNia.Common
 
             ThankYouDescriptionLabel = new Label
             {
-                Text = Resources.Global.WeWillLookOverYourMessageAndGetBackToYouAsSoonAsPossible,
+                Text = GaltaNia.Resources.Global.WeWillLookOverYourMessageAndGetBackToYouAsSoonAsPossible,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 LineBreakMode = LineBreakMode.WordWrap,
@@ -115,7 +115,7 @@ namespace GaltaNia.Common
 
             FinishButton = new Button()
             {
-                Text = Resources.Global.Finish,
+                Text = GaltaNia.Resources.Global.Finish,
                 Style = _NextButtonStyle,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.End,
@@ -147,8 +147,8 @@ namespace GaltaNia.Common
             {
                 if (_Model.CrewModel != null)
                 {
-                    ThankYou = Resources.Global.YourJobInvitationHasBeenSentSuccessfullyToPro;
-                    Description = Resources.Global.NowProCanSeeYourOrderIfYouHaventContactedProHeWillContactYouShortly;
+                    ThankYou = GaltaNia.Resources.Global.YourJobInvitationHasBeenSentSuccessfullyToPro;
+                    Description = GaltaNia.Resources.Global.NowProCanSeeYourOrderIfYouHaventContactedProHeWillContactYouShortly;
                 }
             }
 
@@ -172,7 +172,7 @@ namespace GaltaNia.Common
             var _PopupConfig = new GaltaNia.Common.CustomPopupConfig
             {
                 Message = _SuccessMessage,
-                OkText = Resources.Global.Ok
+                OkText = GaltaNia.Resources.Global.Ok
             };
             // Asks the application-level listener to show the confirmation popup; the sender is
             // the string "ApplicationAction", not this page.

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using GaltaNia.Foundation;
 using GaltaNia.Resources;
 using Xamarin.Auth;
 using Xamarin.Forms;

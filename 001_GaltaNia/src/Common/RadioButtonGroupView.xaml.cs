@@ -1,6 +1,6 @@
-using BadChoice.Common;
 using GaltaNia.Data;
 using Plugin.InputKit.Shared.Controls;
+using RadioButton = Plugin.InputKit.Shared.Controls.RadioButton;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

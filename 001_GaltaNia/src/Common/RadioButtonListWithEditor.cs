@@ -1,4 +1,3 @@
-using BadChoice.Common;
 using GaltaNia.Controls;
 using System;
 using System.Linq;

@@ -1,6 +1,5 @@
 namespace GaltaNia.Controls
 {
-    using GaltaNia.Model;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -70,7 +69,7 @@ namespace GaltaNia.Controls
 
                 TableSection = new TableSection
                 {
-                    Title = Resources.Global.YouCanSelectMultipleOptions
+                    Title = GaltaNia.Resources.Global.YouCanSelectMultipleOptions
                 };
 
                 foreach (var each in DataSource)

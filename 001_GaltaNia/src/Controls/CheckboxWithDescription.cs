@@ -1,5 +1,5 @@
-using GaltaNia.Model;
 using Messier16.Forms.Controls;
+using CheckedChangedEventArgs = Messier16.Forms.Controls.CheckedChangedEventArgs;
 using Xamarin.Forms;
 
 namespace GaltaNia.Controls

@@ -1,11 +1,11 @@
-using GaltaNia.Model;
 using GaltaNia.Resources;
-using GaltaNia.Services;
 using System;
 using System.IO;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Settings = GaltaNia.Utility.Settings;
+using GaltaNia.Identity;
+using Plugin.Media;
+using Plugin.Media.Abstractions;
 
 namespace GaltaNia.Controls
 {
@@ -38,12 +38,12 @@ namespace GaltaNia.Controls
         {
             try
             {
-                if (await GeneralService.AllowToOpenCamera())
+                if (await CrossMedia.Current.RequestPermissionAsync(StorageAction.Create))
                 {
                     var model = BindingContext as SignUpModel;
                     // The file name joins the user id, a fixed tag and the current tick count, so
                     // each capture gets a distinct name for the same user.
-                    var file = await Helpers.CommunUtils.OpenCameraApp(Settings.UserInformations.Id + "ProfileImage" + DateTime.Now.Ticks);
+                    var file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions { Name = LoggedInUser.Id + "ProfileImage" + DateTime.Now.Ticks + ".jpg" });
 
                     // The upload runs only when a photo came back and the binding context is a
                     // SignUpModel; a cancelled capture returns null and leaves the form unchanged.
@@ -59,7 +59,7 @@ namespace GaltaNia.Controls
 
                         string imageName = null;
 
-                        imageName = await GeneralService.UploadProfilePicture(fileStream);
+                        imageName = await UploadProfilePicture(Path.GetFileName(file.Path), fileStream);
 
 
                         // The model and layout are updated on the main thread because bound
@@ -86,9 +86,9 @@ namespace GaltaNia.Controls
                 // A storage failure during upload is treated as a connection problem and reported
                 // with the internet connection alert.
                 await App.Current.MainPage.DisplayAlert(
-                Texts.InternetConnectionTitle,
-                Texts.InternetConnectionMessage,
-                Texts.Ok
+                Global.NoInternet,
+                Global.PleaseCheckYourInternetConnection,
+                Global.Ok
                 );
             }
             catch (Exception ex)
@@ -102,10 +102,10 @@ namespace GaltaNia.Controls
             {
                 // Gallery access is gated on external storage availability rather than the camera
                 // check.
-                if (await GeneralService.ExternalStorageAvailability())
+                if (await CrossMedia.Current.RequestPermissionAsync(StorageAction.Create))
                 {
                     var model = BindingContext as SignUpModel;
-                    var file = await Helpers.CommunUtils.PickGallery();
+                    var file = await CrossMedia.Current.PickPhotoAsync();
 
                     if (file != null && BindingContext is SignUpModel && model != null)
                     {
@@ -117,7 +117,7 @@ namespace GaltaNia.Controls
 
                         string imageName = null;
 
-                        imageName = await GeneralService.UploadProfilePicture(fileStream);
+                        imageName = await UploadProfilePicture(Path.GetFileName(file.Path), fileStream);
 
 
                         Device.BeginInvokeOnMainThread(() =>
@@ -136,9 +136,9 @@ namespace GaltaNia.Controls
             catch (Microsoft.WindowsAzure.Storage.StorageException stex)
             {
                 await App.Current.MainPage.DisplayAlert(
-                Texts.InternetConnectionTitle,
-                Texts.InternetConnectionMessage,
-                Texts.Ok
+                Global.NoInternet,
+                Global.PleaseCheckYourInternetConnection,
+                Global.Ok
                 );
             }
             catch (Exception ex)
@@ -146,5 +146,13 @@ namespace GaltaNia.Controls
             }
         }
 
+        /// <summary>
+        /// Sends the picture to the server's storage and gives back the name it is kept under, or
+        /// null when the upload is refused.
+        /// </summary>
+        private static async System.Threading.Tasks.Task<string> UploadProfilePicture(string imageName, byte[] picture)
+        {
+            return await Registry.ApiService().UploadAsync(imageName, new MemoryStream(picture)) ? imageName : null;
+        }
     }
 }

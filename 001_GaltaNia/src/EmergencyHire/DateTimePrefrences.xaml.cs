@@ -1,9 +1,7 @@
 using Acr.UserDialogs;
 using GaltaNia.Common;
-using GaltaNia.Constants;
 using GaltaNia.Controls;
 using GaltaNia.Crews;
-using GaltaNia.Foundation;
 using GaltaNia.Orders;
 using System;
 using System.Collections.Generic;

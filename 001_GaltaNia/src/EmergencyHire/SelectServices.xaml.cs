@@ -5,7 +5,6 @@ using GaltaNia.Common;
 using GaltaNia.Controls;
 using GaltaNia.Orders;
 using GaltaNia.Resources;
-using GaltaNia.Service;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GaltaNia.Admin;
-using GaltaNia.Foundation;
 using Xamarin.Forms;
 
 namespace GaltaNia.ForgotPassword

@@ -6,7 +6,6 @@ using GaltaNia.Common;
 using GaltaNia.ForgotPassword;
 using GaltaNia.Helpers;
 using GaltaNia.Messaging.Sms;
-using GaltaNia.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

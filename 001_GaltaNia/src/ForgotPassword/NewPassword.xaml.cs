@@ -1,12 +1,10 @@
 using GaltaNia.Common;
-using GaltaNia.Utilities;
 using System;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.Connectivity;
 using Acr.UserDialogs;
-using GaltaNia.Service.ApiCalls;
 using System.Threading.Tasks;
 
 namespace GaltaNia.ForgotPassword

@@ -79,7 +79,7 @@ namespace GaltaNia.ForgotPassword
 				{
 					PhoneNumber = passwordModel.MobileNumber.ToString(),
 					Text = "Your MobileVerificationCode  is:" + passwordModel.MobileVerificationCode,
-					Subject = Resources.Global.SmsSubject
+					Subject = GaltaNia.Resources.Global.SmsSubject
 				};
 
 				var response = await SmsService.Current.SendSmsAsync(smsRequest);

@@ -10,14 +10,10 @@ using Plugin.Permissions.Abstractions;
 using GaltaNia.Orders;
 using Xamarin.Auth;
 using Newtonsoft.Json;
-using GaltaNia.Client.Profile;
-using GaltaNia.ServiceOrder;
 using GaltaNia.Data;
 using Badge.Plugin;
 using GaltaNia.Resources;
-using GaltaNia.Rating;
 using Acr.UserDialogs;
-using GaltaNia.Helper;
 
 namespace GaltaNia.HireCrew
 {

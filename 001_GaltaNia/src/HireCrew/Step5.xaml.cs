@@ -10,7 +10,6 @@ using GaltaNia.Orders;
 
 using GaltaNia.Common;
 using GaltaNia.Data.Storage;
-using GaltaNia.Data.Web;
 using GaltaNia.Logging;
 
 namespace GaltaNia.HireCrew

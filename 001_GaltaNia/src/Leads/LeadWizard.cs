@@ -128,7 +128,7 @@ namespace GaltaNia.Leads
         IWizardPage GetSurveyPage(GaltaNia.Orders.QuestionModelForMobile question)
         {
             // Shows the English name or the Urdu text, depending on the current language.
-            string questionString = Resources.Language.IsEnglish() ? question.Name : question.Urdu;
+            string questionString = GaltaNia.Resources.Language.IsEnglish() ? question.Name : question.Urdu;
             switch (question.Type)
             {
                 // Header questions and unknown types get no page; callers skip the null.

@@ -1,6 +1,5 @@
 using System;
 using GaltaNia.Common;
-using GaltaNia.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,4 @@
 using GaltaNia.Common;
-using GaltaNia.Service;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

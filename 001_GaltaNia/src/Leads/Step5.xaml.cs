@@ -127,7 +127,7 @@ namespace GaltaNia.Leads
                 // Without a camera, the user gets an alert and nothing is recorded.
                 if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
                 {
-                    await DisplayAlert(Resources.Global.NoCamera, Resources.Global.NoCameraAvailable, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.NoCamera, GaltaNia.Resources.Global.NoCameraAvailable, GaltaNia.Resources.Global.Ok);
                     return;
                 }
 

@@ -1,8 +1,4 @@
 using Acr.UserDialogs;
-using GaltaNia.Connection;
-using GaltaNia.Extensions;
-using GaltaNia.Managers;
-using GaltaNia.ProjectManagment;
 using System;
 using System.Collections.Generic;
 using System.Linq;

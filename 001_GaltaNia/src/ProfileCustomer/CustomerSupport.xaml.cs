@@ -1,5 +1,3 @@
-using GaltaNia.Model;
-using GaltaNia.Service;
 using Plugin.Messaging;
 using System;
 using System.Linq;

@@ -45,7 +45,7 @@ namespace GaltaNia.ProfileCustomer {
                 this.ToolbarItems.Add (new ToolbarItem ("", "deleteblackicon.png", () => this.OnDelete (), priority: 0));
             }
 
-            this.ToolbarItems.Add (new ToolbarItem (Resources.Global.Cancel, "cancel.png", () => this.CancelClicked (), priority: 0));
+            this.ToolbarItems.Add (new ToolbarItem (GaltaNia.Resources.Global.Cancel, "cancel.png", () => this.CancelClicked (), priority: 0));
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace GaltaNia.ProfileCustomer {
             {
                 if (CityPicker.SelectedItem == null)
                 {
-                    DisplayAlert (Resources.Global.PleaseCorrectFollowing, Resources.Global.PleaseSelectCityFirst, Resources.Global.Cancel);
+                    DisplayAlert (GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.PleaseSelectCityFirst, GaltaNia.Resources.Global.Cancel);
                     return;
                 }
 
@@ -145,19 +145,19 @@ namespace GaltaNia.ProfileCustomer {
               try {
                 // Saving needs a network connection, so it is checked before any validation.
                 if (!Plugin.Connectivity.CrossConnectivity.Current.IsConnected) {
-                    await DisplayAlert (Resources.Global.PleaseCorrectFollowing, Resources.Global.NotConnectedToNetwork, Resources.Global.Cancel);
+                    await DisplayAlert (GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.NotConnectedToNetwork, GaltaNia.Resources.Global.Cancel);
                     return;
                 }
                 if (CityPicker.SelectedItem == null) {
-                    await DisplayAlert (Resources.Global.PleaseCorrectFollowing, Resources.Global.PleaseSelectCityFirst, Resources.Global.Cancel);
+                    await DisplayAlert (GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.PleaseSelectCityFirst, GaltaNia.Resources.Global.Cancel);
                     return;
                 }
                 else if (string.IsNullOrWhiteSpace (AreaSearchLabel.Text)) {
-                    await DisplayAlert (Resources.Global.PleaseCorrectFollowing, Resources.Global.AreaSelectAlert, Resources.Global.Cancel);
+                    await DisplayAlert (GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.AreaSelectAlert, GaltaNia.Resources.Global.Cancel);
                     return;
                 }
                 else if (string.IsNullOrWhiteSpace (AddressEntry.Text)) {
-                    await DisplayAlert (Resources.Global.PleaseCorrectFollowing, Resources.Global.AddressRequired, Resources.Global.Cancel);
+                    await DisplayAlert (GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.AddressRequired, GaltaNia.Resources.Global.Cancel);
                     return;
                 }
                 else
@@ -181,7 +181,7 @@ namespace GaltaNia.ProfileCustomer {
 
                     // On failure the page stays open, keeping the user's input.
                     if (saveLocalResult != SaveResults.Success){
-                        await DisplayAlert("ERROR", Resources.Global.ExceptionMessage, Resources.Global.Cancel);
+                        await DisplayAlert("ERROR", GaltaNia.Resources.Global.ExceptionMessage, GaltaNia.Resources.Global.Cancel);
                         return;
                     }
                     else{
@@ -221,7 +221,7 @@ namespace GaltaNia.ProfileCustomer {
                                                                                                          // If no areas exist even after syncing, the user
                                                                                                          // only gets a toast and can tap again to retry.
                                                                                                          if (_Areas.Count <= 0) {
-                                                                                                             UserDialogs.Instance.Toast (Resources.Global.NoAreaAvailable);
+                                                                                                             UserDialogs.Instance.Toast (GaltaNia.Resources.Global.NoAreaAvailable);
                                                                                                              IsAreaTapped = false;
                                                                                                              return;
                                                                                                          }

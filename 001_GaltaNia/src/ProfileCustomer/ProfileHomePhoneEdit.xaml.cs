@@ -1,4 +1,3 @@
-using GaltaNia.Foundation;
 using GaltaNia.Identity;
 using GaltaNia.Resources;
 using System;

@@ -1,6 +1,4 @@
 using GaltaNia.Messaging.Sms;
-using GaltaNia.Model;
-using GaltaNia.Model.Customer;
 using System;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;

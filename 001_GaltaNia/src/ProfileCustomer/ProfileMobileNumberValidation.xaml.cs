@@ -1,11 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 using GaltaNia.Identity;
-using GaltaNia.Logs;
-using GaltaNia.Model;
-using GaltaNia.Networking;
 using GaltaNia.Resources;
-using GaltaNia.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

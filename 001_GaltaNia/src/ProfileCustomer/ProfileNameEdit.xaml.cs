@@ -102,12 +102,12 @@ namespace GaltaNia.ProfileCustomer
             catch (Exception ex)
             {
                 Debug.WriteLine(ex.Message);
-                var errorText = App.ErrorString(Resources.Global.ErrorProcessingRequest);
+                var errorText = App.ErrorString(GaltaNia.Resources.Global.ErrorProcessingRequest);
                 if (ex.HResult == 101)
-                    errorText = App.ErrorString(Resources.Global.ConnectToNetwork);
+                    errorText = App.ErrorString(GaltaNia.Resources.Global.ConnectToNetwork);
 
                 var msg = await Alerts.ShowMessageAsync(
-                    Resources.Global.AppName,
+                    GaltaNia.Resources.Global.AppName,
                     errorText
                     );
                 msg.Ok();

@@ -3,10 +3,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using GaltaNia.Leads.ViewModel;
-using GaltaNia.DependancyServices;
-using GaltaNia.PageModel;
-using GaltaNia.Orders.Pages;
-using GaltaNia.Leads.Pages;
 
 namespace GaltaNia.Projects
 {
@@ -49,7 +45,7 @@ namespace GaltaNia.Projects
 			}
 			else
 			{
-				Application.Current.MainPage.DisplayAlert(Resources.Global.NoInternet, Resources.Global.PleaseCheckYourInternetConnection, Resources.Global.Ok);
+				Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.NoInternet, GaltaNia.Resources.Global.PleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Ok);
 			}
 		}   
      }

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using GaltaNia.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using GaltaNia.Leads;
 using GaltaNia.Projects.Views.Detail;
-using GaltaNia.Widgets;
 
 namespace GaltaNia.Projects
 {

@@ -44,7 +44,7 @@ namespace GaltaNia.Projects
                         }
                         else
                         {
-                            var Ok = Application.Current.MainPage.DisplayAlert(Resources.Global.Info, Resources.Global.LeadWasCancelled, Resources.Global.Ok);
+                            var Ok = Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.LeadWasCancelled, GaltaNia.Resources.Global.Ok);
                         }
                     }
                     return;
@@ -52,7 +52,7 @@ namespace GaltaNia.Projects
             }
             else
             {
-                var Ok = Application.Current.MainPage.DisplayAlert(Resources.Global.NoInternet, Resources.Global.PleaseCheckYourInternetConnection, Resources.Global.Ok);
+                var Ok = Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.NoInternet, GaltaNia.Resources.Global.PleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Ok);
 
             }
 

@@ -47,7 +47,7 @@ namespace GaltaNia.Projects
             }
             else
             {
-                Application.Current.MainPage.DisplayAlert(Resources.Global.NoInternet, Resources.Global.PleaseCheckYourInternetConnection, Resources.Global.Ok);
+                Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.NoInternet, GaltaNia.Resources.Global.PleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Ok);
             }
         }
     }

@@ -1,5 +1,3 @@
-using GaltaNia.Foundation.Implementations;
-using GaltaNia.Foundation.Interfaces;
 using GaltaNia.Notes;
 using GaltaNia.Projects.Pages;
 using GaltaNia.Resources;

@@ -3,7 +3,6 @@ using GaltaNia.Common;
 using GaltaNia.Customer;
 using GaltaNia.Projects;
 using GaltaNia.Resources;
-using GaltaNia.Service;
 using Xamarin.Forms;
 
 namespace GaltaNia.Projects

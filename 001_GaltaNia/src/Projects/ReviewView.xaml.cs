@@ -43,8 +43,8 @@ namespace GaltaNia.Projects
 						}
 						else
 						{
-							Application.Current.MainPage.DisplayAlert(Resources.Global.Info, Resources.Global.LeadWasCancelled,
-								Resources.Global.Ok);
+							Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.LeadWasCancelled,
+								GaltaNia.Resources.Global.Ok);
 						}
 					}
 
@@ -52,7 +52,7 @@ namespace GaltaNia.Projects
 			}
 			else
 			{
-				Application.Current.MainPage.DisplayAlert(Resources.Global.NoInternet, Resources.Global.PleaseCheckYourInternetConnection, Resources.Global.Ok);
+				Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.NoInternet, GaltaNia.Resources.Global.PleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Ok);
 			}
 		}
 	}

@@ -1,5 +1,4 @@
 using GaltaNia.Common;
-using GaltaNia.Model;
 using System.Collections.Generic;
 using Xamarin.Forms;
 
@@ -7,7 +6,7 @@ namespace GaltaNia.AccountSignup.Facebook
 {
     public class FacebookSignUpWizard : Wizard<SignUpModel>
     {
-        protected override string Title { get { return Resources.Global.SignUp; } }
+        protected override string Title { get { return GaltaNia.Resources.Global.SignUp; } }
         /// <summary>
         /// Replaced by the constructor's signUp argument, so Model returns the caller's instance.
         /// </summary>
@@ -30,7 +29,7 @@ namespace GaltaNia.AccountSignup.Facebook
             yield return new Password();
             yield return new FinishPage()
             {
-                ThankYou = Resources.Global.ThankYou
+                ThankYou = GaltaNia.Resources.Global.ThankYou
             };
         }
     }

@@ -1,7 +1,5 @@
 using Acr.UserDialogs;
-using FacebookLogin;
-using GaltaNia.AccountSignup.Google;
-using GaltaNia.Foundation;
+using GaltaNia.Common;
 using GaltaNia.Identity;
 using GaltaNia.Logging;
 using Plugin.Connectivity;
@@ -79,7 +77,7 @@ namespace GaltaNia.AccountSignup.Facebook
                 if (CrossConnectivity.Current.IsConnected)
                 {
                     Device.BeginInvokeOnMainThread(() => {
-                        UserDialogs.Instance.ShowLoading(Resources.Global.Loading, MaskType.Black);
+                        UserDialogs.Instance.ShowLoading(GaltaNia.Resources.Global.Loading, MaskType.Black);
                     });
                     bool serverCall = false;
                     Task.Run(async () =>
@@ -100,7 +98,7 @@ namespace GaltaNia.AccountSignup.Facebook
                             else
                             {
                                 UserDialogs.Instance.HideLoading();
-                                DisplayAlert(Resources.Global.Failed, Resources.Global.ProcessFailedToGetDataFromServer, Resources.Global.Cancel);
+                                DisplayAlert(GaltaNia.Resources.Global.Failed, GaltaNia.Resources.Global.ProcessFailedToGetDataFromServer, GaltaNia.Resources.Global.Cancel);
                             }
                         });
                     });
@@ -125,7 +123,7 @@ namespace GaltaNia.AccountSignup.Facebook
                 if (CrossConnectivity.Current.IsConnected)
                 {
                     Device.BeginInvokeOnMainThread(() => {
-                        UserDialogs.Instance.ShowLoading(Resources.Global.Loading, MaskType.Black);
+                        UserDialogs.Instance.ShowLoading(GaltaNia.Resources.Global.Loading, MaskType.Black);
                     });
 
                     bool serverCall = false;
@@ -153,13 +151,13 @@ namespace GaltaNia.AccountSignup.Facebook
                                 }
                                 else
                                 {
-                                    DisplayAlert(Resources.Global.Info, Resources.Global.NoAreasFound, Resources.Global.Cancel);
+                                    DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.NoAreasFound, GaltaNia.Resources.Global.Cancel);
                                 }
                             }
                             else
                             {
                                 UserDialogs.Instance.HideLoading();
-                                DisplayAlert(Resources.Global.Failed, Resources.Global.ProcessFailedToGetDataFromServer, Resources.Global.Cancel);
+                                DisplayAlert(GaltaNia.Resources.Global.Failed, GaltaNia.Resources.Global.ProcessFailedToGetDataFromServer, GaltaNia.Resources.Global.Cancel);
                             }
                         });
                     });
@@ -170,7 +168,7 @@ namespace GaltaNia.AccountSignup.Facebook
                 }
                 else
                 {
-                    DisplayAlert(Resources.Global.NoInternet, Resources.Global.PleaseCheckYourInternetConnection, Resources.Global.Ok);
+                    DisplayAlert(GaltaNia.Resources.Global.NoInternet, GaltaNia.Resources.Global.PleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Ok);
                 }
             }
             catch (Exception exc)
@@ -217,7 +215,7 @@ namespace GaltaNia.AccountSignup.Facebook
         {
             if (CityPicker.SelectedItem == null)
             {
-                DisplayAlert(Resources.Global.PleaseCorrectFollowing, Resources.Global.PleaseSelectCityFirst, Resources.Global.Cancel);
+                DisplayAlert(GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.PleaseSelectCityFirst, GaltaNia.Resources.Global.Cancel);
                 return;
             }
             // Areas stored locally for the city are used first. Only an empty list leads to a
@@ -264,7 +262,7 @@ namespace GaltaNia.AccountSignup.Facebook
                     // Each failed check hides any loading dialog and stops before the model is
                     // changed or any registration call is made.
                     UserDialogs.Instance.HideLoading();
-                    DisplayAlert(Resources.Global.PleaseCorrectFollowing, Resources.Global.PleaseSelectCityFirst, Resources.Global.Cancel);
+                    DisplayAlert(GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.PleaseSelectCityFirst, GaltaNia.Resources.Global.Cancel);
                     return;
                 }
                 // The area label is the only record of the chosen area. It is filled from the area
@@ -273,13 +271,13 @@ namespace GaltaNia.AccountSignup.Facebook
                 if (String.IsNullOrEmpty(lblAreaSearch.Text))
                 {
                     UserDialogs.Instance.HideLoading();
-                    DisplayAlert(Resources.Global.PleaseCorrectFollowing, Resources.Global.PleaseSelectAreaFirst, Resources.Global.Cancel);
+                    DisplayAlert(GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.PleaseSelectAreaFirst, GaltaNia.Resources.Global.Cancel);
                     return;
                 }
                 if (String.IsNullOrEmpty(AddressEntry.Text))
                 {
                     UserDialogs.Instance.HideLoading();
-                    DisplayAlert(Resources.Global.PleaseCorrectFollowing, Resources.Global.PleaseInsertAddress, Resources.Global.Cancel);
+                    DisplayAlert(GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.PleaseInsertAddress, GaltaNia.Resources.Global.Cancel);
                     return;
                 }
                 // The mobile number is optional, so it is checked only when something was typed;
@@ -289,7 +287,7 @@ namespace GaltaNia.AccountSignup.Facebook
                     if (!IsValidPhone(MobileNumber.Text))
                     {
                         UserDialogs.Instance.HideLoading();
-                        DisplayAlert(Resources.Global.PleaseCorrectFollowing, Resources.Global.ToContinuePleaseCompleteFollowingFields, Resources.Global.Cancel);
+                        DisplayAlert(GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.ToContinuePleaseCompleteFollowingFields, GaltaNia.Resources.Global.Cancel);
                         return;
                     }
                 }
@@ -320,7 +318,7 @@ namespace GaltaNia.AccountSignup.Facebook
             // is sent to Login and no new record is saved.
             if (response != null)
             {
-                await DisplayAlert(Resources.Global.PleaseCorrectFollowing, Resources.Global.EmailIsAlreadyRegisteredWithUsKindlyLogin, Resources.Global.Cancel);
+                await DisplayAlert(GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.EmailIsAlreadyRegisteredWithUsKindlyLogin, GaltaNia.Resources.Global.Cancel);
                 await Application.Current.MainPage.Navigation.PushAsync(new Login());
             }
             else
@@ -356,21 +354,21 @@ namespace GaltaNia.AccountSignup.Facebook
                     switch (loginStatus)
                     {
                         case SignInStatus.Failure:
-                            await DisplayAlert(Resources.Global.Error, Resources.Global.RegisteringUser, Resources.Global.Ok);
+                            await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.RegisteringUser, GaltaNia.Resources.Global.Ok);
                             await Navigation.PushAsync(new Login());
                             break;
                         // An available update still lets the user into Main. A disabled app, a
                         // locked user or a failure sends the user to Login instead.
                         case SignInStatus.UpdateAvailable:
-                            await DisplayAlert(Resources.Global.UpdateAvailable, Resources.Global.ThereIsNewUpdateAvailablePleaseUpdateToNewApp, Resources.Global.Ok);
+                            await DisplayAlert(GaltaNia.Resources.Global.UpdateAvailable, GaltaNia.Resources.Global.ThereIsNewUpdateAvailablePleaseUpdateToNewApp, GaltaNia.Resources.Global.Ok);
                             await Navigation.PushAsync(new Main());
                             break;
                         case SignInStatus.IsDisabled:
-                            await DisplayAlert(Resources.Global.AppIsLocked, Resources.Global.YouAreUsingUnstableOrOldVersionOfApp, Resources.Global.Ok);
+                            await DisplayAlert(GaltaNia.Resources.Global.AppIsLocked, GaltaNia.Resources.Global.YouAreUsingUnstableOrOldVersionOfApp, GaltaNia.Resources.Global.Ok);
                             await Navigation.PushAsync(new Login());
                             break;
                         case SignInStatus.IsLocked:
-                            await DisplayAlert(Resources.Global.InvalidGrant, Resources.Global.UserIsLocked, Resources.Global.Ok);
+                            await DisplayAlert(GaltaNia.Resources.Global.InvalidGrant, GaltaNia.Resources.Global.UserIsLocked, GaltaNia.Resources.Global.Ok);
                             await Navigation.PushAsync(new Login());
                             break;
                         // Every other status, including success, continues to Main.
@@ -382,7 +380,7 @@ namespace GaltaNia.AccountSignup.Facebook
                 else
                 {
                     // If saving fails, the user stays on this page and can press Next again.
-                    await DisplayAlert(Resources.Global.Error, Resources.Global.RegisteringUser, Resources.Global.Cancel);
+                    await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.RegisteringUser, GaltaNia.Resources.Global.Cancel);
                 }
 
 

@@ -4,10 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Forms;
 using GaltaNia.Data;
-using GaltaNia.Foundation;
 
-using GaltaNia.Service;
-using GaltaNia.Model;
 
 namespace GaltaNia.EmergencyHire.Views
 {

@@ -1,9 +1,7 @@
 using GaltaNia.Common;
-using GaltaNia.EmergencyHire.Services;
-using GaltaNia.Foundation;
-using GaltaNia.Foundation.Services;
 using GaltaNia.Orders;
 using Plugin.InputKit.Shared.Controls;
+using RadioButtonGroupView = GaltaNia.Common.RadioButtonGroupView;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

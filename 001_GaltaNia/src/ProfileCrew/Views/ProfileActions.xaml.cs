@@ -2,8 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using GaltaNia.Model;
-using GaltaNia.Service.Models;
 using GaltaNia.Resources;
 using System.Diagnostics.CodeAnalysis;
 using Plugin.Messaging;

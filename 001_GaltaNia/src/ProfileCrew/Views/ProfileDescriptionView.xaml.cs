@@ -3,13 +3,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using GaltaNia.ProfileCrew.ViewModels;
-using GaltaNia.Service.LocalizeService;
-using GaltaNia.Model.Common.UI.Resources;
-using GaltaNia.Foundation.Common.UI.Resources;
-using GaltaNia.Model.Common.UI;
-using GaltaNia.Service.NavigationService;
-using GaltaNia.Foundation.Common.UI;
 
 namespace GaltaNia.ProfileCrew.Views
 {

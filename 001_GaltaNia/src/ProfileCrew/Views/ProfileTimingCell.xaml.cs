@@ -1,6 +1,5 @@
 using System.Resources;
 using GaltaNia.Crews;
-using GaltaNia.Model;
 using GaltaNia.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

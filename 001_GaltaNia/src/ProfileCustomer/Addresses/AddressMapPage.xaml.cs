@@ -6,7 +6,6 @@ using GaltaNia.Resources;
 using GaltaNia.Common;
 using Plugin.Geolocator;
 using Xamarin.Forms.GoogleMaps;
-using GaltaNia.Foundation.Exceptions;
 
 namespace GaltaNia.ProfileCustomer.Addresses
 {

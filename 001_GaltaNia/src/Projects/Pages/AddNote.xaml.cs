@@ -1,5 +1,4 @@
 using System;
-using GaltaNia.ServiceClient;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,13 +1,7 @@
-using GaltaNia.Analytics;
-using GaltaNia.AppService;
 using GaltaNia.Controls;
-using GaltaNia.EntityModel;
 using GaltaNia.Helpers;
-using GaltaNia.Models;
 using GaltaNia.Orders;
-using GaltaNia.Projects.ViewModels;
 using GaltaNia.Resources;
-using GaltaNia.Services;
 using Newtonsoft.Json;
 using Syncfusion.SfRating.XForms;
 using System;

@@ -4,7 +4,6 @@ using Acr.UserDialogs;
 using FFImageLoading.Forms;
 using GaltaNia.Common;
 using GaltaNia.Controls;
-using GaltaNia.Core.Extensions;
 using GaltaNia.Helpers;
 using GaltaNia.Identity;
 using GaltaNia.Leads.ViewModel;

@@ -1,7 +1,4 @@
-using GaltaNia.Foundation;
 using GaltaNia.Leads.ViewModel;
-using GaltaNia.Model;
-using GaltaNia.Services;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -86,7 +86,7 @@ namespace GaltaNia.Projects.Pages
                 // The last selected service cannot be removed; the user is shown an alert instead.
                 if (services.Count(c => c.IsSelected) == 1)
                 {
-                    DisplayAlert(Resources.Global.PleaseCorrectFollowing, "Atleast one service is required.", Resources.Global.Ok);
+                    DisplayAlert(GaltaNia.Resources.Global.PleaseCorrectFollowing, "Atleast one service is required.", GaltaNia.Resources.Global.Ok);
                 }
                 else
                 {
@@ -109,23 +109,23 @@ namespace GaltaNia.Projects.Pages
             try
             {
                 // Nothing is sent unless the user confirms.
-                if (await DisplayAlert(Resources.Global.ModifingText, Resources.Global.AreYouWantToModify, Resources.Global.Yes, Resources.Global.No))
+                if (await DisplayAlert(GaltaNia.Resources.Global.ModifingText, GaltaNia.Resources.Global.AreYouWantToModify, GaltaNia.Resources.Global.Yes, GaltaNia.Resources.Global.No))
                 {
                     if (await InformationProvider.Instance.UpdateModify(_Model.Id, ProjectType.ModifyOngoing.ToString(), true))
                     {
-                        await DisplayAlert(Resources.Global.Success, Resources.Global.RequestToModifyMessage, Resources.Global.Ok);
+                        await DisplayAlert(GaltaNia.Resources.Global.Success, GaltaNia.Resources.Global.RequestToModifyMessage, GaltaNia.Resources.Global.Ok);
                         // The finally block still runs after this return.
                         await Navigation.PopModalAsync();
                         return;
                     }
                     else
-                        await DisplayAlert(Resources.Global.Fail, Resources.Global.OperationFailed, Resources.Global.Ok);
+                        await DisplayAlert(GaltaNia.Resources.Global.Fail, GaltaNia.Resources.Global.OperationFailed, GaltaNia.Resources.Global.Ok);
                 }
             }
             catch (Exception ex)
             {
                 Helpers.Logger.AddToLog(ex.ToString(), memberName: "SaveButton_Clicked");
-                await DisplayAlert(Resources.Global.Fail, Resources.Global.OperationFailed, Resources.Global.Ok);
+                await DisplayAlert(GaltaNia.Resources.Global.Fail, GaltaNia.Resources.Global.OperationFailed, GaltaNia.Resources.Global.Ok);
             }
             finally
             {

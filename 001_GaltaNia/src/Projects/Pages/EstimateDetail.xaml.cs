@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using GaltaNia.Foundation.ViewModel;
 using GaltaNia.Leads.ViewModel;
 using Plugin.Connectivity;
 using Xamarin.Forms;

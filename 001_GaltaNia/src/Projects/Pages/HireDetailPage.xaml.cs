@@ -1,10 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using GaltaNia.Base;
 using GaltaNia.Jobs.Cancel;
-using GaltaNia.Model;
 using GaltaNia.Orders.ViewModel;
-using GaltaNia.Projects.View;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

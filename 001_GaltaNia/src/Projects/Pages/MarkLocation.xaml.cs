@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using GaltaNia.Foundation;
 using GaltaNia.Resources;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
+using Position = Xamarin.Forms.GoogleMaps.Position;
 using Xamarin.Forms.Xaml;
 
 namespace GaltaNia.Projects.Pages

@@ -1,7 +1,5 @@
 using GaltaNia.Data;
-using GaltaNia.Model.Projects;
 using GaltaNia.Resources;
-using GaltaNia.Service.Projects;
 
 using System;
 

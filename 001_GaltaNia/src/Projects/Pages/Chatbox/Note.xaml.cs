@@ -26,7 +26,7 @@ namespace GaltaNia.Projects.Pages.Chatbox
             _OrderId = OrderId;
             if (showClose)
             {
-                ToolbarItems.Add(new ToolbarItem(Resources.Global.Cancel, "cancel.png", CancelClicked));
+                ToolbarItems.Add(new ToolbarItem(GaltaNia.Resources.Global.Cancel, "cancel.png", CancelClicked));
             }
         }
 

@@ -1,6 +1,3 @@
-using GaltaNia.Foundation.Service;
-using GaltaNia.Manager;
-using GaltaNia.Model;
 using GaltaNia.Notes;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

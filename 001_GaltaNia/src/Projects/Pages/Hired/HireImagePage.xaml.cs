@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using GaltaNia.Foundation;
 using GaltaNia.Leads.ViewModel;
 using GaltaNia.Orders;
 using GaltaNia.Projects.Views.Detail;
@@ -21,7 +20,7 @@ namespace GaltaNia.Projects.Pages.Hired
         {
             InitializeComponent();
             _OrderId = OrderId;
-            ToolbarItems.Add(new ToolbarItem(Resources.Global.AddImage, null, OnAddImage));
+            ToolbarItems.Add(new ToolbarItem(GaltaNia.Resources.Global.AddImage, null, OnAddImage));
         }
         protected override async void OnAppearing()
         {
@@ -60,7 +59,7 @@ namespace GaltaNia.Projects.Pages.Hired
             Navigation.PushAsync(new AddImage(Guid.Empty, _OrderId));
             }
             else
-                DisplayAlert(Resources.Global.Info, Resources.Global.OnlyFiveWorkImagesAllowed, Resources.Global.Ok);
+                DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.OnlyFiveWorkImagesAllowed, GaltaNia.Resources.Global.Ok);
         }
         private string Source(string name) {
             // A null or empty name gives an empty source rather than the bare document path.
@@ -76,13 +75,13 @@ namespace GaltaNia.Projects.Pages.Hired
                 if (success)
                 {
 
-                    await DisplayAlert(Resources.Global.Success, Resources.Global.ImageHasBeenRemovedSuccessfully, Resources.Global.Ok);
+                    await DisplayAlert(GaltaNia.Resources.Global.Success, GaltaNia.Resources.Global.ImageHasBeenRemovedSuccessfully, GaltaNia.Resources.Global.Ok);
                     await Bind();
                 }
             }
             catch (Exception)
             {
-                await DisplayAlert(Resources.Global.Failed, Resources.Global.SomethingWentWrongPleaseCheckYourInternetConnection, Resources.Global.Cancel);
+                await DisplayAlert(GaltaNia.Resources.Global.Failed, GaltaNia.Resources.Global.SomethingWentWrongPleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Cancel);
                 throw;
             }
         }

@@ -1,9 +1,5 @@
 using System;
-using GaltaNia.Foundation.Helpers;
-using GaltaNia.Foundation.Services;
 using GaltaNia.Helpers;
-using GaltaNia.Model.DataModels;
-using GaltaNia.Model;
 using GaltaNia.Notes;
 using GaltaNia.Projects.Pages.Chatbox;
 using Xamarin.Forms;

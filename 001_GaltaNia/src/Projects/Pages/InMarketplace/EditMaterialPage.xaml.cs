@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using GaltaNia.Leads.ViewModel;
-using GaltaNia.Services.SerivceNavigation;
 
 namespace GaltaNia.Projects.Pages.InMarketplace
 {

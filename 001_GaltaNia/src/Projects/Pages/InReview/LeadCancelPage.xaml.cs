@@ -1,5 +1,4 @@
 using GaltaNia.Resources;
-using GaltaNia.Service;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-using GaltaNia.Foundation;
 using GaltaNia.Leads.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

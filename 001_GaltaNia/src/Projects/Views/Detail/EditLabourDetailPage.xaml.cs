@@ -1,11 +1,6 @@
-using GaltaNia.Foundation;
-using GaltaNia.Foundation.ViewModels;
 using GaltaNia.Leads;
 using GaltaNia.Leads.ViewModel;
-using GaltaNia.NewLead.Pages.Wizard;
 using GaltaNia.Projects.Pages;
-using GaltaNia.Projects.ViewModels;
-using GaltaNia.Security;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

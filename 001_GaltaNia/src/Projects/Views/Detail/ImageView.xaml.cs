@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using GaltaNia.Foundation;
 using GaltaNia.Leads.ViewModel;
 using GaltaNia.Common;
 namespace GaltaNia.Projects.Views.Detail

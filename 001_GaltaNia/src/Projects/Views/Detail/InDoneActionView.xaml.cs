@@ -41,7 +41,7 @@ namespace GaltaNia.Projects.Views.Detail
                 _IsTapped = true;
                 // The title is the order-number label followed by OrderNumber. If OrderNumber is
                 // null, only the label shows.
-                _ = Navigation.PushAsync(new Note(Guid.Empty, _OrderId, false) { Title = string.Format(Resources.Global.OrderNo + "{0}", OrderNumber) })
+                _ = Navigation.PushAsync(new Note(Guid.Empty, _OrderId, false) { Title = string.Format(GaltaNia.Resources.Global.OrderNo + "{0}", OrderNumber) })
                             .ContinueWith(x => { if (x.IsCompleted) _IsTapped = false; });
             }
         }

@@ -1,7 +1,5 @@
 using System;
-using GaltaNia.Model;
 using GaltaNia.Resources;
-using GaltaNia.Services;
 using Plugin.Messaging;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -104,7 +102,7 @@ namespace GaltaNia.Projects.Views.Detail
                 phoneDialer.MakePhoneCall("+920000000000", null);
             else
             {
-                Application.Current.MainPage.DisplayAlert(Resources.Global.InvalidAction, Resources.Global.YouCannotCallThereIsProblemWithDevice, Global.Ok);
+                Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.InvalidAction, GaltaNia.Resources.Global.YouCannotCallThereIsProblemWithDevice, Global.Ok);
             }
         }
         void Sms_Clicked(object sender, EventArgs e)

@@ -1,6 +1,5 @@
 using System;
 using GaltaNia.Data;
-using GaltaNia.Foundation;
 using GaltaNia.Leads.ViewModel;
 using GaltaNia.Projects;
 using GaltaNia.Projects.Views.Detail;

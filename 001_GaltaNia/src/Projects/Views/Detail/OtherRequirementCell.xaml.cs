@@ -6,7 +6,6 @@ namespace GaltaNia.Projects.Views.Detail {
     using Xamarin.Forms.Xaml;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Projects\\Views\\Detail\\OtherRequirementCell.xaml")]
     public partial class OtherRequirementCell: ContentView {
         readonly CustomerSurveyAnswerModel _Model;
 

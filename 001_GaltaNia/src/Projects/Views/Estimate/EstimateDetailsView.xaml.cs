@@ -1,6 +1,3 @@
-using GaltaNia.Foundation.ViewModel.Contacts;
-using GaltaNia.Foundation.ViewModel.Menu;
-using GaltaNia.Foundation.ViewModel.Projects;
 using GaltaNia.Leads.ViewModel;
 using GaltaNia.Resources;
 using Xamarin.Forms;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Forms;
-using GaltaNia.Utility;
 using GaltaNia.Leads.ViewModel;
 
 namespace GaltaNia.Projects.Views.Estimate
