@@ -1,7 +1,6 @@
 using System;
 
 using Xamarin.Forms;
-using FFImageLoading;
 using GaltaNia.Data.Sqlite;
 using GaltaNia.Identity;
 using GaltaNia.Api;
@@ -24,6 +23,7 @@ namespace GaltaNia
 		public App ()
 		{
 			InitializeComponent ();
+            Registry.Register<SqliteConnectionProvider>();
             Registry.Register<ApiService>();
             Registry.Register<AuthenticationService>();
 			Registry.Register<XtsDbContext>();

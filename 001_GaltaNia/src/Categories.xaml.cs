@@ -1,4 +1,6 @@
 using System;
+using GaltaNia.Admin;
+using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -81,14 +83,14 @@ namespace GaltaNia
 
         private async void GetData()
         {
-            if (!Connectivity.IsConnected)
+            if (!CrossConnectivity.Current.IsConnected)
             {
                 await DisplayAlert(GaltaNia.Resources.Global.NoInternetConnection, GaltaNia.Resources.Global.ConnectToInternet, GaltaNia.Resources.Global.OK, GaltaNia.Resources.Global.Exit);
             }
             else
             {
-                var cat = await WellKnownServices.ProgramCategoryService.GetProgramCategories();
-                var categories = WellKnownServices.GaltaNiaRestService.ToObject<ProgramCategory[]>(cat);
+                // The categories come from the home data Explore syncs.
+                var categories = Registry.Get<IAdminService>().GetCategories();
                 BuildGrid(categories);
                 // Stored after the grid is built, so a language change during the fetch still sees
                 // null and skips the rebuild.

@@ -16,8 +16,8 @@ namespace GaltaNia
         public bool IsCrewContactTileClicked { get; set; }
         /// <summary>
         /// Page where the customer picks how to proceed: the crew tile opens EmergencyHireWizard,
-        /// the customer tile opens LeadWizard. Both wizards get the same sub-program and program
-        /// ids, passed in that order.
+        /// the customer tile opens LeadWizard. Both wizards get the same program and sub-program
+        /// ids.
         /// </summary>
         public ContactDecision(Guid subProgramId, Guid programId, bool showQuantityStep)
         {
@@ -47,22 +47,19 @@ namespace GaltaNia
             // restore opacity, so a tile stays dimmed after returning to this page.
             ContactCustomerTile.Opacity = 0.2;
             IsCustomerContactTileClicked = true;
-            // When the quantity step is shown, the wizard gets 3 and 0, otherwise 4 and 1. The
-            // crew wizard additionally always gets 5.
-            if (ShowQuantityStep)
-                await Navigation.PushAsync(new LeadWizard(SubProgramId, ProgramId, 3, 0, "", 1, null, null, "", "", "", "", null, false, -1, null));
-            else
-                await Navigation.PushAsync(new LeadWizard(SubProgramId, ProgramId, 4, 1, "", 0, null, null, "", "", "", "", null, false, -1, null));
+            // The lead wizard always has its quantity step; its pages are built before it starts.
+            var wizard = new LeadWizard(Navigation, ProgramId, SubProgramId);
+            await wizard.BuildWizardAsync();
+            await wizard.LaunchAsync(false);
         }
 
         async void CrewContactTileClicked(object sender, EventArgs e)
         {
             ContactCrewTile.Opacity = 0.2;
             IsCrewContactTileClicked = true;
-            if (ShowQuantityStep)
-                await Navigation.PushAsync(new EmergencyHire.EmergencyHireWizard(SubProgramId, ProgramId, 3, 0, 5, "", 1, null, null, "", "", "", "", null, false, -1, null));
-            else
-                await Navigation.PushAsync(new EmergencyHire.EmergencyHireWizard(SubProgramId, ProgramId, 4, 1, 5, "", 0, null, null, "", "", "", "", null, false, -1, null));
+            var wizard = new EmergencyHire.EmergencyHireWizard(Navigation, ProgramId, SubProgramId, ShowQuantityStep);
+            await wizard.BuildWizardAsync();
+            await wizard.LaunchAsync(false);
         }
 
         public virtual void CancelClicked()

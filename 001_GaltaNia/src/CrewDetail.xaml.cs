@@ -3,9 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Acr.UserDialogs;
 using FFImageLoading.Forms;
+using GaltaNia.Common;
 using GaltaNia.Crews;
 using GaltaNia.HireCrew;
 using GaltaNia.Helpers;
+using GaltaNia.Orders;
+using GaltaNia.ProfileCrew;
+using GaltaNia.ProfileCrew.Views;
 using Plugin.Messaging;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
@@ -70,7 +74,10 @@ namespace GaltaNia
         /// </summary>
         private async void BindData()
         {
-            this.CrewVm = await new CrewManager().GetCrewDetail(this.CrewId);
+            var crewService = Registry.Get<ICrewService>();
+            this.CrewVm = await crewService.GetCrewsById(this.CrewId, this.SubProgramId);
+            this.BindingContext = this.CrewVm;
+            await crewService.UpdateCrewView(this.CrewId);
 
             // Source gives an empty string for a missing path. That leaves the header image blank.
             this.CrewImage.Source = Source(this.CrewVm.ProfileImagePath);
@@ -181,16 +188,15 @@ namespace GaltaNia
                                 return;
                             }
 
-                            // This searches all skills, not just the tapped one. Any matching name
-                            // opens the job page with the page's own SubProgramId, not the chosen
-                            // item's id.
+                            // This searches all skills, not just the tapped one. The matching name
+                            // opens the hire wizard for the chosen sub-program.
                             foreach (var crewPrograms in this.CrewVm.ProfessionAndSkills)
                             {
                                 foreach (var item in crewPrograms.RelatedSubPrograms)
                                 {
                                     if (item.Name == result)
                                     {
-                                        await Navigation.PushAsync(new CrewJobActivity(this.SubProgramId, this.CrewVm));
+                                        new HireCrewWizard(this.Navigation, this.CrewId, item.Id).Launch(true);
                                         return;
                                     }
                                 }
@@ -208,23 +214,17 @@ namespace GaltaNia
 
             this.UpdateReviews(this.CrewVm);
 
-            // The catalogue services for the current sub-program are kept only when the crew lists
-            // the same ItemId with a rate unit set.
-            Services.ServicesModel servicesModel = new Services.ServicesModel();
-            var tmpServices = servicesModel.GetBySubProgramId(this.SubProgramId);
+            // The catalogue services for the current sub-program are kept only when the crew has
+            // a rate for the same service.
+            var tmpServices = await Registry.Get<IOrderService>().GetSubprogramServices(this.SubProgramId);
 
-            var alrdyGetServices = new List<ServicesItemModel>();
+            var alrdyGetServices = new List<ServiceModel>();
 
             if (tmpServices != null)
             {
-                var _services = new List<ServicesItemModel>();
-                foreach (var tmpService in tmpServices)
-                {
-                    _services.AddRange(tmpService.ServicesItems.Where(x => this.CrewVm.Services != null && this.CrewVm.Services.Where(s => s.ItemId == x.ItemId && s.RateUnitId.HasValue).Any()));
-                }
+                var _services = new List<ServiceModel>();
+                _services.AddRange(tmpServices.Where(x => this.CrewVm.CrewServices != null && this.CrewVm.CrewServices.Where(s => s.ServiceId == x.Id).Any()));
 
-                // A catalogue item that appears under several service groups is added once per
-                // group. Its tile then appears more than once.
                 if (this.CrewVm != null && _services.Count > 0)
                 {
                     ServiceParentStack.IsVisible = true;
@@ -249,7 +249,7 @@ namespace GaltaNia
 
                     Label count = new Label
                     {
-                        Text = row.ItemName,
+                        Text = row.Name,
                         TextColor = Color.White,
                         Font = Font.SystemFontOfSize(14),
                     };
@@ -264,13 +264,13 @@ namespace GaltaNia
                     TapGestureRecognizer tap = new TapGestureRecognizer();
                     tap.Tapped += (s, e) =>
                         {
-                            // The tile is looked up again by ItemId. FirstOrDefault gives null if
+                            // The tile is looked up again by its id. FirstOrDefault gives null if
                             // the crew has no entry, and then the tap does nothing.
-                            var services = this.CrewVm.Services.Where(x => x.ItemId == row.ItemId);
+                            var services = this.CrewVm.CrewServices.Where(x => x.ServiceId == row.Id);
                             var service = services != null ? services.FirstOrDefault() : null;
                             if (service != null)
                             {
-                                Navigation.PushAsync(new ServiceDetail(service));
+                                Navigation.PushAsync(new ContentPage { Title = service.Name, Content = new ProfileRateCell(new CrewServiceModel { Name = service.Name, Rate = (decimal)service.Rate, Unit = service.Unit }) });
                             }
                         };
                     stackItem.GestureRecognizers.Add(tap);
@@ -283,15 +283,14 @@ namespace GaltaNia
                 ServiceParentStack.IsVisible = false;
             }
 
-            // Each portfolio entry is matched to an external image by Id. If there is no match,
-            // portfolioImage is null and reading PhotoPath throws.
+            // Each portfolio entry carries its own photo.
             if (this.CrewVm.Portfolio != null && this.CrewVm.Portfolio.Count > 0)
             {
                 PhotosParentStack.IsVisible = true;
 
                 foreach (var row in this.CrewVm.Portfolio)
                 {
-                    var portfolioImage = this.CrewVm.BusinessExternalImages.FirstOrDefault(x => x.Id == row.Id);
+                    var portfolioImage = row;
 
                     // The image is shown as a circle and cached for two days. no_photo.jpg is
                     // shown while it loads, on error, and when there is no source.
@@ -331,7 +330,7 @@ namespace GaltaNia
                     TapGestureRecognizer tap = new TapGestureRecognizer();
                     tap.Tapped += (s, e) =>
                         {
-                            Navigation.PushAsync(new ImageViewer(portfolioImage));
+                            Navigation.PushModalAsync(new NavigationPage(new ImageViewPage(Source(portfolioImage.PhotoPath), row.Description)));
                         };
                     stackItem.GestureRecognizers.Add(tap);
 
@@ -365,7 +364,7 @@ namespace GaltaNia
                         {
                             // The lambda captures the loop variable. A foreach variable is new on
                             // each pass in C# 5 and later, so each row opens its own helper.
-                            this.Navigation.PushAsync(new HelperProfile(item));
+                            this.Navigation.PushModalAsync(new CrewProfilePopup(item.Id, this.SubProgramId));
                         })
                     });
 
@@ -382,7 +381,7 @@ namespace GaltaNia
                     {
                         Command = new Command(() =>
                         {
-                            this.Navigation.PushAsync(new HelperProfile(item));
+                            this.Navigation.PushModalAsync(new CrewProfilePopup(item.Id, this.SubProgramId));
                         })
                     });
 
@@ -392,7 +391,7 @@ namespace GaltaNia
                         Font = Font.SystemFontOfSize(NamedSize.Default),
                         FontSize = 12.0,
                         TextColor = Color.Black,
-                        Style = (Style)Application.Current.Resources["Secondary"],
+                        Style = Application.Current.Resources["Secondary"] as Style,
                     };
 
                     var aggregateRating = 0.0;
@@ -493,12 +492,12 @@ namespace GaltaNia
         {
             // The "No reviews" placeholder is removed only when there is at least one rating.
             // Otherwise it stays in place.
-            if (crew.JobRatings.Count > 0)
+            if (crew.Ratings.Count > 0)
             {
                 ReviewsView.Children.Clear();
             }
 
-            foreach (var item in crew.JobRatings)
+            foreach (var item in crew.Ratings)
             {
                 var reviewItem = new Review()
                 {

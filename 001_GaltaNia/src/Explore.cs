@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using GaltaNia.Admin;
 using GaltaNia.Controls;
-using GaltaNia.EmergencyHire;
 using GaltaNia.Projects;
 using Plugin.AzurePushNotification.Abstractions;
 using Xamarin.Forms;
@@ -112,19 +111,19 @@ namespace GaltaNia
 		}
 
 		/// <summary>
-		/// Async void: exceptions from login or the service calls are not observed by the caller.
-		/// The home page and categories are fetched only after login succeeds; a failed login
-		/// leaves both sections empty.
+		/// Async void: exceptions from the sync or the service calls are not observed by the caller.
+		/// The home page and categories are read only after the home data has synced; a failed
+		/// sync leaves both sections empty.
 		/// </summary>
 		async void GetData()
 		{
-			var _AdminService = ServiceProvider.GetAdminService();
-			var loginResult = await _AdminService.UserLogin();
+			var _AdminService = Registry.Get<IAdminService>();
+			var loginResult = await _AdminService.SyncMobileHomeData();
 			if (loginResult)
 			{
-				_Data = await _AdminService.GetMobileHomePage();
+				_Data = _AdminService.GetMobileHomeData();
 				TransformData(_Data);
-				_Categories = await _AdminService.GetMobileProgramCategories();
+				_Categories = _AdminService.GetCategories();
 				// Categories are rendered after the featured groups, so the groups may appear
 				// first.
 				TransformCategories(_Categories);
@@ -316,11 +315,10 @@ namespace GaltaNia
 				return string.Empty;
 		}
 
-		// Quick hires
+		// Quick hire or a lead for estimates: the customer chooses on ContactDecision.
 		private async Task ContactDecisionAsync(Guid subProgramId, Guid programId, Boolean showQuantityStep)
 		{
-			var wizzardPage = new EmergencyHireWizard(subProgramId, programId, showQuantityStep);
-			await Navigation.PushAsync(wizzardPage);
+			await Navigation.PushModalAsync(new NavigationPage(new ContactDecision(subProgramId, programId, showQuantityStep)));
 		}
 
 		private void NotificationOpened(PushNotificationHandler handler, AzurePushNotificationResponseEventArgs args)

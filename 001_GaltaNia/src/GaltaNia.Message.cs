@@ -1,6 +1,8 @@
 using System;
 using System.Threading.Tasks;
+using GaltaNia.Identity;
 using GaltaNia.Notes;
+using GaltaNia.Orders;
 using GaltaNia.Projects.Pages.Chatbox;
 using Xamarin.Forms;
 
@@ -53,7 +55,7 @@ public partial class Message : global::Xamarin.Forms.ContentPage
     {
       base.OnAppearing ();
       // Pages shown before sign-in skip loading, leaving the markup's initial layout in place.
-      if (App.UserId != null && App.UserId != Guid.Empty) {
+      if (LoggedInUser.Id != Guid.Empty) {
         await Bind();
       }
 
@@ -69,9 +71,9 @@ public partial class Message : global::Xamarin.Forms.ContentPage
     /// Binds this instance.
     /// </summary>
     private async Task Bind() {
-      if (App.UserId != null && App.UserId != Guid.Empty)
+      if (LoggedInUser.Id != Guid.Empty)
       {
-        var data = await Utils.GetMessageData();
+        var data = await Registry.Get<IOrderService>().GetMessagesByOrder();
         // Only a null result shows the empty state; an empty collection still shows the list with
         // no rows.
         if (data != null) {

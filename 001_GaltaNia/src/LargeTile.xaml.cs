@@ -73,9 +73,9 @@ namespace GaltaNia
 		/// </summary>
 		void TileClicked(object sender, EventArgs e)
 		{
-			ScaleTo(0.9, 100).ContinueWith((c) =>
+			this.ScaleTo(0.9, 100).ContinueWith((c) =>
 			{
-				ScaleTo(1, 100);
+				this.ScaleTo(1, 100);
 				return true;
 			}).ContinueWith((c)=> {
 				// OnTapped takes precedence; ProgramCode is only checked when no handler is set.

@@ -29,16 +29,14 @@ namespace GaltaNia
         /// </summary>
         async void BindData()
         {
-            var Crews = await CrewService.Get(
-                CrewServiceParameterModel.Build(new[] { this.SubProgramId }));
+            var Crews = await Registry.Get<ICrewService>().GetCrewsByProgram(this.SubProgramId);
             foreach(var crew in Crews)
             {
-                // Totals the ratings of rated jobs only; a crew with no rated jobs gets 0.
-                crew.Review = crew.Jobs
-                    .Where(x => x.EmployeeRating.HasValue)
-                    .Sum(x => x.EmployeeRating);
+                // Counts the rated jobs only; a crew with no rated jobs gets 0.
+                crew.Review = crew.Ratings
+                    .Count(x => x.EmployeeRating.HasValue);
 
-                var EmployeeReviews = crew.Jobs
+                var EmployeeReviews = crew.Ratings
                     .Where(x => !string.IsNullOrEmpty(x.EmployeeReview))
                     .Select(x => new JobRatingModel
                     {

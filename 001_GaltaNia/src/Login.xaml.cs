@@ -90,12 +90,9 @@ namespace GaltaNia
                 // changing any state.
                 if (response.Status == FacebookActionStatus.Completed)
                 {
-                    OverlayDialogLoader.Show(GaltaNia.Resources.Global.LoadingAlertMessage);
+                    this.ShowLoading(GaltaNia.Resources.Global.LoadingAlertMessage);
 
                     var accessToken = CrossFacebookClient.Current.ActiveToken;
-
-                    //save the active token
-                    GaltaNia.Device.ApplicationConstants.FBTOKEN = accessToken;
 
                     //get the profile information of user
                     await CrossFacebookClient.Current.RequestUserDataAsync(new string[] { "email", "first_name", "last_name" },
@@ -106,7 +103,7 @@ namespace GaltaNia
                                 {
                                     // The continuation may run off the UI thread, so the loader is
                                     // hidden through the main thread.
-                                    hideLoaderDialog();
+                                    this.HideLoading();
                                 });
 
 
@@ -124,18 +121,13 @@ namespace GaltaNia
                     {
                         // Shown again because the continuation above has already hidden the first
                         // loader.
-                        GaltaNia.Controls.OverlayDialogLoader.Show(GaltaNia.Resources.Global.LoadingAlertMessage);
+                        this.ShowLoading(GaltaNia.Resources.Global.LoadingAlertMessage);
 
                         GaltaNia.Identity.SignInStatus status;
 
-                        // A null or empty stored token is sent as null rather than as an empty
-                        // string.
-                        if (string.IsNullOrEmpty(GaltaNia.Device.ApplicationConstants.FBTOKEN))
-                            status = await Registry.Get<GaltaNia.Identity.IAuthenticationService>().ExternalLoginWithFacebook(facebookProfile, null);
-                        else
-                            status = await Registry.Get<GaltaNia.Identity.IAuthenticationService>().ExternalLoginWithFacebook(facebookProfile,
-                                                    GaltaNia.Device.ApplicationConstants.FBTOKEN);
-                        hideLoaderDialog();
+                        // A Facebook account signs in with its e-mail and no password.
+                        status = await Registry.Get<GaltaNia.Identity.IAuthenticationService>().LoginAsync(facebookProfile?.Email, string.Empty, "facebook");
+                        this.HideLoading();
 
                         if (status == GaltaNia.Identity.SignInStatus.Success)
                         {
@@ -144,7 +136,7 @@ namespace GaltaNia
 
                             NavigationPage np;
 
-                            np = new NavigationPage(new Views.EventsAroundMeNewView());
+                            np = new NavigationPage(new Main());
 
                             // Replacing MainPage drops this page from the stack, so Back cannot
                             // return to sign-in.
@@ -153,20 +145,23 @@ namespace GaltaNia
                         }
                         else
                         {
-                            await CKAlert.FailureMessage(GaltaNia.Resources.Global.ProfileNotCondpletedErrorMessage);
+                            await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.ProfileNotCondpletedErrorMessage, GaltaNia.Resources.Global.Ok);
+                            // The profile is completed in the Facebook sign-up wizard, which
+                            // starts from what Facebook gave.
+                            new AccountSignup.Facebook.FacebookSignUpWizard(Navigation, new SignUpModel { FirstName = facebookProfile?.FirstName, LastName = facebookProfile?.LastName, Email = facebookProfile?.Email, AccessToken = accessToken }).Launch(true);
                         }
                     }
                     catch (System.Exception ex)
                     {
 
 
-                        hideLoaderDialog();
-                        GaltaNia.Controls.CKAlert.FailureMessage(GaltaNia.Resources.Global.ErrorException + ex.Message);
+                        this.HideLoading();
+                        DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.ErrorException + ex.Message, GaltaNia.Resources.Global.Ok);
                     }
 
                     // Runs after success, failure and the catch, so the loader is closed on every
                     // path once the Facebook login has completed.
-                    hideLoaderDialog();
+                    this.HideLoading();
                 }
             }
         }
@@ -231,17 +226,17 @@ namespace GaltaNia
 			try
 			{
 
-				OverlayDialogLoader.Show(GaltaNia.Resources.Global.LoadingAlertMessage);
+				this.ShowLoading(GaltaNia.Resources.Global.LoadingAlertMessage);
 
 				GaltaNia.Identity.SignInStatus status;
 
 				// The entry texts are passed exactly as typed, with no trimming or empty check
 				// here.
-				status = await Registry.Get<GaltaNia.Identity.IAuthenticationService>().LoginUser(EmailEntry.Text, PasswordEntry.Text);
+				status = await Registry.Get<GaltaNia.Identity.IAuthenticationService>().LoginAsync(EmailEntry.Text, PasswordEntry.Text, string.Empty);
 
 				// Hidden before the result is handled so the loader never stays over the alert or
 				// the next page.
-				hideLoaderDialog();
+				this.HideLoading();
 
 				if (status == GaltaNia.Identity.SignInStatus.Success)
 				{
@@ -250,7 +245,7 @@ namespace GaltaNia
 
 					NavigationPage np;
 
-					np = new NavigationPage(new Views.EventsAroundMeNewView());
+					np = new NavigationPage(new Main());
 
 					Application.Current.MainPage = np;
 
@@ -260,18 +255,18 @@ namespace GaltaNia
 				{
 
                     // Both languages currently get the same message text.
-                    if (GaltaNia.Resources.CultureResources.Language == "he-IL")
-                        await CKAlert.FailureMessage(GaltaNia.Resources.Global.InvalidLogin + " " + GaltaNia.Resources.Global.SignUpNowLabel);
+                    if (GaltaNia.Resources.Language.IsUrdu())
+                        await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.InvalidLogin + " " + GaltaNia.Resources.Global.SignUpNowLabel, GaltaNia.Resources.Global.Ok);
                     else
-                        await CKAlert.FailureMessage(GaltaNia.Resources.Global.InvalidLogin + " " + GaltaNia.Resources.Global.SignUpNowLabel);
+                        await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.InvalidLogin + " " + GaltaNia.Resources.Global.SignUpNowLabel, GaltaNia.Resources.Global.Ok);
 				}
 			}
 			catch (System.Exception ex)
 			{
-				hideLoaderDialog();
+				this.HideLoading();
 				// Both messages are joined with a space, so "Error" and "timeout" become "Error
 				// timeout".
-				GaltaNia.Controls.CKAlert.FailureMessage(GaltaNia.Resources.Global.ErrorException + " " + ex.Message);
+				DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.ErrorException + " " + ex.Message, GaltaNia.Resources.Global.Ok);
 			}
 		}
 

@@ -8,7 +8,7 @@ namespace GaltaNia
         {
             // This is an Android-only setting that moves the tab bar to the bottom; other
             // platforms ignore it.
-            On<Xamarin.Forms.PlatformConfiguration.Android>().SetToolbarPlacement(Xamarin.Forms.PlatformConfiguration.AndroidSpecific.ToolbarPlacement.Bottom);
+            Xamarin.Forms.PlatformConfiguration.AndroidSpecific.TabbedPage.SetToolbarPlacement(On<Xamarin.Forms.PlatformConfiguration.Android>(), Xamarin.Forms.PlatformConfiguration.AndroidSpecific.ToolbarPlacement.Bottom);
 
             
             // The cast throws if the "BarBackgroundColor" resource is missing or is not a Color.
@@ -26,7 +26,7 @@ namespace GaltaNia
                 // The Projects tab gets no Title, so it shows only its icon unless the page sets
                 // one itself.
                 Padding = 0;                 
-                Project.Explore mExplore = new Project.Explore()
+                Explore mExplore = new Explore()
                 {
                     Icon = "explore.png",
                     Title = GaltaNia.Resources.Global.Explore
@@ -59,7 +59,7 @@ namespace GaltaNia
                     Title = "GaltaNia";
                 }
                 Padding = 0;
-                base.Children.Add(new Info.NoInternet()
+                base.Children.Add(new NoInternet()
                 {
                     Icon = "profile_support_active.png",
                     Title = "No Internet",

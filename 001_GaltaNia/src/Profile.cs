@@ -1,5 +1,6 @@
 using Acr.UserDialogs;
 using FFImageLoading.Work;
+using GaltaNia.Customer;
 using GaltaNia.Helpers;
 using GaltaNia.Identity;
 using GaltaNia.ProfileCustomer;
@@ -117,7 +118,7 @@ namespace GaltaNia
             user = null;
             try
             {
-                user = await Registry.Get<IUserProfileService>().GetSingleProfileAsync(LoggedInUser.Id, "");
+                user = await Registry.Get<IUserProfileService>().GetUser();
             }
             catch
             {
@@ -138,14 +139,13 @@ namespace GaltaNia
 
             // This call is not inside the try block, so a failure here propagates out of async
             // void OnAppearing.
-            int reviewCount = await Registry.Get<ICustomerReviewService>().GetReviewsCustomerCountAsync(LoggedInUser.Id);
+            int reviewCount = (await Registry.Get<ICustomerService>().GetCustomerReviews(LoggedInUser.CustomerId)).Count;
 
-            // Integer division when ReviewPoint is an integer type truncates the average (e.g. 14
-            // points over 4 reviews gives 3, not 3.5); a zero count shows an empty rating instead
-            // of dividing by zero.
-            SfRating.Value = reviewCount == 0 ? 0 : LoggedInUser.ReviewPoint / reviewCount;
+            // The rating LoggedInUser holds is already the average; a zero count shows an empty
+            // rating.
+            SfRating.Value = reviewCount == 0 ? 0 : SafeConvert.ToDouble(LoggedInUser.Rating) ?? 0;
             TotalReviewsLabel.Text = string.Format("({0}) " + Global.Reviews, reviewCount);
-            NameLabel.Text = LoggedInUser.FullName;
+            NameLabel.Text = LoggedInUser.FirstName + " " + LoggedInUser.LastName;
 
 
             // Return routing after a child page closes: an address edit reopens the Addresses tab,
@@ -275,14 +275,10 @@ namespace GaltaNia
                 if (file == null)
                     return;
 
-                // A fresh id is passed with each profile fetch so the request after the upload
-                // differs from earlier ones.
-                string UUID = CommonHelper.GenerateUniqueId();
-
                 user = null;
                 try
                 {
-                    user = await new UserProfileService().GetSingleProfileAsync(LoggedInUser.Id, UUID);
+                    user = await new UserProfileService().GetUser();
                 }
                 catch
                 {
@@ -297,14 +293,16 @@ namespace GaltaNia
 
                 // The camera stream is not disposed here, unlike the gallery stream in
                 // OpenGallery.
-                var result = await new UserProfileService().UpdatePictureAsync(file.GetStream(), user.Id, fileName + ".jpg");
+                // The stored name starts with the user's id, so each user has one picture file.
+                await new UserProfileService().UploadProfileToServer(user.Id + fileName + ".jpg", file.GetStream());
+                var result = await new UserProfileService().UploadUserPicture(user.Id + fileName + ".jpg");
 
 
-                if (result.IsSuccess)
+                if (result)
                 {
                     // Refetched after the upload to get the new picture reference; this call is
                     // not in a try block.
-                    user = await new UserProfileService().GetSingleProfileAsync(LoggedInUser.Id, UUID);
+                    user = await new UserProfileService().GetUser();
 
                     LoggedInUser.ProfilePicture = user.ProfilePicture;
 
@@ -315,7 +313,7 @@ namespace GaltaNia
                 }
                 else
                 {
-                    await DisplayAlert(null, result.Message, Global.Ok);
+                    await DisplayAlert(null, Global.ErrorSavingData, Global.Ok);
                 }
             }
 
@@ -338,12 +336,10 @@ namespace GaltaNia
                 if (photo == null)
                     return;
 
-                string UUID = CommonHelper.GenerateUniqueId();
-
                 user = null;
                 try
                 {
-                    user = await new UserProfileService().GetSingleProfileAsync(LoggedInUser.Id, UUID);
+                    user = await new UserProfileService().GetUser();
                 }
                 catch
                 {
@@ -358,11 +354,12 @@ namespace GaltaNia
                 // The stream stays open until the upload and the refetch have both finished.
                 using (var input = photo.GetStream())
                 {
-                    var result = await new UserProfileService().UpdatePictureAsync(input, user.Id, fileName + ".jpg");
+                    await new UserProfileService().UploadProfileToServer(user.Id + fileName + ".jpg", input);
+                    var result = await new UserProfileService().UploadUserPicture(user.Id + fileName + ".jpg");
 
-                    if (result.IsSuccess)
+                    if (result)
                     {
-                        user = await new UserProfileService().GetSingleProfileAsync(LoggedInUser.Id, UUID);
+                        user = await new UserProfileService().GetUser();
 
                         LoggedInUser.ProfilePicture = user.ProfilePicture;
                         ProfileImage.Source = CommonHelper.ProfileSource(user.ProfilePicture);
@@ -371,7 +368,7 @@ namespace GaltaNia
                     }
                     else
                     {
-                        await DisplayAlert(null, result.Message, Global.Ok);
+                        await DisplayAlert(null, Global.ErrorSavingData, Global.Ok);
                     }
                 }
             }
@@ -458,7 +455,7 @@ namespace GaltaNia
             txtHelp.TextColor = Color.Black;
 
             StackBody.Children.Clear();
-            StackBody.Children.Add(new ProfileCustomerDetails(StackBody, this));
+            StackBody.Children.Add(new EditProfileView(user));
         }
 
         void btnAddress_Clicked(object sender, EventArgs args)

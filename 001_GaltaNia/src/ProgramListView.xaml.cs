@@ -63,13 +63,12 @@ namespace GaltaNia
         void SearchEntry_TextChanged(object sender, TextChangedEventArgs e) => this.ResultsListView.ItemsSource = SearchDataSource(e.NewTextValue);
 
         /// <summary>
-        /// Matches a group when any participant's ParticipantN1 and ParticipantN2, joined with no
-        /// space, contain the term ignoring case, so a search spanning both parts must omit the
-        /// space. An empty term matches every group that has a participant. Groups are kept or
-        /// dropped whole, never trimmed to the matching entries.
+        /// Matches a group when any of its sub-programs' names contains the term ignoring case. An
+        /// empty term matches every group that has a sub-program. Groups are kept or dropped
+        /// whole, never trimmed to the matching entries.
         /// </summary>
         GroupedSubProgramModel[] SearchDataSource(string searchTerm) => (from dataGroup in DataSource
-                                                                         where dataGroup.Participants.Any(c => (c.ParticipantN1 + c.ParticipantN2).ToLowerInvariant().Contains(searchTerm.ToLowerInvariant()))
+                                                                         where dataGroup.Any(c => c.Name.ToLowerInvariant().Contains(searchTerm.ToLowerInvariant()))
                                                                          select dataGroup).ToArray();
     }
 }

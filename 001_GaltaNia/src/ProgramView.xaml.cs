@@ -5,7 +5,6 @@ namespace GaltaNia
     using System.Linq;
     using System.Threading.Tasks;
     using GaltaNia.Admin;
-    using GaltaNia.EmergencyHire;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -248,16 +247,9 @@ namespace GaltaNia
         async Task ContactDecisionAsync(Guid subProgramId, Guid programId, bool showQuantityStep)
         {
             // This repeats the guard so any other caller of this method also blocks a second tap
-            // while the wizard page is being pushed.
+            // while the choice page is being pushed.
             IsOnSubProgramSelected = true;
-            var wizard = EmergencyHireWizard.Create(subProgramId, programId, showQuantityStep);
-
-            // App-wide hire state is set before the push. The wizard's first step can then read
-            // App.EmergencyHire as soon as it is shown.
-            App.EmergencyHire.IsEmergencyHireOn = true;
-
-            App.EmergencyHire.Wizard = wizard;
-            await Navigation.PushAsync(wizard.CurrentStep);
+            await Navigation.PushModalAsync(new NavigationPage(new ContactDecision(subProgramId, programId, showQuantityStep)));
         }
 
         private async void MainScroll_Scrolled(object sender, ScrolledEventArgs e)

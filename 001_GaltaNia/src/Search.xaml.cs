@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
-using GaltaNia.EmergencyHire;
 
 namespace GaltaNia
 {
@@ -92,60 +91,9 @@ namespace GaltaNia
 
         private async Task ContactDecisionAsync(Guid subProgramId, Guid programId, bool showQuantityStep)
         {
-            // Tapped a Community Service Listing , launch Emergency Hire Wizard
-            var wizard = new EmergencyHireWizard(Navigation, subProgramId, programId);
-
-            if (showQuantityStep)
-            {
-                // Not awaited, so this method returns before the wizard launches.
-                Device.BeginInvokeOnMainThread(async () =>
-                {
-                    await wizard.LaunchAsync(true);
-                });
-            }
-            else
-            {
-
-
-                var dialogQuantity = Acr.UserDialogs.UserDialogs.Instance.ConfirmAsync(new Acr.UserDialogs.ConfirmConfig
-                {
-                    Message = wizard.CurrentWizardStep.CurrentQuestion.QuestionText,
-                    OkText = GaltaNia.Resources.Global.Yes,
-                    CancelText = GaltaNia.Resources.Global.No
-                });
-
-                var ok = await dialogQuantity;
-                if (ok)
-                {
-                  // ok is always true here, so the saved answer is the string "True".
-                  var r = wizard.SaveResponse(ok.ToString());
-                  if (r.Status == NextWizardStepStatus.Next)
-                  {
-                      await wizard.LaunchAsync(isQuestionPreloaded:true);
-                  }
-                  else
-                  {
-                      await Navigation.PopModalAsync();
-                  }                    
-                }
-                else
-                {
-                    // A No answer saves nothing; a second No keeps the user on this page.
-                    var dialogConfirm = Acr.UserDialogs.UserDialogs.Instance.ConfirmAsync(new Acr.UserDialogs.ConfirmConfig
-                    {
-                        Message = GaltaNia.Resources.Global.AreYouSureYouWantToExitTheProcessQuestionMark,
-                        OkText = GaltaNia.Resources.Global.Yes,
-                        CancelText = GaltaNia.Resources.Global.No
-                    });
-
-                    var b = await dialogConfirm;
-                    if (b)
-                    {
-                        await Navigation.PopModalAsync();
-                    }
-                }
-            }
-
+            // Tapped a Community Service Listing, let the customer choose between a quick hire and
+            // a lead for estimates
+            await Navigation.PushModalAsync(new Xamarin.Forms.NavigationPage(new ContactDecision(subProgramId, programId, showQuantityStep)));
         }
     }
 }

@@ -1,4 +1,3 @@
-using FFImageLoading;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -11,6 +11,10 @@ namespace GaltaNia
 
         public string Name { get; set; }
         public Guid? CityId { get; set; }
+        /// <summary>
+        /// Shown under the name in the area search, which also matches on it.
+        /// </summary>
+        public string Description { get; set; }
 
     }
 }

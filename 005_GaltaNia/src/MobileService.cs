@@ -97,7 +97,7 @@ namespace GaltaNia
                 existingAddress.Country = address.Country;
                 existingAddress.Zip = address.Zip;
                 existingAddress.Area = address.Area;
-
+                context.Update(existingAddress);
             }
             else
             {

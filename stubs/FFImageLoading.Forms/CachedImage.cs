@@ -4,14 +4,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 
-namespace FFImageLoading
-{
-    // The app imports this namespace without using anything from it; a namespace needs one public type.
-    public static class ImageService
-    {
-    }
-}
-
 namespace FFImageLoading.Cache
 {
     public enum CacheType { None }

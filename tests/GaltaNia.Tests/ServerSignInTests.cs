@@ -1,5 +1,4 @@
 using GaltaNia.Identity;
-using Plugin.Connectivity;
 using Xunit;
 
 namespace GaltaNia.Tests
@@ -9,7 +8,6 @@ namespace GaltaNia.Tests
         public ServerSignInTests()
         {
             Platform.Start();
-            CrossConnectivity.Current.IsConnected = true;
         }
 
         static SignInStatus SignIn(string password)

@@ -9,7 +9,7 @@ using Xamarin.Forms;
 namespace GaltaNia.AccountSignup
 {
     /// <summary>
-    /// The last sign-up step, which signs the new user in with the entered username and PIN when
+    /// The last sign-up step, which signs the new user in with the entered e-mail and password when
     /// Finish or hardware back is pressed.
     /// </summary>
     class FinishPage : StepPageBase, IWizardPage
@@ -132,35 +132,19 @@ namespace GaltaNia.AccountSignup
         }
         async Task Login()
         {
-            EntriesModel model = BindingContext as EntriesModel;
-            var signInMgr = new SignInManager(model.Username, model.BasicData.Pin);
+            SignUpModel model = BindingContext as SignUpModel;
             try
             {
-                var result = await signInMgr.SignIn();
+                var result = await Registry.Get<IAuthenticationService>().LoginAsync(model.Email, model.Password, string.Empty);
                 switch (result)
                 {
                     case SignInStatus.Success:
-                        // Application state is reset and rebuilt before the root page is compared
-                        // and replaced.
-                        App.AvatarHasBeenLoaded = false;   
-                        App.InitData();
-
-                        App.IsAuthorized = true;
-                        App.MenuMasterPage = new MenuMasterPage();
-                        App.RootModalPage = new BaseModalPage(App.MenuMasterPage, App.MenuPage);
-                      
-
-                        // The root modal page was just rebuilt above, so this check always passes
-                        // and a second BaseModalPage is created and set as the main page.
-                        if (Application.Current.MainPage != App.RootModalPage)
-                        {
-                            App.RootModalPage = new BaseModalPage(App.MenuMasterPage, App.MenuPage);
-                            Application.Current.MainPage = App.RootModalPage;
-                        }
-
+                        // The wizard closes and the signed-in user starts on Main, so Back cannot
+                        // return to sign-up.
                         await Navigation.PopModalAsync();
+                        Application.Current.MainPage = new NavigationPage(new Main());
                         break;
-                    case SignInStatus.NoNetwork:
+                    case SignInStatus.Error:
                         await DisplayAlert(Global.Error, Global.NoNetworkErrorMessage, Global.Ok);
                         break;
                     case SignInStatus.Failed:

@@ -91,8 +91,9 @@ namespace GaltaNia.AccountSignup
             ResendTry = ResendTry + 1;
 
             var signUpModel = this.BindingContext as SignUpModel;
-            GaltaNia.Messaging.Sms.SmsResponse smsResponse = await SmsManager.Instance.SendSmsAsync(Device.RuntimePlatform, FixNumberForSendingSms(signUpModel.MobileNumber), signUpModel.SmsVerificationCode);
-            if (smsResponse == SmsResponse.Success)
+            GaltaNia.Messaging.Sms.SmsResponse smsResponse = await Registry.SmsSender().SendSms(FixNumberForSendingSms(signUpModel.MobileNumber), signUpModel.SmsVerificationCode.ToString());
+            // No response at all means the SMS service could not be reached.
+            if (smsResponse != null && smsResponse.IsSuccess)
             {
                 if (ResendTry < 2)
                 {
@@ -107,7 +108,7 @@ namespace GaltaNia.AccountSignup
                     await DisplayAlert(GaltaNia.Resources.Global.AlertTitleError, GaltaNia.Resources.Global.GetInTouch, GaltaNia.Resources.Global.Ok);
                 }
             }
-            else if (smsResponse == SmsResponse.Error)
+            else if (smsResponse != null)
             {
                 if (ResendTry < 2)
                 {

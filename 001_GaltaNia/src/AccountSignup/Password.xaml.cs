@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Acr.UserDialogs;
 using GaltaNia.Common;
+using GaltaNia.Identity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -48,22 +49,37 @@ namespace GaltaNia.AccountSignup
                 _IsTapped = true;
                 if (!string.IsNullOrEmpty(txtPassword.Text))
                 {
-                    // Both the password and its confirmation go to the validator, together with
-                    // the account context.
-                    if (PasswordValidator.IsValid((AccountContext) AppContext, txtPassword.Text,
-                        txtConfirmPassword.Text))
+                    // The password must match its confirmation and hold a letter and a digit.
+                    if (txtPassword.Text == txtConfirmPassword.Text && CheckPasswordComplexity(txtPassword.Text))
                     {
+                        // The account is registered with everything the earlier steps put on the
+                        // wizard's model.
+                        var model = (SignUpModel)BindingContext;
                         var response =
-                            await UserProxy.Instance.UpdateRegistration(new RestIntegration.UpdateRegistrationRequest()
+                            await Registry.Get<IAuthenticationService>().Save(new RegisteredUser()
                             {
-                                UserId = Foundation.AppContext.Current.UserId.ToString(),
+                                Type = "Customer",
+                                ClientId = model.ClientId,
+                                FirstName = model.FirstName,
+                                LastName = model.LastName,
+                                Email = model.Email,
+                                MobilePhone = model.MobileNumber,
+                                City = model.City,
+                                CityId = model.CityId,
+                                Area = model.Area,
+                                Address = model.Address,
+                                ProfilePicture = model.ProfileImagePath,
+                                Latitude = model.Latitude,
+                                Longitude = model.Longitude,
+                                Accuracy = model.Accuracy,
+                                Altitude = model.Altitude,
                                 Password = txtPassword.Text,
-                                Step = "Password"
+                                ConfirmPassword = txtConfirmPassword.Text
                             });
                         // The wizard moves to the next step only on a Success response.
-                        if (response.RestResponse == RestIntegration.RestResponseType.Success)
+                        if (response)
                         {
-                            NextPage();
+                            await Wizard.NextAsync(this);
                         }
                     }
                     else

@@ -36,8 +36,8 @@ namespace GaltaNia.AccountSignup
 		protected override void OnAppearing()
 		{
 			base.OnAppearing();
-			// Returning from Step2 re-enables the Next button, since the flag is only cleared
-			// after PushAsync completes.
+			// Returning from the next step re-enables the Next button, since the flag is only
+			// cleared after NextAsync completes.
 			_IsTapped = false;
 		}
 
@@ -56,14 +56,14 @@ namespace GaltaNia.AccountSignup
 
                 //validation
                 Dictionary<string, bool> validationDictionary = new Dictionary<string, bool>();
-                validationDictionary.Add(Resource.Get("FirstName"), ValidationFactory.CreateValidator<string>("NotEmpty").Validate(FirstName.Text));
-                validationDictionary.Add(Resource.Get("LastName"), ValidationFactory.CreateValidator<string>("NotEmpty").Validate(LastName.Text));
-                validationDictionary.Add(Resource.Get("Email"), ValidationFactory.CreateValidator<string>("Email").Validate(Email.Text));
+                validationDictionary.Add(Global.FirstName, !string.IsNullOrWhiteSpace(FirstName.Text));
+                validationDictionary.Add(Global.LastName, !string.IsNullOrWhiteSpace(LastName.Text));
+                validationDictionary.Add(Global.Email, !string.IsNullOrEmpty(Email.Text) && Regex.IsMatch(Email.Text, Signup.emailRegex, RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(250)));
 
                 var messages = GetErrorMessages(validationDictionary);
                 if (messages.Count > 0)
                 {
-                    await this.DisplayAlert(Resource.Get("SignInFormLabel"), string.Join("\n", messages.ToArray()), Resource.Get("Ok"));
+                    await this.DisplayAlert(Global.PleaseCorrectFollowing, string.Join("\n", messages.ToArray()), Global.Ok);
                     _IsTapped = false;
                     return;
                 }
@@ -71,14 +71,14 @@ namespace GaltaNia.AccountSignup
                 // add this specialChar validation for First & Last Name
                 if (CheckSpecialCharachter(FirstName.Text))
                 {
-                    await this.DisplayAlert(Resource.Get("SignInFormLabel"), "First Name Contain Special Characters", Resource.Get("Ok"));
+                    await this.DisplayAlert(Global.PleaseCorrectFollowing, "First Name Contain Special Characters", Global.Ok);
                     _IsTapped = false;
                     return;
                 }
 
                 if (CheckSpecialCharachter(LastName.Text))
                 {
-                    await this.DisplayAlert(Resource.Get("SignInFormLabel"), "Last Name Contain Special Characters", Resource.Get("Ok"));
+                    await this.DisplayAlert(Global.PleaseCorrectFollowing, "Last Name Contain Special Characters", Global.Ok);
                     _IsTapped = false;
                     return;
                 }
@@ -95,21 +95,18 @@ namespace GaltaNia.AccountSignup
                 }
                 else if (((bool)isNewEmail) == false)
                 {
-                    await this.DisplayAlert(Resource.Get("SignInFormLabel"), Resource.Get("EmailAlreadyExistMessage"), Resource.Get("Ok"));
+                    await this.DisplayAlert(Global.PleaseCorrectFollowing, Global.UserEmailIsAlreadyExits, Global.Ok);
                     _IsTapped = false;
                     return;
                 }
 
-                SignUpModel model = new SignUpModel();
+                // Names and e-mail are kept on the wizard's model so later steps can read them.
+                SignUpModel model = (SignUpModel)BindingContext;
                 model.FirstName = FirstName.Text;
                 model.LastName = LastName.Text;
                 model.Email = Email.Text;
-                // Names and e-mail are kept in settings so later steps can read them.
-                CrossSettings.Current.AddOrUpdateValue(AppSettingsConstants.FIRST_NAME, FirstName.Text);
-                CrossSettings.Current.AddOrUpdateValue(AppSettingsConstants.LAST_NAME, LastName.Text);
-                CrossSettings.Current.AddOrUpdateValue(AppSettingsConstants.EMAIL, Email.Text);
 
-                await this.Navigation.PushAsync(new Step2());
+                await Wizard.NextAsync(this);
                 _IsTapped = false;
             }
 		}
@@ -120,13 +117,15 @@ namespace GaltaNia.AccountSignup
         /// </summary>
         async Task<bool?> IsNewEmail()
         {
-            GetValidEmailResponse response = await ApiClient.GetValidEmail(Email.Text);
+            GetValidEmailResponse response = await Registry.Get<GaltaNia.Customer.ICustomerService>().GetValidEmailAsync(Email.Text);
 
             if (response != null)
             {
-                if (response.IsSuccess)
+                if (!response.Errors.Any())
                 {
-                    if (response.UserExists)
+                    // The e-mail is well-formed here, so the server finds it invalid only when it is
+                    // already registered.
+                    if (!response.IsValid)
                     {
                         return false;
                     }
@@ -139,11 +138,19 @@ namespace GaltaNia.AccountSignup
                 {
                     // Discarding the alert task lets the method return null without waiting for
                     // the user to dismiss it.
-                    _ = this.DisplayAlert(Resource.Get("SignInFormLabel"), Resource.Get("NetworkErrorMessage"), Resource.Get("Ok"));
+                    _ = this.DisplayAlert(Global.PleaseCorrectFollowing, Global.NoNetworkErrorMessage, Global.Ok);
                 }
             }
             // A null response reaches here without any alert, so the user gets no feedback.
             return null;
+        }
+
+        /// <summary>
+        /// The names of the fields whose check failed, in the order they were added.
+        /// </summary>
+        List<string> GetErrorMessages(Dictionary<string, bool> validationDictionary)
+        {
+            return validationDictionary.Where(c => !c.Value).Select(c => c.Key).ToList();
         }
 
         private bool CheckSpecialCharachter(string text)

@@ -75,19 +75,15 @@ namespace GaltaNia.AccountSignup
         }
 
         /// <summary>
-        /// The first matching case decides the outcome. A pending address update returns to the
-        /// root and clears the seller's ad. An account already set up, or one missing a first or
-        /// last name, goes back one page. Only otherwise does the location step run.
+        /// A sign-up missing a first or last name goes back one page. Only otherwise does the
+        /// location step run.
         /// </summary>
         private async void NextButton_Clicked(object sender, EventArgs e)
         {
-            if (_Service.Profile.IsAddressUpdated)
+            var model = (SignUpModel)BindingContext;
+            if (string.IsNullOrEmpty(model.FirstName) || string.IsNullOrEmpty(model.LastName))
             {
-                App.SellerAddAd.ClearAd();
-                await Navigation.PopToRootAsync();
-            }
-            else if (_Service.Profile.IsAccountSetUp || string.IsNullOrEmpty(_Service.Profile.FirstName) || string.IsNullOrEmpty(_Service.Profile.LastName))
-            {
+                Wizard.Back(this);
                 await Navigation.PopAsync();
             }
             else
@@ -101,14 +97,13 @@ namespace GaltaNia.AccountSignup
                     status = await CrossPermissions.Current.RequestPermissionAsync<LocationPermission>();
                 }
 
-                // The server is told only about a grant. A denial is not sent, and the welcome
-                // page opens either way.
-                if (status == PermissionStatus.Granted)
-                {
-                    var result = await WebServiceDataAccess.ChangeLocationPermissionStatus(true);
-                }
+                // The location step opens whether or not the permission was granted. The chosen
+                // city and area go on the model for the registration.
+                model.City = _SelectedCity?.Name;
+                model.CityId = _SelectedCity?.Id ?? Guid.Empty;
+                model.Area = lblAreaSearch.Text;
 
-                await NavigationManager.GoToWelcomePage(Navigation, false);
+                await Wizard.NextAsync(this);
             }
         }
 

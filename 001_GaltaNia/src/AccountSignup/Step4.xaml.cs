@@ -1,5 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -49,7 +50,7 @@ using System.Linq;
                 // The lambda reassigns this anonymous-typed result; a new value must keep the same
                 // two members, IsError then ErrorMessage, with the same types.
                 var result = new { IsError = false, ErrorMessage = string.Empty };
-                await GaltaNia.Code.AsyncAwaitBestPractices.SafeFireAndForget.ExecuteWithSafeFireAndForget(async () =>
+                await new Func<Task>(async () =>
                 {
                     // Hyphens and spaces are removed before validation, so "0300-1234567" becomes
                     // "03001234567" and matches the eleven-digit pattern.
@@ -60,35 +61,28 @@ using System.Linq;
                         result = new { IsError = true, ErrorMessage = "Invalid Mobile Number" };
                         return;
                     }
-                    else if (!GaltaNia.AccountSignup.AccountSetupWizard.endUser.Accounts.Any())
-                    {
-                        result = new { IsError = true, ErrorMessage = "Please add a valid Account" };
-                        return;
-                    }
 
                     // lets check mobile number uniqueness
                     number = MobileNumber.Text.Replace("-", "").Replace(" ", "");
-                    // Uniqueness is checked against the current user's Id, so the number this user
-                    // already holds is presumably not counted as a clash.
-                    var exists = await App.Utilities.CheckMobileNumberAlreadyUsed(GaltaNia.AccountSignup.AccountSetupWizard.endUser.Id, number);
+                    // The server's errors are shown as they come; otherwise it finds the number
+                    // valid only when no customer uses it yet.
+                    var verifyResponse = await Registry.Get<IMobileService>().GetValidMobileNoAsync(number);
+                    if (verifyResponse.Errors.Any())
+                    {
+                        result = new { IsError = true, ErrorMessage = string.Join(Environment.NewLine, verifyResponse.Errors) };
+                        return;
+                    }
+                    var exists = !verifyResponse.IsValid;
                     if (exists)
                     {
                         result = new { IsError = true, ErrorMessage = "Mobile number already Exists. Please provide another!" };
                         return;
                     }
-                    var endUser = GaltaNia.AccountSignup.AccountSetupWizard.endUser;
+                    var endUser = (SignUpModel)BindingContext;
                     endUser.MobileNumber = number;
-                    // The number is written to the shared endUser before the server check, so it
-                    // stays set even when validation fails.
-                    var verifyResponse = await ServerManager.Send<EndUser>("EndUser_NewUser_Validate", endUser);
-                    if (verifyResponse.Status == MessageType.Error)
-                    {
-                        result = new { IsError = true, ErrorMessage = verifyResponse.Message };
-                        return;
-                    }
 
-                    OnNextStep(this);
-                });
+                    await Wizard.NextAsync(this);
+                })();
 
                 // The alert is shown only after the wrapped work is awaited, so it reflects the
                 // last result the lambda assigned.

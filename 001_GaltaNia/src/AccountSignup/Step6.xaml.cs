@@ -36,9 +36,12 @@ namespace GaltaNia.AccountSignup
 
         private async void RefreshButton_Clicked(object sender, EventArgs e)
         {
-            var position = await DependencyService.Get<ILocation>().GetLocation();
+            _Position = await CrossGeolocator.Current.GetPositionAsync();
+            // With location off there is no fix and the map stays where it is.
+            if (_Position == null)
+                return;
 
-            var googlePosition = new Xamarin.Forms.GoogleMaps.Position(position.Latitude, position.Longitude);
+            var googlePosition = new Xamarin.Forms.GoogleMaps.Position(_Position.Latitude, _Position.Longitude);
 
             // Distance(1.0) is in meters, while OnAppearing uses one mile. WithZoom(6.0) then sets
             // the final zoom level in both places.
@@ -56,9 +59,11 @@ namespace GaltaNia.AccountSignup
         {
             base.OnAppearing();
 
-            var position = await DependencyService.Get<ILocation>().GetLocation();
+            _Position = await CrossGeolocator.Current.GetPositionAsync();
+            if (_Position == null)
+                return;
 
-            var googlePosition = new Xamarin.Forms.GoogleMaps.Position(position.Latitude, position.Longitude);
+            var googlePosition = new Xamarin.Forms.GoogleMaps.Position(_Position.Latitude, _Position.Longitude);
 
             Device.BeginInvokeOnMainThread(() => LocationMap.MoveToRegion(MapSpan.FromCenterAndRadius(googlePosition, Distance.FromMiles(1.0)).WithZoom(6.0), true));
                       

@@ -281,15 +281,13 @@ namespace GaltaNia.Common {
     #region Save Process
     private async void SaveButton_Clicked(object sender, EventArgs e) {
       // Verifying the Exceptional behavior of the User
-      if(AddressEntry.Text.IsNullOrWhiteSpace() || LandmarkEntry.Text.IsNullOrWhiteSpace() || CityPicker.SelectedItem == null || _Position == null ||
-          lblAreaSearch.Text.IsNullOrWhiteSpace()) {
+      if(string.IsNullOrWhiteSpace(AddressEntry.Text) || string.IsNullOrWhiteSpace(LandmarkEntry.Text) || CityPicker.SelectedItem == null || _Position == default(Xamarin.Forms.GoogleMaps.Position) ||
+          string.IsNullOrWhiteSpace(lblAreaSearch.Text)) {
         await DisplayAlert("Please Correct Following", "1- Address\n2- Landmark\n3- City\n4- Location\n5- Area", "Cancel");
         return;
       }
 
       if(await DisplayAlert("Save", "Are you sure to save the Address?", "Save", "Cancel")) {
-        // CustomerId.Value requires a signed-in user. Without a customer id this throws before any
-        // save is attempted.
         var address = new Address  {
           AddressLine1 = AddressEntry.Text,
           AddressLine2 = LandmarkEntry.Text,
@@ -298,7 +296,7 @@ namespace GaltaNia.Common {
           Area = lblAreaSearch.Text,
           City = _SelectedCity.Name,
           IsDefault = true,
-          CustomerId = Settings.Shared.CurrentUserSetting.CustomerId.Value
+          CustomerId = LoggedInUser.CustomerId
         };
 
         // A set _Id means an existing address is being edited, so it keeps its id.
@@ -310,18 +308,11 @@ namespace GaltaNia.Common {
           if(Plugin.Connectivity.CrossConnectivity.Current.IsConnected) {
             Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.ShowLoading(GaltaNia.Resources.Global.Loading, Acr.UserDialogs.MaskType.Clear));
 
-            // The first call only reports success. The second call returns the saved Address from
-            // the server, with its server-side id, and that copy is what gets stored locally.
-            bool succeeded = await service.SaveAddress(address);
-            if(succeeded) {
-              // We need to get ID and Address Guid from Result on Server in case of NEW address
-              // This Save operation is there to make server Data with Id (Wherever it not null or empty)
-              var saveResults = await Registry.Get<MobileService>().SaveAddress(address);
-              // The local copy is only written when the second save succeeds, yet the page is
-              // popped either way.
-              if(saveResults.Succeeded) {
-                service.SaveAddressOnLocal(saveResults.Address);
-              }
+            // The server save also stores the address locally, with its server-side id, when the
+            // server added it.
+            var saveResults = await service.SaveAddressAsync(address, _Id, LoggedInUser.Email, LoggedInUser.ClientId);
+            if(saveResults.IsSuccess) {
+              AddressAdded?.Invoke(this, EventArgs.Empty);
 
               Device.BeginInvokeOnMainThread(() => {
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
@@ -340,7 +331,8 @@ namespace GaltaNia.Common {
             Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.ShowLoading(GaltaNia.Resources.Global.Loading, Acr.UserDialogs.MaskType.Clear));
 
             // Offline, the address exists only on the device.
-            service.SaveAddressOnLocal(address);
+            service.UpdateAddress(Registry.DbContext(), address);
+            AddressAdded?.Invoke(this, EventArgs.Empty);
 
             Device.BeginInvokeOnMainThread(() => {
               Acr.UserDialogs.UserDialogs.Instance.HideLoading();

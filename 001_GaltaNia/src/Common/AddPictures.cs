@@ -1,4 +1,5 @@
 using GaltaNia.Controls;
+using GaltaNia.Logging;
 using GaltaNia.Orders;
 using Microsoft.WindowsAzure.Storage;
 using Plugin.Connectivity;
@@ -164,13 +165,12 @@ namespace GaltaNia.Common
                         // about a third: a 300,000-byte JPEG becomes a 400,000-character string.
                         byte[] result = new byte[source.Length];
                         await source.ReadAsync(result, 0, (int)source.Length);
-                        imageInfo.picture = Convert.ToBase64String(result);
-                        mystring = imageInfo.picture;
+                        mystring = Convert.ToBase64String(result);
                     }
 
                     // Each photo gets a new GUID blob name under the image blob URL, so repeated
                     // picks of the same file never overwrite each other.
-                    imageInfo.path = $"{WebServices.ImageBlobURL}{Guid.NewGuid()}.jpg";
+                    imageInfo.ServerImageUrl = $"{AppSettings.ImagePath}{Guid.NewGuid()}.jpg";
 
                     // The preview and the Pictures entry are added on the main thread before the
                     // upload finishes, so a photo stays in the list even if its upload later
@@ -199,7 +199,7 @@ namespace GaltaNia.Common
                     // The continuation swallows the upload fault and shows the alert itself, so
                     // awaiting t completes normally; the catch blocks below only see exceptions
                     // thrown by the continuation.
-                    Task t = WebServices.UploadImage(mystring, imageInfo.path).ContinueWith((x) =>
+                    Task t = UploadImage(mystring, imageInfo.ServerImageUrl).ContinueWith((x) =>
                     {
                         if (x.IsCompleted)
                         {
@@ -239,7 +239,7 @@ namespace GaltaNia.Common
                     {
                         await this.DisplayAlert(GaltaNia.Resources.Global.MyPhotos_CompressionError, GaltaNia.Resources.Global.Global_ContactForAssistance, GaltaNia.Resources.Global.Ok);
                     });
-                    ExceptionLogger.Instance.LogException(exception);
+                    Logger.LogException("AddPictures", exception);
                 }
             }
         }
@@ -273,11 +273,10 @@ namespace GaltaNia.Common
                         {
                             byte[] result = new byte[source.Length];
                             await source.ReadAsync(result, 0, (int)source.Length);
-                            imageInfo.picture = Convert.ToBase64String(result);
-                            mystring = imageInfo.picture;
+                            mystring = Convert.ToBase64String(result);
                         }
 
-                        imageInfo.path = $"{WebServices.ImageBlobURL}{Guid.NewGuid()}.jpg";
+                        imageInfo.ServerImageUrl = $"{AppSettings.ImagePath}{Guid.NewGuid()}.jpg";
 
                         Device.BeginInvokeOnMainThread(() =>
                         {
@@ -298,7 +297,7 @@ namespace GaltaNia.Common
 
                         // Same pattern as the camera path: the continuation handles upload faults,
                         // so awaiting t normally does not throw.
-                        Task t = WebServices.UploadImage(mystring, imageInfo.path).ContinueWith((x) =>
+                        Task t = UploadImage(mystring, imageInfo.ServerImageUrl).ContinueWith((x) =>
                         {
                             if (x.IsCompleted)
                             {
@@ -338,7 +337,7 @@ namespace GaltaNia.Common
                         {
                             await this.DisplayAlert(GaltaNia.Resources.Global.MyPhotos_CompressionError, GaltaNia.Resources.Global.Global_ContactForAssistance, GaltaNia.Resources.Global.Ok);
                         });
-                        ExceptionLogger.Instance.LogException(exception);
+                        Logger.LogException("AddPictures", exception);
                     }
                 }
                 catch (Exception)
@@ -412,7 +411,7 @@ namespace GaltaNia.Common
         {
             if (CrossConnectivity.Current.IsConnected)
             {
-                var models = this.BindingContext as SaveOrderModel;
+                var models = this.BindingContext as LeadRequirement;
 
                 if (models != null)
                 {
@@ -433,26 +432,12 @@ namespace GaltaNia.Common
                 // back to false.
                 IsNextClicked = true;
 
-                // An expired or missing token is refreshed before moving on; the loop retries
-                // every 500 ms with no limit, so offline or failing refreshes keep this awaiting.
-                if (WebServices.TokenExpireDate == null || WebServices.TokenExpireDate < DateTime.Now)
-                {
-                    while (!await WebServices.RefreshToken())
-                    {
-                        await Task.Delay(500);
-                    }
-
-                    // After a refresh this call already runs on the UI context that awaited it,
-                    // while the other branch posts the call to the main thread.
-                    await Wizard.NextAsync(this);
-                }
-                else
-                {
-                    Device.BeginInvokeOnMainThread(async () =>
-                     {
-                         await Wizard.NextAsync(this);
-                     });
-                }
+                // The sign-in token is kept by AuthenticationService and sent with every call, so
+                // there is no refresh to wait for before moving on.
+                Device.BeginInvokeOnMainThread(async () =>
+                 {
+                     await Wizard.NextAsync(this);
+                 });
             }
             else
             {
@@ -463,6 +448,14 @@ namespace GaltaNia.Common
         protected override bool OnBackButtonPressed()
         {
             return base.OnBackButtonPressed();
+        }
+
+        /// <summary>
+        /// Sends the base64 picture to the server's storage under the file name of its address.
+        /// </summary>
+        private static Task<bool> UploadImage(string picture, string path)
+        {
+            return Registry.ApiService().UploadAsync(Path.GetFileName(path), new MemoryStream(Convert.FromBase64String(picture)));
         }
     }
 }

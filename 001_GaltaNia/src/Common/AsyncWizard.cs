@@ -77,6 +77,7 @@ namespace GaltaNia.Common
         protected Page[] Pages { get; private set; }
         protected INavigation StartNavigation { get; set; }
         protected int SelectedIndex { get; private set; } = 0;
+        bool _OpenedAsPopup;
         #endregion
 
         #region Methods
@@ -88,7 +89,7 @@ namespace GaltaNia.Common
             {
                 try
                 {
-                    await StartNavigation.PopAsync();
+                    await CloseAsync();
                 }
                 catch (Exception ex)
                 {
@@ -99,20 +100,29 @@ namespace GaltaNia.Common
 
         public async Task FinishAsync(Page page)
         {
-            // Compares against the literal platform name, which matches Device.iOS; iOS closes by
-            // popping a modal and other platforms pop the navigation stack.
-            if (Device.RuntimePlatform == "iOS")
+            await CloseAsync();
+        }
+
+        /// <summary>
+        /// Closes the wizard the way it was opened: a popup pops its modal; pages pushed on the
+        /// caller's stack are all removed, back to the page the wizard was opened from.
+        /// </summary>
+        async Task CloseAsync()
+        {
+            if (_OpenedAsPopup)
             {
                 await StartNavigation.PopModalAsync();
+                return;
             }
-            else
-            {
-                await StartNavigation.PopAsync();
-            }
+            var stack = StartNavigation.NavigationStack;
+            foreach (var p in Pages.Where(p => p != stack.Last() && stack.Contains(p)).ToList())
+                StartNavigation.RemovePage(p);
+            await StartNavigation.PopAsync();
         }
 
         public void Launch(bool openAsPopup)
         {
+            _OpenedAsPopup = openAsPopup;
             if (openAsPopup)
             {
                 var navigationPage = new NavigationPage((Page)Pages[0]);
@@ -128,7 +138,7 @@ namespace GaltaNia.Common
 
         public async Task LaunchAsync(bool openAsPopup)
         {
-
+            _OpenedAsPopup = openAsPopup;
             if (openAsPopup)
             {
                 var navigationPage = new NavigationPage((Page)Pages[0]);
@@ -159,7 +169,7 @@ namespace GaltaNia.Common
             // rather than finishing.
             SelectedIndex = SelectedIndex + next;
             var page = Pages[SelectedIndex];
-            await StartNavigation.PushAsync(page);
+            await currentPage.Navigation.PushAsync(page);
         }
 
         public void AddNewAddress(Page currentPage)

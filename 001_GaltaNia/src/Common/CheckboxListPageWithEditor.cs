@@ -13,10 +13,7 @@ namespace GaltaNia.Common
         private static readonly Style _NextButtonStyle;
         private static readonly Style _QuestionLabelStyle;
 
-        /// <summary>
-        /// Static, so the required flag is shared by all CheckboxListPageWithEditor instances.
-        /// </summary>
-        private static bool _IsQuestionRequired;
+        private bool _IsQuestionRequired;
         #endregion
         private string _PropertyName = string.Empty;
         private string _TextPropertyName;

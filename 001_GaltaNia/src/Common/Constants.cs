@@ -9,6 +9,8 @@ namespace GaltaNia.Common
     {
         public const string In_Progress = "In Progress";
         public const string Done = "Done";
+        public static readonly Xamarin.Forms.Color ThemeColor = Xamarin.Forms.Color.FromHex("#f96302");
+        public const string dateonlydisplay = "dd/MM/yyyy";
 
     }
 }

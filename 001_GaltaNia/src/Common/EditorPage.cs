@@ -207,7 +207,8 @@ namespace GaltaNia.Common
                 else
                     _IsTapped = true;
 
-                await Wizard.GoToNextAsync(this);
+                Finished?.Invoke(this, e);
+                await Wizard.NextAsync(this);
                 // Raised with the caller member name, i.e. the handler name, after navigation
                 // finishes.
                 OnPropertyChanged();

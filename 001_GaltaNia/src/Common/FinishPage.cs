@@ -159,6 +159,7 @@ namespace GaltaNia.Common
         async void FinishButtonClicked(object sender, EventArgs e)
         {
             // Subscribers hear about completion before the wizard is closed.
+            Finished?.Invoke(this, e);
             MessagingCenter.Send<FinishPage>(this, "FinishPage");
             await Wizard.FinishAsync(this);
         }
@@ -169,22 +170,19 @@ namespace GaltaNia.Common
             // before the wizard pages are removed.
             await Task.Delay(150);
             var _SuccessMessage = "Job Entry Completed.";
-            var _PopupConfig = new GaltaNia.Common.CustomPopupConfig
-            {
-                Message = _SuccessMessage,
-                OkText = GaltaNia.Resources.Global.Ok
-            };
-            // Asks the application-level listener to show the confirmation popup; the sender is
-            // the string "ApplicationAction", not this page.
-            MessagingCenter.Send<string, GaltaNia.Common.CustomPopupConfig>("ApplicationAction", Constants.OPENCUSTOMPOPUPPAGE, _PopupConfig);
+            // The confirmation popup is application-wide, so it stays open while the wizard pages
+            // are removed.
+            Acr.UserDialogs.UserDialogs.Instance.Alert(_SuccessMessage, null, GaltaNia.Resources.Global.Ok);
 
             await Task.Delay(150);
+            Finished?.Invoke(this, EventArgs.Empty);
             MessagingCenter.Send<FinishPage>(this, "FinishPage");
             await Wizard.FinishAsync(this);
         }
 
         protected override bool OnBackButtonPressed()
         {
+            Finished?.Invoke(this, EventArgs.Empty);
             MessagingCenter.Send<FinishPage>(this, "FinishPage");
             // Not awaited, because this override must return a bool synchronously; the finish runs
             // on after the base handler returns.

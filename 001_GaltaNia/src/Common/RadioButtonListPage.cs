@@ -20,11 +20,7 @@ namespace GaltaNia.Common
         private static readonly Style _NextButtonStyle = (Style)Application.Current.Resources["WizardButton"];
         private static readonly Style _QuestionLabelStyle = (Style)Application.Current.Resources["WizardQuestion"];
         private string _PropertyName = string.Empty;
-        /// <summary>
-        /// Static, so setting IsQuestionRequired on one page changes it for every
-        /// RadioButtonListPage until it is set again.
-        /// </summary>
-        private static bool _IsQuestionRequired = false;
+        private bool _IsQuestionRequired = false;
 
         // If tue then have to fill the datafield
         // false then it not mandatory to fill the field

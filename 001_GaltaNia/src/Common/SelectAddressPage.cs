@@ -162,7 +162,7 @@ namespace GaltaNia.Common
 
         private void BindData()
         {
-            var addresses = Registry.Get<GaltaNia.Service.IMobileService>().GetAddresses();
+            var addresses = Registry.Get<GaltaNia.IMobileService>().GetAddresses();
             // Reversed so the last address returned by the service is listed first. Example
             // description: "12 Main St, Near Park, Springfield", or "12 Main St, Springfield" when
             // the landmark is blank.
@@ -176,7 +176,7 @@ namespace GaltaNia.Common
 
         private void AddNewButtonClicked(object sender, EventArgs e)
         {
-            var editAddress = new EditAddressWizard(Navigation);
+            var editAddress = new EditAddressWizard(Navigation, null);
             editAddress.Launch(true);
         }
 

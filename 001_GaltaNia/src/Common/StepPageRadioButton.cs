@@ -69,7 +69,7 @@ namespace GaltaNia.Common
 
                 if (m != null)
                 {
-                    view = new RadioButtonGroupView(m.CustomerIssues);
+                    view = new RadioButtonGroupView(m.CustomerIssues.ToArray());
                     DataLayout.Children.Add(view);
                 }
             }
@@ -77,25 +77,22 @@ namespace GaltaNia.Common
 
         private async void NextButton_Clicked(object sender, EventArgs e)
         {
-            // Disabling blocks double taps from running the step command twice. The button is
+            // Disabling blocks double taps from moving the wizard on twice. The button is
             // enabled again after a failed validation, or in OnAppearing when the page shows
             // again.
             NextButton.IsEnabled = false;
 
-            if (Validator.IsValid)
+            if (!IsQuestionRequired || view?.SelectedItem != null)
             {
-                if (NextButtonCommand != null && NextButtonCommand.CanExecute(null))
-                {
-                    // The answer is stored before the command runs, so the next step already sees
-                    // the choice.
-                    BindAnswer();
-                    await NextButtonCommand.ExecuteAsync(null);
-                }
+                // The answer is stored before the wizard moves on, so the next step already sees
+                // the choice.
+                BindAnswer();
+                await Wizard.NextAsync(this);
             }
             else
             {
                 NextButton.IsEnabled = true;
-                Validator.ShowErrors();
+                await DisplayAlert(Global.Info, Global.PleaseAnswerTheQuestionFirst, Global.Ok);
             }
         }
 

@@ -52,6 +52,14 @@ namespace GaltaNia.Controls
             });            
         }
 
+        /// <summary>
+        /// Flips the tile's selection as a tap does.
+        /// </summary>
+        public void ToggleSelection()
+        {
+            TileClicked(this, EventArgs.Empty);
+        }
+
         void CheckedThroughMessage()
         {
             // Subscribers key on sender type CheckBoxTile and message "TileChecked".

@@ -47,6 +47,11 @@ namespace GaltaNia.EmergencyHire
             DateLabel.Text = selectedDateText;
         }
 
+        private void CalenderClicked_Tapped(object sender, EventArgs e)
+        {
+            ProjectStartDate.Focus();
+        }
+
         protected override void OnAppearing()
         {
             base.OnAppearing();
@@ -72,17 +77,18 @@ namespace GaltaNia.EmergencyHire
         private async void NextButton_Clicked(object sender, EventArgs e)
         {
             NextButton.IsEnabled = false;
-            var progressDialog = AppUtilities.GetProgressDialog(GaltaNia.Resources.Global.LoadingCrewMembersMessage, MaskType.Black);
+            this.ShowLoading(GaltaNia.Resources.Global.LoadingCrewMembersMessage, MaskType.Black);
             
             if (CheckTimeFrameSelection())
             {
                 var result = await BindCrewsAsync();
                 if(result != null)
                 {
-                    progressDialog.Hide();
+                    this.HideLoading();
                     if (result.Crews != null)
                     {
-                       await Navigation.PushAsync(new CrewMemberListPage(result));
+                       MessagingCenter.Send(result.Crews.ToList(), "BindCrewList");
+                       await Wizard.NextAsync(this);
                         NextButton.IsEnabled = true; 
                     }
                     else
@@ -90,7 +96,7 @@ namespace GaltaNia.EmergencyHire
                         if (!_IsTapped)
                         {
                             _IsTapped = true;
-                       await Navigation.PushAsync(new JobDetails(result, ServiceMethodType.Create));
+                       await Wizard.SkipToNextPage(this, 3, true);
                         NextButton.IsEnabled = true; 
 
                         }
@@ -99,14 +105,15 @@ namespace GaltaNia.EmergencyHire
                 }
                 else
                 {
-                    AppUtilities.ShowToastMessage(GaltaNia.Resources.Global.NoCrewsAvailable);
+                    this.ToastFailed(GaltaNia.Resources.Global.NoCrewsAvailable);
                     NextButton.IsEnabled = true;
                 }
-                progressDialog.Hide();
+                this.HideLoading();
             }
             else
             {
-                AppUtilities.ShowToastMessage(GaltaNia.Resources.Global.InvalidTime);
+                this.HideLoading();
+                this.ToastFailed(GaltaNia.Resources.Global.InvalidTime);
                 NextButton.IsEnabled = true;
             }
             
@@ -121,20 +128,16 @@ namespace GaltaNia.EmergencyHire
             var selectedDate = ProjectStartDate.Date.Date;
             var selectedTime = Convert.ToString(TimeRadioButtons.GetValue(RadioButtonList.SelectedValuesProperty));
             Page page = this;
-            page.SetIsPageBusy(true);
-            var employees = await ServiceProxy.Current.GetAvailableEmployees(page, selectedDate);
-            var selectedServices = ServiceModel.SelectedServices.Where(c => c.IsSelected).Select(x => x.Id).ToArray();
-            var saveOrderModel = new SaveOrderModel
-            {
-                HireDate = ProjectStartDate.Date,
-                HireTime = selectedTime,
-                Services = selectedServices,
-                PaymentType = PaymentType,
-                Crews = employees,
-                HireType =  Convert.ToString((int)HireType.EMERGENCY)
-            };
+            page.IsBusy = true;
+            var saveOrderModel = BindingContext as SaveOrderModel;
+            var selectedServices = saveOrderModel.ServiceList.Where(c => c.IsSelected).Select(x => x.Id).ToArray();
+            var area = saveOrderModel.AddressesList.First(x => Equals(x.Value, saveOrderModel.SelectedAddress)).Name;
+            var employees = await Registry.Get<ICrewService>().GetCrewsByServicesAndArea(selectedServices, area, selectedDate, selectedTime);
+            saveOrderModel.ProjectStartDate = ProjectStartDate.Date;
+            saveOrderModel.Timeframe = selectedTime;
+            saveOrderModel.Crews = employees;
            
-            page.SetIsPageBusy(false);
+            page.IsBusy = false;
             return saveOrderModel;
         }
         

@@ -4,6 +4,7 @@ using GaltaNia.EmergencyHire.Views;
 using GaltaNia.Identity;
 using GaltaNia.Messaging;
 using GaltaNia.Orders;
+using GaltaNia.ProfileCrew;
 using GaltaNia.Resources;
 using Plugin.Connectivity;
 using System;
@@ -58,7 +59,7 @@ namespace GaltaNia.EmergencyHire
                 if (subProgramServices != null && subProgramServices.Survey != null)
                 {
                     // When several surveys share a type, the one whose Name sorts last wins.
-                    var survey = subProgramServices.Survey.Where(c => c.SurveyType == Customer.SurveyType.BeforeSelectingServices).OrderByDescending(c => c.Name).FirstOrDefault();
+                    var survey = subProgramServices.Survey.Where(c => c.SurveyType == Customer.SurveyType.Pre).OrderByDescending(c => c.Name).FirstOrDefault();
                     if (survey != null)
                     {
                         _Model.Questions = survey.Questions.OrderBy(c => c.SortingOrder).ToList();
@@ -93,7 +94,7 @@ namespace GaltaNia.EmergencyHire
                 #region Survey
                 if (subProgramServices != null && subProgramServices.Survey != null)
                 {
-                    var survey = subProgramServices.Survey.Where(c => c.SurveyType == Customer.SurveyType.AfterSelectingServices).OrderByDescending(c => c.Name).FirstOrDefault();
+                    var survey = subProgramServices.Survey.Where(c => c.SurveyType == Customer.SurveyType.Post).OrderByDescending(c => c.Name).FirstOrDefault();
                     if (survey != null)
                     {
                         var orderquestions = survey.Questions.OrderBy(c => c.SortingOrder);
@@ -122,6 +123,11 @@ namespace GaltaNia.EmergencyHire
 
                 pages.Add(new SelectAddressPage() { Question = Global.PleaseSelectTheAddressWhereYouWantTheService, PropertyName = "SelectedAddress", DataSource = Model.AddressesList });
                 pages.Add(new DateTimePrefrences());
+                // The crew list, the chosen crew's profile and the bill summary; the date page skips
+                // to the summary when no crew list came back, and "get free estimate" skips the profile.
+                pages.Add(new SelectPro());
+                pages.Add(new CrewProfileStepPage(_Model));
+                pages.Add(new Summary());
 
                 // The description page steps back one extra page when this page is absent, so it
                 // reads the same flag.
@@ -145,6 +151,23 @@ namespace GaltaNia.EmergencyHire
         }
 
         /// <summary>
+        /// Saves the order once the closing page is finished.
+        /// </summary>
+        private async void OnFinish(object sender, EventArgs e)
+        {
+            _Model.Prepare();
+            IsOrderSubmitted = await Registry.Get<IOrderService>().SaveOrder(_Model);
+            if (IsOrderSubmitted)
+            {
+                MessagingCenter.Send(Application.Current, DomainEvent.ProjectIsAdded);
+            }
+            else
+            {
+                await Application.Current.MainPage.DisplayAlert(Global.Error, Global.SomethingWentWrong, Global.Ok);
+            }
+        }
+
+        /// <summary>
         /// Urdu text is used as the title whenever the language is not English.
         /// </summary>
         private IWizardPage GetSurveyPage(QuestionModelForMobile question)
@@ -152,12 +175,11 @@ namespace GaltaNia.EmergencyHire
             string title = Language.IsEnglish() ? question.Name : question.Urdu;
             switch (question.Type)
             {
-                case Customer.QuestionType.Text:
+                case Customer.QuestionType.Textbox:
                     // Plain text questions get no page and are skipped by the callers' null
                     // checks.
                     return null;
-                case Customer.QuestionType.Address:
-                case Customer.QuestionType.LongText:
+                case Customer.QuestionType.Editor:
                     return new EditorPage()
                     {
                         Question = title,
@@ -165,7 +187,7 @@ namespace GaltaNia.EmergencyHire
                         BindingContext = question,
                         PropertyName = "Answer"
                     };
-                case Customer.QuestionType.MultipleChoice:
+                case Customer.QuestionType.CheckboxList:
                     return new CheckboxListPage()
                     {
                         Question = title,
@@ -174,8 +196,8 @@ namespace GaltaNia.EmergencyHire
                         BindingContext = question,
                         PropertyName = "Answer"
                     };
-                case Customer.QuestionType.Enum:
-                case Customer.QuestionType.YesNo:
+                case Customer.QuestionType.Dropdown:
+                case Customer.QuestionType.RadioButtonList:
                     return new RadioButtonGroupPage(GetDataSource(question).ToArray(), question.IsRequired)
                     {
                         IsQuestionRequired = question.IsRequired,

@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -120,6 +121,23 @@ namespace GaltaNia.EmergencyHire
         {
             GetCrews();
             CrewsList.IsRefreshing = false;
+        }
+
+        /// <summary>
+        /// Looks the crews up again for the services, area, date and time chosen so far.
+        /// </summary>
+        async void GetCrews()
+        {
+            var saveOrderModel = BindingContext as SaveOrderModel;
+            var serviceIds = saveOrderModel.ServiceList.Where(c => c.IsSelected).Select(x => x.Id).ToArray();
+            var area = saveOrderModel.AddressesList.First(x => Equals(x.Value, saveOrderModel.SelectedAddress)).Name;
+            saveOrderModel.Crews = await Registry.Get<ICrewService>().GetCrewsByServicesAndArea(serviceIds, area, saveOrderModel.ProjectStartDate.Date, saveOrderModel.Timeframe);
+            BindCrewList(saveOrderModel.Crews.ToList());
+        }
+
+        void CrewsList_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            OnCrewSelected(((EmployeeSearchModel)e.Item).Id);
         }
 
         private void CrewsList_ItemSelected(object sender, SelectedItemChangedEventArgs e)

@@ -24,13 +24,14 @@ namespace GaltaNia.EmergencyHire
             base.OnAppearing();
 
             // A list already on the model is reused, so a later appearance keeps the same
-            // ServiceModel instances and their IsSelected flags.
+            // ServiceModel instances and their IsSelected flags. The model starts with an empty
+            // list, which counts as none.
             var itemSource = (base.BindingContext as SaveOrderModel)?.ServiceList;
-            if (itemSource == null)
+            if (itemSource == null || itemSource.Count == 0)
             {
-                var service = ServiceFactory.Create<IOrderService>();
+                var service = Registry.Get<IOrderService>();
                 if (Services == null)
-                    Services = await service.GetServicesAsync();
+                    Services = await service.GetSubprogramServices((base.BindingContext as SaveOrderModel).SubProgramId);
                 TransformData(Services);
             }
             else

@@ -49,10 +49,10 @@ namespace GaltaNia.ForgotPassword
         private async void FinishButtonClickedAsync(object sender, EventArgs e)
         {
             Page Page = null;
-            Page = new GaltaNia.Account.Login();
+            Page = new Login();
             // Returns to login and drops the pages behind it, so Back cannot reopen the finished
             // wizard.
-            await Foundation.NavigationSharpPage.PushAndRemoveAsync(Page);
+            Application.Current.MainPage = new NavigationPage(Page);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Security.Cryptography;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using GaltaNia.Admin;
@@ -45,32 +46,34 @@ namespace GaltaNia.ForgotPassword
 
                     if (IsValidPhone(txtMobileNumber.Text) && await IsNewMobileNo())
                     {
-                        var otpModel = new ChangePasswordModel();
-                        otpModel.MobileOtp = Crytography.GenerateOTP();
-                        otpModel.MobileNumber = txtMobileNumber.Text;
-                        otpModel.Pin = txtMobileNumber.Text;
-                        var appType = Statics.CustomerInfo.AppType;
-                        otpModel.MobileOtpBody = @"Use " + otpModel.MobileOtp + " to reset your Brightlane account password. Happy auto hunting! Support. brightlane.example";
+                        // The code goes on the wizard's model, where the next step checks it; the
+                        // number names the account.
+                        var otpModel = (ChangePasswordModel)BindingContext;
+                        byte[] randomBytes = new byte[4];
+                        using (var rng = RandomNumberGenerator.Create())
+                            rng.GetBytes(randomBytes);
+                        otpModel.MobileVerificationCode = 1111 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 8888);
+                        otpModel.UserName = txtMobileNumber.Text;
+                        var otpBody = @"Use " + otpModel.MobileVerificationCode + " to reset your " + GaltaNia.Resources.Global.AppName + " account password.";
 
                         SmsResponse response;
                         try
                         {
-                             response = await Sms.SendSms(FixNumberForSendingSms(txtMobileNumber.Text),
-                                                               otpModel.MobileOtpBody);
+                             response = await Registry.SmsSender().SendSms(FixNumberForSendingSms(txtMobileNumber.Text),
+                                                               otpBody);
                         }
                          catch (TaskCanceledException)
                         {
                             response = new SmsResponse();
-                            response.IsSent = false;
-                            response.SmsId = 0;
+                            response.IsSuccess = false;
 
                         }
 
 
-                        if (response.IsSent == true && response.SmsId > 0)
+                        if (response?.IsSuccess == true)
                         {
                             Progress = 0.333;
-                            Wizard.NextPage(new OTPNumberPage(response.SmsId, otpModel, null));
+                            await Wizard.NextAsync(this);
                         }
                         else
                         {
@@ -89,7 +92,7 @@ namespace GaltaNia.ForgotPassword
             }
             catch (TaskCanceledException)
             {
-                Wizard.NextPage(new OTPNumberPage(0, null, null));
+                await Wizard.NextAsync(this);
             }
         }
 
@@ -99,16 +102,18 @@ namespace GaltaNia.ForgotPassword
 
             try
             {
-                var isValidationNumber = await ApiService.GetValidMobileNumberNotExistAsync(txtMobileNumber.Text);
+                var isValidationNumber = await Registry.Get<IMobileService>().GetValidMobileNoAsync(txtMobileNumber.Text);
 
-                if (isValidationNumber.IsSuccessful)
+                // The password is reset for an account, so the number must be in use; the server
+                // finds a number valid only when no customer uses it yet.
+                if (!isValidationNumber.IsValid)
                     isValid = true;
                 else
                     isValid = false;
             }
             catch (TaskCanceledException)
             {
-                Wizard.NextPage(new OTPNumberPage(0, null, null));
+                await Wizard.NextAsync(this);
             }
 
             return isValid;

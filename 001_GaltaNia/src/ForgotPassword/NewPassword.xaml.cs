@@ -1,4 +1,6 @@
+using GaltaNia.Admin;
 using GaltaNia.Common;
+using GaltaNia.Resources;
 using System;
 using System.Linq;
 using Xamarin.Forms;
@@ -36,13 +38,13 @@ namespace GaltaNia.ForgotPassword
 
             if (txtPassword.Text != txtConfirmPassword.Text)
             {
-                await this.DisplayAlert(AppMessage.NoticeConfirmation, AppMessage.PasswordDoNotMatch, AppMessage.MsgOK);
+                await this.DisplayAlert(Global.Alert, Global.PasswordAndConfirmPasswordMustBeSame, Global.Ok);
                 return;
             }
 
             if (!CheckPasswordComplexity(txtPassword.Text))
             {
-                await this.DisplayAlert(AppMessage.NoticeConfirmation, AppMessage.InvalidPassword, AppMessage.MsgOK);
+                await this.DisplayAlert(Global.Alert, Global.PleaseCorrectFollowing + ": " + Global.Password, Global.Ok);
                 return;
             }
             // Set only after the local checks pass, so a mismatch or weak password leaves the
@@ -52,39 +54,32 @@ namespace GaltaNia.ForgotPassword
 
             if (!CrossConnectivity.Current.IsConnected)
             {
-                await DisplayAlert(AppMessage.NoticeConfirmation, AppMessage.LostInternetConnection, AppMessage.MsgOK);
+                await DisplayAlert(Global.Alert, Global.PleaseCheckYourInternetConnection, Global.Ok);
                 // This early return happens before the try, so the finally block never clears the
                 // flag on this path.
                 _IsTapped = false;
                 return;
             }
 
-            UserDialogs.Instance.ShowLoading(AppMessage.Processing);
-            if (AppSettings.User == null)
-            {
-                AppSettings.User = AppSettings.TempUser;
-            }
-            AppSettings.User.Password = txtPassword.Text;
+            UserDialogs.Instance.ShowLoading(Global.Loading);
+            // The wizard's model already holds the account's number and the SMS code.
+            var user = (ChangePasswordModel)BindingContext;
+            user.Password = txtPassword.Text;
             // Both fields come from txtPassword, which is equal to the confirm field by this
             // point.
-            AppSettings.User.ConfirmPassword = txtPassword.Text;
+            user.ConfirmPassword = txtPassword.Text;
 
             try
             {
-                Common.Common._Response = await ApiService.UpdatePasswordAsync(AppSettings.User.GUID, AppSettings.User.Password, AppSettings.User.ConfirmPassword, AppSettings.User.HashValue);
-                if (Common.Common._Response.ResponseCode == 0)
+                if (await Registry.Get<IAdminService>().ChangePassword(user))
                 {
-                    AppSettings.User = null;
-                    await Common.Common._SelectedProductCategories.CloneCategoryDefaultList();
-                    AppSettings.Categories = Common.Common._SelectedProductCategories;
-                    await AppSettings.WriteAppSettings(AppConstant.CategoryJsonFileName);
-
+                    // Closing the wizard returns to the sign-in page it was opened from.
                     await this.Navigation.PopToRootAsync();
-                    MessagingCenter.Send(Application.Current, AppConstant.GoToStart);
+                    await Wizard.FinishAsync(this);
                 }
                 else
                 {
-                    await this.DisplayAlert(AppMessage.NoticeConfirmation, Common.Common._Response.ResponseMessage, AppMessage.MsgOK);
+                    await this.DisplayAlert(Global.Alert, Global.ErrorTryAgain, Global.Ok);
                 }
                 UserDialogs.Instance.HideLoading();
             }
@@ -95,7 +90,7 @@ namespace GaltaNia.ForgotPassword
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
-                await this.DisplayAlert(AppMessage.NoticeConfirmation, AppMessage.ServerOccurredError, AppMessage.MsgOK);
+                await this.DisplayAlert(Global.Alert, Global.ThereIsAProblemWithServerPleaseTryAgainLater, Global.Ok);
             }
             finally
             {

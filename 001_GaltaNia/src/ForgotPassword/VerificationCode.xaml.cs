@@ -67,7 +67,7 @@ namespace GaltaNia.ForgotPassword
 			ResendTry++;
 
 			var passwordModel = this.BindingContext as ChangePasswordModel;
-			if (passwordModel.MobileNumber != null && ResendTry < 4)
+			if (passwordModel.UserName != null && ResendTry < 4)
 			{
 
 				byte[] randomBytes = new byte[4];
@@ -75,15 +75,9 @@ namespace GaltaNia.ForgotPassword
 					rng.GetBytes(randomBytes);
 				passwordModel.MobileVerificationCode = 1111 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 8888);
 
-				SmsRequest smsRequest = new SmsRequest()
-				{
-					PhoneNumber = passwordModel.MobileNumber.ToString(),
-					Text = "Your MobileVerificationCode  is:" + passwordModel.MobileVerificationCode,
-					Subject = GaltaNia.Resources.Global.SmsSubject
-				};
-
-				var response = await SmsService.Current.SendSmsAsync(smsRequest);
-				if (response.Success)
+				var response = await Registry.SmsSender().SendSms(passwordModel.UserName,
+					"Your MobileVerificationCode  is:" + passwordModel.MobileVerificationCode);
+				if (response.IsSuccess)
 				{
 					await DisplayAlert(Global.Message, "SMS Successfully resend to the same number", Global.Ok);
 				}
@@ -95,7 +89,8 @@ namespace GaltaNia.ForgotPassword
 			else
 			{
 				await DisplayAlert(Global.Message, "Resend try exceeds. Sorry you can't resend sms to the same number again. Enter your valid number again", Global.Ok);
-				await this.Wizard.BackAsync(this);
+				this.Wizard.Back(this);
+				await Navigation.PopAsync();
 			}
 		}
 

@@ -292,51 +292,33 @@ namespace GaltaNia.HireCrew
                 if (this.BindingContext is HireCrewModel modelContext)
                 {
                     // A failure here falls to the catch below and the page does not advance.
-                    var storage = DependencyService.Get<IStorage>();
+                    var storage = Registry.ApiService();
 
                     await System.Threading.Tasks.Task.Delay(100);
 
-                    // Only the keys are used here: each filled slot adds one File named after its
-                    // slot, so two photos give two Files and an empty map adds none. Dictionary
-                    // enumeration order is not guaranteed, so the Files may not follow slot order.
+                    // Only the keys are used here: each filled slot uploads the photo shown in its
+                    // image and adds the stored name, so two photos give two names and an empty map
+                    // adds none. Dictionary enumeration order is not guaranteed, so the names may
+                    // not follow slot order.
+                    modelContext.RelatedWorkImages = new List<string>();
                     foreach (var item in imagesDisctionary)
                     {
                         switch (item.Key)
                         {
                             case "Image1":
-                                File image1 = new File
-                                {
-                                    FileName = "image1",
-                                };
-                                modelContext.Files.Add(image1);
+                                modelContext.RelatedWorkImages.Add(await UploadAsync(storage, Image1));
                                 break;
                             case "Image2":
-                                File image2 = new File
-                                {
-                                    FileName = "image2",
-                                };
-                                modelContext.Files.Add(image2);
+                                modelContext.RelatedWorkImages.Add(await UploadAsync(storage, Image2));
                                 break;
                             case "Image3":
-                                File image3 = new File
-                                {
-                                    FileName = "image3",
-                                };
-                                modelContext.Files.Add(image3);
+                                modelContext.RelatedWorkImages.Add(await UploadAsync(storage, Image3));
                                 break;
                             case "Image4":
-                                File image4 = new File
-                                {
-                                    FileName = "image4",
-                                };
-                                modelContext.Files.Add(image4);
+                                modelContext.RelatedWorkImages.Add(await UploadAsync(storage, Image4));
                                 break;
                             case "Image5":
-                                File image5 = new File
-                                {
-                                    FileName = "image5",
-                                };
-                                modelContext.Files.Add(image5);
+                                modelContext.RelatedWorkImages.Add(await UploadAsync(storage, Image5));
                                 break;
                             default:
                                 break;
@@ -345,7 +327,7 @@ namespace GaltaNia.HireCrew
                 }
                 // Runs even when the binding context is not a HireCrewModel, so the wizard still
                 // advances with no files added.
-                base.GoToNextPage();
+                await Wizard.NextAsync(this);
 
             }
             catch (Exception)
@@ -355,6 +337,19 @@ namespace GaltaNia.HireCrew
                 await this.DisplayAlert(Global.Error, Global.ErrorSavingData, Global.Ok);
 
             }
+        }
+
+        /// <summary>
+        /// Uploads the photo shown in the image and returns the name it is stored under.
+        /// </summary>
+        async System.Threading.Tasks.Task<string> UploadAsync(GaltaNia.Api.IApiService storage, Image image)
+        {
+            var name = Guid.NewGuid().ToString("N") + ".jpg";
+            using (var stream = System.IO.File.OpenRead(((FileImageSource)image.Source).File))
+            {
+                await storage.UploadAsync(name, stream);
+            }
+            return name;
         }
         #endregion
     }

@@ -54,7 +54,7 @@ namespace GaltaNia.Leads
                 {
                     // When several inspection surveys exist, the one whose name sorts last is
                     // used.
-                    var inspectionSurvey = response.Survey.Where(c => c.SurveyType == Customer.SurveyType.Inspection).OrderByDescending(c => c.Name).FirstOrDefault();
+                    var inspectionSurvey = response.Survey.Where(c => c.SurveyType == Customer.SurveyType.Pre).OrderByDescending(c => c.Name).FirstOrDefault();
                     if (inspectionSurvey != null)
                     {
                         // Model.Questions is assigned only here. The pre-inspection step further
@@ -87,7 +87,7 @@ namespace GaltaNia.Leads
             {
                 if (response.Survey != null)
                 {
-                    var preInspectionSurvey = response.Survey.Where(c => c.SurveyType == Customer.SurveyType.PreInspection).OrderByDescending(c => c.Name).FirstOrDefault();
+                    var preInspectionSurvey = response.Survey.Where(c => c.SurveyType == Customer.SurveyType.Post).OrderByDescending(c => c.Name).FirstOrDefault();
                     if (preInspectionSurvey != null)
                     {
                         var preInspectionQuestions = preInspectionSurvey.Questions.OrderBy(c => c.SortingOrder).ToList();
@@ -119,6 +119,8 @@ namespace GaltaNia.Leads
             pages.Add(new SelectAddressPage { Question =  Global.PleaseSelectTheAddressWhereYouWantTheService, PropertyName = "SelectedAddress", DataSource = Model.AddressesList });            
             pages.Add(new AddPictures { Question =  Global.DoYouWantToShareWorkRelatedPictureWithPro, PropertyName = "Pictures" });
             pages.Add(new Step4());
+            // Step5 uploads the work photos and saves the lead.
+            pages.Add(new Step5());
             // The single space for Title blanks the navigation bar title.
             pages.Add(new FinishPage  { ThankYou = Global.ThankYou, Title = " "});
             
@@ -131,22 +133,19 @@ namespace GaltaNia.Leads
             string questionString = GaltaNia.Resources.Language.IsEnglish() ? question.Name : question.Urdu;
             switch (question.Type)
             {
-                // Header questions and unknown types get no page; callers skip the null.
-                case GaltaNia.Customer.QuestionType.Header:
-                    return null;
-
-                case GaltaNia.Customer.QuestionType.TextBox:
-                case GaltaNia.Customer.QuestionType.TextNumeric:
+                case GaltaNia.Customer.QuestionType.Textbox:
+                case GaltaNia.Customer.QuestionType.Editor:
                     return new EditorPage { Question = questionString, IsRequired = question.IsRequired, BindingContext = question, PropertyName = "Answer" };
 
                 case GaltaNia.Customer.QuestionType.CheckboxList:
                     return new CheckboxListPage { Question = questionString, IsQuestionRequired = question.IsRequired, DataSource = GetDataSource(question).ToArray(), BindingContext = question, PropertyName = "Answer" };
 
-                case GaltaNia.Customer.QuestionType.RadioList:
-                case GaltaNia.Customer.QuestionType.DropdownList:
+                case GaltaNia.Customer.QuestionType.RadioButtonList:
+                case GaltaNia.Customer.QuestionType.Dropdown:
                     // Radio and dropdown questions share one page type and pass no required flag.
                     return new RadioButtonListPage { Question = questionString, DataSource = GetDataSource(question).ToArray(), BindingContext = question, PropertyName = "Answer" };
 
+                // Single checkboxes and unknown types get no page; callers skip the null.
                 default:
                     return null;
             }

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -33,7 +34,7 @@ namespace GaltaNia.Leads
           // second load. It stays false when offline, so the next appearance tries again.
           IsLoaded = true;
           await GoForwardAnimation();
-          var data = await TransformView.LoadServices();
+          var data = Services;
           TransformData(data);
           await BackwardForwardAnimation();
         }
@@ -82,6 +83,9 @@ namespace GaltaNia.Leads
       }
 
     }
+    // The page fades while the services are put in and comes back once they are shown.
+    Task GoForwardAnimation() => Content.FadeTo(0.5, 250);
+    Task BackwardForwardAnimation() => Content.FadeTo(1, 250);
     protected override ProgressBar ProgressBar => this.WizardProgressBar;
     public List<ServiceModel> Services { get; set; }
     private async void NextButton_Clicked(object sender, EventArgs e)

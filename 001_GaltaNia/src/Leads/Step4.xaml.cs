@@ -50,7 +50,12 @@ namespace GaltaNia.Leads
         async void NextButton_Clicked(object sender, EventArgs e)
         {
             // Moves to Step5 even when no time option is picked.
-            await NavigateAsync<Step5>();
+            if (BindingContext is SaveLeadModel model)
+            {
+                model.ProjectStartDate = ProjectStartDate.Date;
+                model.Timeframe = TimeRadioButtons.SelectedValue;
+            }
+            await Wizard.NextAsync(this);
         }
     }
 }

@@ -203,23 +203,9 @@ namespace GaltaNia.Leads
 
             bool changeData = false;
 
-            // The owner segment of the storage path depends on the role: Client for client users,
-            // Professional for everyone else.
-            var owner = context.Role.Id == (int)GaltaNia.Model.UserType.Client
-                ? GaltaNia.Model.ImageOwner.Client
-                : GaltaNia.Model.ImageOwner.Professional;
-
-            IStorage storage = Storage.Current;
-
-            // Every image of the lead goes to this one path and is told apart only by imageName.
-            // For example, owner 1, role 2, user 7, Post value 3 and lead 42 give
-            // "1/2/7/1/3/Images/Post/42_1.jpeg".
-            string videosPath = string.Format("{0}/{1}/{2}/{3}/{4}/Images/Post/{5}_{6}.jpeg", ((int)owner).ToString(),
-                                                                               context.Role.Id,
-                                                                               context.User.Id,
-                                                                               1,
-                                                                               ((int)GaltaNia.Model.TypeImage.Post).ToString(),
-                                                                               context.Lead.Id, 1);            
+            // Every photo is uploaded under its own name, which the lead then carries.
+            var storage = Registry.ApiService();
+            context.RelatedWorkImages = new List<string>();
 
             foreach (var image in imagesDisctionary)
             {
@@ -228,7 +214,7 @@ namespace GaltaNia.Leads
                     continue;                
                 else
                 {
-                    string randomImageName = GetRandomName();
+                    string randomImageName = Guid.NewGuid().ToString("N");
                     // Prefixing the slot key keeps names from different slots apart even in the
                     // same folder.
                     var imageName = image.Key + "_" + randomImageName;
@@ -243,34 +229,26 @@ namespace GaltaNia.Leads
                     using (FileStream fs = new FileStream(path, FileMode.Open))
                     {
                         //upload photo
-                        Task<bool> taskTaskCreateVideo = storage.SaveFile(videosPath, imageName, fs, "POST");
+                        Task<bool> taskTaskCreateVideo = storage.UploadAsync(imageName, fs);
                         bool result = await taskTaskCreateVideo;
 
 
-                        // One successful upload is enough to mark the step as changed.
                         if (result)
-                            changeData = true;
+                            context.RelatedWorkImages.Add(imageName);
                     }
                 }
             }
 
 
-            // If no photo was chosen, or every upload returned false, Next does nothing. The lead
-            // is not updated and the wizard does not advance.
+            // The chosen address is copied onto the lead before saving, so the lead carries it
+            // together with the photos.
+            context.Prepare();
+            changeData = await Registry.Get<ILeadService>().SaveLead(context);
+
+            // If the lead is not saved, Next does nothing and the wizard does not advance.
             if (changeData)
             {
-                // The address fields are copied onto the lead before saving, so the update carries
-                // them together with the photos.
-                context.Lead.Zip = context.Address.ZipCode;
-                context.Lead.City = context.Address.City;
-                context.Lead.Country = context.Address.Country;
-                await GaltaNia.Data.Repositories.LeadRepository.Update(context.Lead);
-
-                // Published leads continue to the publish step; all others go to the save step.
-                if (context.Archive.Id == (int)GaltaNia.Model.LeadStatus.Published)
-                    NextStep(new Step6(context));
-                else
-                    NextStep(new Step6Save(context));
+                await Wizard.NextAsync(this);
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using GaltaNia.Common;
 using GaltaNia.Crews;
 using GaltaNia.Orders;
@@ -35,6 +36,25 @@ namespace GaltaNia.ProfileCrew
             {
                 await Bind();
             });
+        }
+
+        /// <summary>
+        /// Loads the chosen crew onto the model and shows its profile.
+        /// </summary>
+        async Task Bind()
+        {
+            _Model.CrewModel = await Registry.Get<ICrewService>().GetCrewsById(_Model.CrewId, _Model.SubProgramId);
+            MainStack.Children.Clear();
+            CrewProfileDetails.AddProfileViews(MainStack, _Model.CrewModel);
+            IsLoaded = true;
+        }
+
+        /// <summary>
+        /// Hire Pro: the crew stays on the model and the wizard moves on.
+        /// </summary>
+        async void NextButtonClicked(object sender, EventArgs e)
+        {
+            await Wizard.NextAsync(this);
         }
 
         protected override void OnDisappearing()

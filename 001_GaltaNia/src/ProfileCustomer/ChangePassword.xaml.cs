@@ -32,6 +32,23 @@ namespace GaltaNia.ProfileCustomer
         }
 
         /// <summary>
+        /// The server checks the new password and its confirmation; on success the page closes as
+        /// Cancel does.
+        /// </summary>
+        async void SaveButton_Clicked(object sender, EventArgs e)
+        {
+            var model = new Admin.ChangePasswordModel { UserName = Identity.LoggedInUser.UserName, Password = Password.Text, ConfirmPassword = ConfirmPassword.Text };
+            if (await Registry.Get<Admin.IAdminService>().ChangePassword(model))
+            {
+                CancelClicked();
+            }
+            else
+            {
+                await DisplayAlert(Global.Error, Global.ErrorSavingData, Global.Ok);
+            }
+        }
+
+        /// <summary>
         /// Needs at least one letter and one number; an empty password fails, and a null one
         /// throws.
         /// </summary>

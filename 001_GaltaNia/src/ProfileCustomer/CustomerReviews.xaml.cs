@@ -4,7 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using GaltaNia.Common;
 using GaltaNia.Crews;
+using GaltaNia.Customer;
+using GaltaNia.Identity;
+using GaltaNia.Orders;
 
 namespace GaltaNia.ProfileCustomer
 {
@@ -27,24 +31,25 @@ namespace GaltaNia.ProfileCustomer
         /// </summary>
         async void BindData()
         {
-            var jobReviews = await DataManager.Instance.GetProjectReviewsByCustomerIdAsync(SettingsManager.CurrentUserId, true);
+            var jobReviews = await Registry.Get<ICustomerService>().GetCustomerReviews(LoggedInUser.CustomerId);
             List<string> GetMessages = new List<string>();
             if (jobReviews != null && jobReviews.Count > 0)
             {
+                ReviewsStack.IsVisible = true;
                 foreach (var review in jobReviews)
                 {
                     // Several reviews can share one job; this keeps each job id once for the
                     // message lookup below.
-                    if(!GetMessages.Any(x=>x == review.JobRating.JobId))
-                        GetMessages.Add(review.JobRating.JobId);
+                    if(!GetMessages.Any(x=>x == review.JobId.ToString()))
+                        GetMessages.Add(review.JobId.ToString());
                     var starLayout = new Grid();
-                    // Read-only display: the user sees the stored rating but cannot change it.
-                    var starRating = new Syncfusion.SfRating.XForms.SfRating { IsReadOnly = true, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start, ReadOnlyFillColor = Constants.ThemeColor, RatingSettings = new Syncfusion.SfRating.XForms.SfRatingSettings() { RatedFill = Constants.ThemeColor }, Value = review.JobRating.Rating };
+                    // Read-only display: the user sees the rating the crew gave, but cannot change it.
+                    var starRating = new Syncfusion.SfRating.XForms.SfRating { IsReadOnly = true, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start, ReadOnlyFillColor = Constants.ThemeColor, RatingSettings = new Syncfusion.SfRating.XForms.SfRatingSettings() { RatedFill = Constants.ThemeColor }, Value = (double)review.CustomerRating.GetValueOrDefault() };
                     // A null or empty title is shown as an empty label rather than left null.
                     var jobTitle = new Label() { Text = !string.IsNullOrEmpty(review.JobTitle) ? review.JobTitle : string.Empty, TextColor = Color.Black, FontSize = 16 };
-                    var paidBy = new Label() { Text = "Paid by " + review.CustomerName, TextColor = Color.Gray, FontSize = 14 };
-                    var paidOn = new Label() { Text = "Paid on " + review.JobRating.DateCreated.GetDate(Constants.dateonlydisplay), TextColor = Color.Gray, FontSize = 14, HorizontalOptions = LayoutOptions.EndAndExpand };
-                    var paidForComment = new Label() { Text = review.JobRating.Comment, TextColor = Color.Gray, FontSize = 14 };
+                    var paidBy = new Label() { Text = "Paid by " + review.Customer, TextColor = Color.Gray, FontSize = 14 };
+                    var paidOn = new Label() { Text = "Paid on " + review.DateCreated.ToString(Constants.dateonlydisplay), TextColor = Color.Gray, FontSize = 14, HorizontalOptions = LayoutOptions.EndAndExpand };
+                    var paidForComment = new Label() { Text = review.CustomerReview, TextColor = Color.Gray, FontSize = 14 };
 
                     var avatarImage = new Image
                     {
@@ -63,7 +68,7 @@ namespace GaltaNia.ProfileCustomer
                     starLayout.Children.Add(stack);
 
                     // Only the cell's Content view is added, so each review appears as a plain
-                    // layout inside ReviewsStack.
+                    // layout inside ReviewsStack; the title goes in with its stars.
                     ReviewsStack.Children.Add(new CompletedProjectViewCell
                     {
                         Avatar = new StackLayout()
@@ -79,7 +84,7 @@ namespace GaltaNia.ProfileCustomer
                                 }
                             }
                         },
-                        JobTitle = jobTitle,
+                        JobTitle = starLayout,
                         PaidBy = paidBy,
                         PaidOn = paidOn,
                         AmountPaid = paidForComment,
@@ -99,7 +104,7 @@ namespace GaltaNia.ProfileCustomer
             // Skips the message request entirely when no job ids were collected.
             if(GetMessages.Count > 0)
             {
-                var messages = await DataManager.Instance.GetMessagesByEventIdsAsync(GetMessages);
+                var messages = await Registry.Get<IOrderService>().GetMessagesByOrder();
             }
             
         }
@@ -114,5 +119,33 @@ namespace GaltaNia.ProfileCustomer
             // Not awaited; the handler returns before navigation finishes.
             Navigation.PushAsync(explore);
         }
+    }
+
+    /// <summary>
+    /// One completed project's review as a plain layout: the avatar beside the title, who paid and
+    /// when, and the comment.
+    /// </summary>
+    public class CompletedProjectViewCell
+    {
+        public View Avatar { get; set; }
+        public View JobTitle { get; set; }
+        public View PaidBy { get; set; }
+        public View PaidOn { get; set; }
+        public View AmountPaid { get; set; }
+
+        public View Content => new StackLayout
+        {
+            Orientation = StackOrientation.Horizontal,
+            Padding = 5,
+            Children =
+            {
+                Avatar,
+                new StackLayout
+                {
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    Children = { JobTitle, new StackLayout { Orientation = StackOrientation.Horizontal, Children = { PaidBy, PaidOn } }, AmountPaid }
+                }
+            }
+        };
     }
 }

@@ -1,3 +1,4 @@
+using GaltaNia.Customer;
 using Plugin.Messaging;
 using System;
 using System.Linq;
@@ -20,32 +21,30 @@ namespace GaltaNia.ProfileCustomer
             // text gets the same alert as a failed send.
             if (string.IsNullOrEmpty(MessageEditor.Text) == false)
             {
-                // A user flagged IsLogin must exist, because the message is filed under that
-                // user's Id.
-                var loggedInUser = (await LocalService.LoadUsers()).FirstOrDefault(u => u.IsLogin);
-                var results = await CommonService.Upsert(new Message 
-                { 
-                    IsActive = true,
-                    IsSent = SentType.User,
-                    Note = MessageEditor.Text,
-                    ToId = ToType.Admin,
-                    TypeId = MessageType.CustomerSupport,                   
-                    UserId = loggedInUser.Id
+                // The server files the message under the signed-in customer, for customer
+                // support to answer.
+                var results = await Registry.Get<ICustomerService>().IssueSubmission(new IssueSubmissionModel
+                {
+                    Name = "CustomerSupport",
+                    Description = MessageEditor.Text
                 });
-                if (results != null && results.Status == true)
+                if (results != null && results.IsSuccess == true)
                 {
                     // The editor is cleared only on success, so the typed text stays for a retry.
                     MessageEditor.Text = string.Empty;
-                    await DataPublisher.CreateNotification(await CommonService.ReadById(results.Id));
                     var displayResult = await Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.RequestSuccessfullySent
                         , GaltaNia.Resources.Global.YourRequestSuccessfullySentOurCustomerSupportWillGetBackToYouSoon
                         , GaltaNia.Resources.Global.Ok, GaltaNia.Resources.Global.GoBackToShopping);
                     // DisplayAlert returns true for the accept button (Ok) and false for the
                     // cancel button (GoBackToShopping), so false means the customer chose to go
-                    // back to shopping.
+                    // back to shopping: the first tab of the tabbed page that holds this view.
                     if(displayResult == false)
                     {
-                        MessagingCenter.Send("", MessangerMessage.GoToFirstPage);
+                        Element page = this;
+                        while (page != null && !(page is TabbedPage))
+                            page = page.Parent;
+                        if (page is TabbedPage main)
+                            main.CurrentPage = main.Children.First();
                     }
                 }
                 else

@@ -2,6 +2,7 @@ using GaltaNia.ProfileCustomer.Addresses;
 using Plugin.Connectivity;
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -144,10 +145,7 @@ namespace GaltaNia.ProfileCustomer
 
         public string State { get; set; }
 
-        /// <summary>
-        /// Private setter, so only the copying constructor sets Landmark.
-        /// </summary>
-        public string Landmark { get; private set; }
+        public string Landmark { get; set; }
 
         public double? Longitude { get; set; }
 
@@ -166,6 +164,15 @@ namespace GaltaNia.ProfileCustomer
         }
 
 
+
+        /// <summary>
+        /// Saves through the server: an empty Id adds a new address, any other updates that one.
+        /// </summary>
+        public Task<SaveResults> Save()
+        {
+            var address = new Identity.Address { Id = Id, Name = Name, AddressLine1 = AddressLine1, AddressLine2 = AddressLine2, Area = Area, City = City, State = State, Landmark = Landmark, Latitude = Latitude, Longitude = Longitude, Accuracy = Accuracy, CustomerId = Identity.LoggedInUser.CustomerId };
+            return Registry.Get<IMobileService>().SaveAddressAsync(address, Id == Guid.Empty ? (Guid?)null : Id, Identity.LoggedInUser.Email, Identity.LoggedInUser.ClientId);
+        }
 
         public void Prepare()
         {

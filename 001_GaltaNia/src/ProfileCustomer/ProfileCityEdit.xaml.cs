@@ -51,31 +51,14 @@ namespace GaltaNia.ProfileCustomer
                 if (_SelectedCity.Name != _City)
                 {
                     var userprofileservie = Registry.Get<IUserProfileService>();
-                    GaltaNia.Identity.User user = Registry.Get<Settings>().GetCurrentUser();
-                    // The local user and cached lists are changed only after the server call
-                    // completes; if it throws, the device keeps the old city.
-                    await userprofileservie.UpdateUserCity(user.UserId, _SelectedCity.Name, test: false);
-                    user.City = _SelectedCity.Name;
-                    Registry.Get<Settings>().SetCurrentUser(user);
-                    // These cached lists depend on the user's city, so they are cleared to be
-                    // rebuilt for the new one.
-                    Registry.Get<Settings>().churchesSortedbyNearest = null;
-                    Registry.Get<Settings>().churchesSortedbyNewest = null;
-                    Registry.Get<Settings>().churchesLocationCached = null;
-
-                    Registry.Get<Settings>().numberOfPostSync = null;
+                    GaltaNia.Identity.User user = new GaltaNia.Identity.User { UserName = GaltaNia.Identity.LoggedInUser.UserName, City = _SelectedCity.Name };
+                    // The local user is changed only after the server has taken the new city;
+                    // otherwise the device keeps the old one.
+                    if (await userprofileservie.UpdateUserCity(user))
+                        userprofileservie.UpdateDbUserCity(user);
 
                 }
-                // Unsubscribing first keeps repeated saves from stacking handlers that would each
-                // pop a modal.
-                MessagingCenter.Unsubscribe<ProfileCityEditModal>(this, "ProfileCityEditModal");
-                MessagingCenter.Subscribe<ProfileCityEditModal>(this, "ProfileCityEditModal", async (sender1) =>
-                {
-                    await Navigation.PopModalAsync();
-
-                });
-                ProfileCityEditModal profileCityEditModal = new ProfileCityEditModal();
-                await Navigation.PushModalAsync(profileCityEditModal);
+                await Navigation.PopModalAsync();
             }
             else
             {

@@ -170,17 +170,18 @@ namespace GaltaNia.ProfileCustomer {
                             AddressLine1 = AddressEntry.Text,
                             Landmark = LandmarkEntry.Text,
                             Area = AreaSearchLabel.Text,
-                            CustomerId = LocationSettings.UserEmail,
+                            CustomerId = LoggedInUser.CustomerId,
                             State = _SelectedState,
                             City = _SelectedCity.Name,
                             IsPrimaryAddress = false,
                             CountryId = Guid.Empty
                         };
                 
-                    var saveLocalResult = await service.UpdateAddress(model);
+                    // The address id makes the server update this address, and the local copy follows.
+                    var saveLocalResult = await service.SaveAddressAsync(model, AddressId, LoggedInUser.Email, LoggedInUser.ClientId);
 
                     // On failure the page stays open, keeping the user's input.
-                    if (saveLocalResult != SaveResults.Success){
+                    if (!saveLocalResult.IsSuccess){
                         await DisplayAlert("ERROR", GaltaNia.Resources.Global.ExceptionMessage, GaltaNia.Resources.Global.Cancel);
                         return;
                     }
@@ -256,12 +257,13 @@ namespace GaltaNia.ProfileCustomer {
                 return;
             }
 
-            // Answering No leaves the page open. Yes closes it and notifies listeners the same way
-            // Cancel does.
+            // Answering No leaves the page open. Yes deletes the address on the server and here,
+            // then closes the page and notifies listeners the same way Cancel does.
             bool IsYes = await DisplayAlert (GaltaNia.Resources.Global.Confirmation, GaltaNia.Resources.Global.ConfirmDelete + "address" + "?", Global.Yes, Global.No);
             if (!IsYes) {
                 return;
             }
+            await service.DeleteAddress (AddressId, LoggedInUser.CustomerId);
             var addressPage = await Navigation.PopModalAsync ();
             MessagingCenter.Send (this, "ProfileEditAddress");
         }

@@ -35,19 +35,18 @@ namespace GaltaNia.ProfileCustomer
                 return;
             }
 
-            IUserProfileService service = ((App)App.Current).ServiceLocator.UserProfile;
-            User user = await service.GetAuthenticatedUser();
+            IUserProfileService service = Registry.Get<IUserProfileService>();
+            User user = new User { UserName = LoggedInUser.UserName };
             user.HomePhone = homePhone;
-            bool bResult = await service.UpsertUserProfile(user);
-
-            // The cache is cleared whether or not the upsert succeeded.
-            DataPagesProxy dataProxy = (DataPagesProxy)((App)App.Current).ServiceLocator.PageFactory.PageProxy(Pages.Data);
-            await dataProxy.ClearRawMaterialsCache();
+            bool bResult = await service.UpdateUserHomePhone(user);
 
             if (bResult == true)
-                PageFactory.NavigateToPage(Pages.ProfileWelcome, NavigationType.ReplaceRoot, Navigation, false);
+            {
+                service.UpdateDbUserHomePhone(user);
+                await Navigation.PopModalAsync();
+            }
             else
-                await PageFactory.PushError(Navigation);
+                await DisplayAlert(Global.Error, Global.ErrorSavingData, Global.Ok);
         }
 
         public async void CancelClicked()

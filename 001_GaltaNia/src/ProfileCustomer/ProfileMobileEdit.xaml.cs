@@ -10,15 +10,10 @@ namespace GaltaNia.ProfileCustomer
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfileMobileEdit : ContentPage
     {
-        private readonly string _OldPhoneNumber = string.Empty;
-
         public ProfileMobileEdit(ProfileDisplayModel model)
         {
             Title = GaltaNia.Resources.Global.Edit;
             BindingContext = model;
-            // The number is captured before the entry is bound, so later edits through the two-way
-            // binding never change the old value sent to the server.
-            _OldPhoneNumber = model.Mobile;
             InitializeComponent();
 
             var cancelButton = new ToolbarItem
@@ -43,32 +38,18 @@ namespace GaltaNia.ProfileCustomer
                 var model = (ProfileDisplayModel)BindingContext;
                 model.Mobile = MobileNumber.Text.Trim();
 
-                if (Utility.CommonFunctionService.IsSendSMS())
+                try
                 {
-                    try
-                    {
-                        // The text message goes to the newly entered number, not the old one, and
-                        // a send failure does not stop the flow from closing or moving on.
-                        var sms = new SmsModel { FullyQualifiedPhoneNumber = FixNumberForSendingSms(MobileNumber.Text.Trim()), Message = AppDataModel.Instance.GeneralConfig.CustomerOnboardingSms };
-                        await SmsService.SendSmsAsync(sms);
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    // The code goes to the newly entered number, not the old one, and a send
+                    // failure does not stop the flow from moving on; the next page can resend it.
+                    model.SmsVerificationCode = new Random().Next(1000, 10000);
+                    await Registry.SmsSender().SendSms(FixNumberForSendingSms(MobileNumber.Text.Trim()), GaltaNia.Resources.Global.SmsSubject + ": " + model.SmsVerificationCode);
                 }
-                // The page closes straight away when an email address is already on the profile or
-                // email is optional; otherwise the flow moves on to asking for one.
-                if (model.EMail != string.Empty || AppDataModel.Instance.GeneralConfig.OptionalEmail)
+                catch (Exception)
                 {
-                    // Listeners receive the updated model only on this path; when the email page
-                    // opens instead, no update message is sent from here.
-                    MessagingCenter.Send(model, Messages.ProfileMobileEdit_Updated);
-                    await Navigation.PopModalAsync();
                 }
-                else
-                {
-                    await Navigation.PushModalAsync(new ProfileEmail(model));
-                }
+                // The new number is saved there, once the code sent to it has been entered.
+                await Navigation.PushAsync(new ProfileMobileNumberValidation(model));
             }
         }
 
@@ -81,68 +62,21 @@ namespace GaltaNia.ProfileCustomer
         }
 
         /// <summary>
-        /// Returns true only when the server reports DataFound. Every other state returns false,
-        /// whether or not an alert is shown.
+        /// Returns true only when the server reports the number valid and not yet taken; otherwise
+        /// an alert is shown.
         /// </summary>
         private async Task<bool> IsNewMobileNo()
         {
             string newNumber = MobileNumber.Text.Trim();
-            // The old number comes from when the page opened, while the customer's own number and
-            // company come from the shared app data.
-            var response = await GetValidMobileNoCustomerService.GetvalidMobileNoCustomerAsync(new GetValidMobileNoCustomerRequest { OldMobileNo = _OldPhoneNumber, NewMobileNo = newNumber, CompanyId = AppDataModel.Instance.CompanyId, Mobile = AppDataModel.Instance.SelfCustomerMobileNumber, Version = AppDataModel.Instance.V2VersionCode });
+            var response = await Registry.Get<IMobileService>().GetValidMobileNoAsync(newNumber);
 
-            // States or error ids not listed here return false without any alert.
-            switch (response._responseState)
+            if (response.IsValid)
             {
-                case ResponseState.DataFound:
-
-                    return true;
-
-                case ResponseState.InputMissing:
-                    switch (response.ErrorId)
-                    {
-                        case ErrorInputMissing.UpdateCustomerMobileNoNewMobileNoMissing:
-                        case ErrorInputMissing.UpdateCustomerMobileNoOldMobileNoMissing:
-                            // The alerts are not awaited, so the method returns false while the
-                            // alert is still on screen.
-                            Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.Information, GaltaNia.Resources.Message.UserWrongMobileNo, GaltaNia.Resources.Global.Ok);
-                            break;
-                    }
-                    break;
-
-                case ResponseState.InputInvalid:
-                    switch (response.ErrorId)
-                    {
-                        case ErrorInputInvalid.UpdateCustomerOldMobilenoSame:
-                            Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.Information, GaltaNia.Resources.Message.UserMobileNoAlreadyExist, GaltaNia.Resources.Global.Ok);
-                            break;
-                        case ErrorInputInvalid.UpdateCustomerMobileNoNotSame:
-                            Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.Information, GaltaNia.Resources.Message.UserWrongMobileNo, GaltaNia.Resources.Global.Ok);
-                            break;
-                    }
-                    break;
-
-                case ResponseState.NewPinError:
-                    // This state shows its alert whatever error id comes back.
-                    Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.Information, GaltaNia.Resources.Message.NotificationReprographic, GaltaNia.Resources.Global.Ok);
-                    break;
-
-                case ResponseState.TechnicalFault:
-                    switch (response.ErrorId)
-                    {
-                        case ErrorTechnicalFault.UpdateCustomerMobileNoFaildModileNoZero:
-                            Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.Information, GaltaNia.Resources.Message.OnBoardingConfigError, GaltaNia.Resources.Global.Ok);
-                            break;
-                        case ErrorTechnicalFault.UpdateCustomerMobileNoFaild:
-                            Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.Information, GaltaNia.Resources.Message.UserMobileNoAlreadyExist, GaltaNia.Resources.Global.Ok);
-                            break;
-                    }
-                    break;
-
-                case ResponseState.NoNetworkConnection:
-                    Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.Information, GaltaNia.Resources.Message.NoNetworkConnection, GaltaNia.Resources.Global.Ok);
-                    break;
+                return true;
             }
+            // The alert is not awaited, so the method returns false while the alert is still on
+            // screen.
+            Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.Information, GaltaNia.Resources.Global.PleaseChangeYourMobileNumber, GaltaNia.Resources.Global.Ok);
             return false;
         }
 

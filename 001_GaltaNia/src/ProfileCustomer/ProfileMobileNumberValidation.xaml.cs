@@ -26,29 +26,32 @@ namespace GaltaNia.ProfileCustomer
         {
 
             if (!IsValidCode(SmsVerificationCode.Text) ){
-                await DisplayAlert(AppResources.Alert, Validations.EmptyCode, AppResources.button_OK);
+                await DisplayAlert(Global.Alert, Global.PleaseEnterValidCode, Global.Ok);
             }
             else{
-                IUserProfileService userService = App.ServiceLayerDependencies.Container.Resolve<IUserProfileService>();
+                IUserProfileService userService = Registry.Get<IUserProfileService>();
 
                 if(userService != null)
                 {
                     User user = new User()
                     {
-                        Email = ((ProfileDisplayModel)BindingContext).Email
+                        UserName = LoggedInUser.UserName,
+                        Mobile = ((ProfileDisplayModel)BindingContext).Mobile
                     };
 
-                    var exists = await userService.CheckIfEmailOrPhoneExist(user);
+                    // The number is checked again, since it may have been taken since the code
+                    // was sent.
+                    var exists = !(await Registry.Get<IMobileService>().GetValidMobileNoAsync(user.Mobile)).IsValid;
                     if (exists)
                     {
-                        await DisplayAlert(AppResources.Alert, Customer.PatientExists, AppResources.button_OK);
+                        await DisplayAlert(Global.Alert, Global.PleaseChangeYourMobileNumber, Global.Ok);
                         await Navigation.PopModalAsync();
                     }else
                     {
-                        var ok = await DisplayAlert(Global.Alert, Customer.EnteredCodeNotAnyMore, Global.ok, Global.Cancel);
-
-                        if (ok)
+                        // The stored user follows once the server has taken the new number.
+                        if (await userService.UpdateUserMobile(user))
                         {
+                            userService.UpdateDbUserMobile(user);
                             IsSaved = true;
                             await Navigation.PopModalAsync();
                         }
@@ -63,20 +66,21 @@ namespace GaltaNia.ProfileCustomer
         {
             if (ResendTry < 1)
             {
-                var result = await App.MessagingService.SendSms(FixNumberForSendingSms(((ProfileDisplayModel)BindingContext).MobilePhone));
-                if (!result.Response)
+                var model = (ProfileDisplayModel)BindingContext;
+                var result = await Registry.SmsSender().SendSms(FixNumberForSendingSms(model.Mobile), Global.SmsSubject + ": " + model.SmsVerificationCode);
+                if (!result.IsSuccess)
                 {
                     ResendTry++;
-                    await DisplayAlert(AppResources.Alert, ErrorLog.MessageSendError, AppResources.button_OK);
+                    await DisplayAlert(Global.Alert, Global.SmsNotRecieve, Global.Ok);
                 }
                 else
                 {
-                    await DisplayAlert(AppResources.Alert, Customer.SmsCodeSentMessage, AppResources.button_OK);
+                    await DisplayAlert(Global.Alert, Global.SmsVeriyCode, Global.Ok);
                 }
             }
             else
             {
-                await DisplayAlert(AppResources.Alert, Customer.SmsSendingLimitExceeded, AppResources.button_OK);
+                await DisplayAlert(Global.Alert, Global.GetInTouch, Global.Ok);
             }
         }
         public async void CancelClicked()
@@ -84,10 +88,13 @@ namespace GaltaNia.ProfileCustomer
             await this.Navigation.PopModalAsync();
         }
 
+        /// <summary>
+        /// The code must be the one sent to the new number.
+        /// </summary>
         bool IsValidCode(string text)
         {
             int code;
-            if(!int.TryParse(text, out code) || code == 0)
+            if(!int.TryParse(text, out code) || code == 0 || code != ((ProfileDisplayModel)BindingContext).SmsVerificationCode)
             {
                 return false;
             }

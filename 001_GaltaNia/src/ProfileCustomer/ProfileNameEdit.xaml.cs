@@ -1,3 +1,4 @@
+using GaltaNia.Common;
 using GaltaNia.Identity;
 using GaltaNia.Resources;
 using System;
@@ -33,23 +34,23 @@ namespace GaltaNia.ProfileCustomer
         {
             try
             {
-                App.ShowIndicator();
+                this.ShowLoading(GaltaNia.Resources.Global.Loading);
 
                 var model = (ProfileDisplayModel)BindingContext;
 
-                var username = new Service.UserServiceClient().GetUserName().Result;
-                IUserProfileService userProfileService = new Service.UserProfileServiceClient();
+                var username = Registry.AuthenticationService().GetUserName();
+                IUserProfileService userProfileService = Registry.Get<IUserProfileService>();
 
                 if (model.FirstName != null && model.LastName != null)
                 {
                     User user = new User();
-                    user.Id = username;
+                    user.UserName = username;
                     user.FirstName = model.FirstName;
                     user.LastName = model.LastName;
-                    user.AcceptedPrivacyPolicyVersion = 0;
-                    user.AcceptedTermsOfUseVersion = 0;
 
-                    user = await userProfileService.CreateUserWithInitialDataAsync(user);
+                    // The stored user follows once the server has taken the new name.
+                    if (await userProfileService.UpdateUserName(user))
+                        userProfileService.UpdateDbUserName(user);
 
                     MessagingCenter.Send<ProfileNameEdit>(this, "ProfileNameEdit");
 
@@ -73,14 +74,14 @@ namespace GaltaNia.ProfileCustomer
 
                         for (int i = 0; i < pageInstances.Length; i++)
                         {
-                            if (pageInstances[i].GetType() != typeof(GaltaNia.ProfileCustomer.WelcomePage))
+                            if (pageInstances[i].GetType() != typeof(WelcomePage))
                             {
                                 Navigation.RemovePage(pageInstances[i]);
                             }
                         }
 
 
-                        var profilePage = new NavigationPage(new ProfileMainPage());
+                        var profilePage = new NavigationPage(new Profile());
                         profilePage.Title = GaltaNia.Resources.Global.Profile;
 #if __iOS__
                        profilePage.Icon = "tab_withbg_profile.png";
@@ -102,17 +103,17 @@ namespace GaltaNia.ProfileCustomer
             catch (Exception ex)
             {
                 Debug.WriteLine(ex.Message);
-                var errorText = App.ErrorString(GaltaNia.Resources.Global.ErrorProcessingRequest);
+                var errorText = GaltaNia.Resources.Global.ErrorProcessingRequest;
                 if (ex.HResult == 101)
-                    errorText = App.ErrorString(GaltaNia.Resources.Global.ConnectToNetwork);
+                    errorText = GaltaNia.Resources.Global.ConnectToNetwork;
 
-                var msg = await Alerts.ShowMessageAsync(
+                await DisplayAlert(
                     GaltaNia.Resources.Global.AppName,
-                    errorText
+                    errorText,
+                    GaltaNia.Resources.Global.Ok
                     );
-                msg.Ok();
             }
-            App.HideIndicator();
+            this.HideLoading();
 
         }
         /// <summary>

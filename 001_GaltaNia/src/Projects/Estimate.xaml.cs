@@ -4,7 +4,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using GaltaNia.Crews;
 using GaltaNia.Leads;
+using GaltaNia.ProfileCrew;
+using GaltaNia.Resources;
 using GaltaNia.Projects.Views.Detail;
 
 namespace GaltaNia.Projects
@@ -35,7 +38,7 @@ namespace GaltaNia.Projects
             {
                 try
                 {
-                    SystemValidations.Dialog.ShowLoading();
+                    this.ShowLoading(Global.Loading);
 
                     await Bind();
 
@@ -47,14 +50,14 @@ namespace GaltaNia.Projects
                 }
                 finally
                 {
-                    SystemValidations.Dialog.HideLoading();
+                    this.HideLoading();
                 }
             }
         }
 
         async Task Bind()
         {
-            List<CustomerLeadEstimateModel> model = await Controllers.CrewController.GetCrewEstimates(LeadId);
+            List<CustomerLeadEstimateModel> model = await Registry.Get<ILeadService>().GetCustomerLeadEstimates(LeadId);
 
             // default here is the int 0, so an empty list shows the notice.
             if (model.Count.Equals(default))
@@ -65,9 +68,11 @@ namespace GaltaNia.Projects
             {
                 // Estimates are added by descending rating. A hired estimate goes to index 0,
                 // ahead of higher-rated ones already added, and the break stops the loop there.
-                foreach (var item in model.OrderByDescending(a => a.crew.Rating))
+                foreach (var item in model.OrderByDescending(a => a.Rating))
                 {
-                    EstimateActionsView actionsView = new EstimateActionsView(item, LeadId);
+                    // The pro's phone comes with the crew profile, not with the estimate.
+                    var crew = await Registry.Get<ICrewService>().GetCrewsById(item.EmployeeId, item.SubProgramId);
+                    EstimateActionsView actionsView = new EstimateActionsView(crew.Phone, item.EmployeeId, item.SubProgramId, LeadId);
                     if (item.IsHired)
                     {
                         stkMain.Children.Insert(0, actionsView);
@@ -84,12 +89,21 @@ namespace GaltaNia.Projects
                 // guard, it is registered at most once per page.
                 MessagingCenter.Subscribe<CrewProfileView>(this, "ViewCrewProfile", async (crewProfile) =>
                 {
-                    await Navigation.PushModalAsync(new NavigationPage(new InMarketplaceCrewViewerPage(crewProfile.crewEstimate.crew, LeadId))
+                    await Navigation.PushModalAsync(new CrewProfilePopup(crewProfile._EmployeeId, crewProfile._SubProgramId)
                     {
-                        Title = GaltaNia.Core.SystemValidations.Accounts.Summary
+                        Title = Global.Summary
                     });
                 });
             }
+        }
+
+        /// <summary>
+        /// A pro was hired from one of the estimates, so the lead is now a job: the projects list
+        /// reloads.
+        /// </summary>
+        void CrewHired(EstimateActionsView sender)
+        {
+            MessagingCenter.Send(this, "Projects");
         }
     }
 }

@@ -1,3 +1,4 @@
+using GaltaNia.Identity;
 using GaltaNia.Notes;
 using GaltaNia.Projects.Pages;
 using GaltaNia.Resources;
@@ -47,31 +48,31 @@ namespace GaltaNia.Projects
             // A non-empty LeadId selects the lead's notes; otherwise the order's notes are loaded.
             if (LeadId != Guid.Empty)
             {
-                NoteList = await ServiceLocator.NoteService.GetNote(LeadId);
+                NoteList = await Registry.Get<Leads.ILeadService>().GetCustomerLeadNotes(LeadId);
             }
             else
             {
-                NoteList = await ServiceLocator.NoteService.GetOrderNote(OrderId);
+                NoteList = await Registry.Get<Orders.IOrderService>().GetCustomerOrderNotes(OrderId);
             }
 
 
             //Check if user can Add or view note
             if (LeadId != Guid.Empty)
             {
-                // The permission is checked against the lead's assignee. Without it, only notes
-                // created by the logged-in user remain.
-                var IsAllowed = await DependencyService.Get<IPermission>().IsPermissionGranted(ServiceLocator.LeadService.GetAssignedTo(LeadId), PermissionList.Work_Note_Add_Edit);
+                // The permission is checked on the lead. Without it, only notes created by the
+                // logged-in user remain.
+                var IsAllowed = await DependencyService.Get<IPermission>().IsPermissionGranted(LeadId, PermissionList.Work_Note_Add_Edit);
                 if (IsAllowed == false)
                 {
-                    NoteList = NoteList.Where(x => x.CreatedBy == StaticContext.LoggedInUserId).ToList();
+                    NoteList = NoteList.Where(x => x.CreatedBy == LoggedInUser.Id).ToList();
                 }
             }
             else
             {
-                var IsAllowed = await DependencyService.Get<IPermission>().IsPermissionGranted(ServiceLocator.OrderService.GetAssignedTo(OrderId), PermissionList.Production_Note_Add_Edit);
+                var IsAllowed = await DependencyService.Get<IPermission>().IsPermissionGranted(OrderId, PermissionList.Production_Note_Add_Edit);
                 if (IsAllowed == false)
                 {
-                    NoteList = NoteList.Where(x => x.CreatedBy == StaticContext.LoggedInUserId).ToList();
+                    NoteList = NoteList.Where(x => x.CreatedBy == LoggedInUser.Id).ToList();
                 }
             }
 

@@ -29,8 +29,9 @@ namespace GaltaNia.Projects
         public string CrewImage { get; private set; }
 
         /// <summary>
-        /// Type must be exactly "In Progress", "Done" or "Cancel"; any other value, and "Cancel",
-        /// leave the page with no tabs and a null note view.
+        /// "Done" and "Cancel" are matched exactly, and "Cancel" leaves the page with no tabs and a
+        /// null note view; any other type opens the project in progress, by order when an order id
+        /// is set, else by lead.
         /// </summary>
         public ProjectDetailTabbed(Guid? LeadId, Guid? OrderId, string Type,string projectNo = null)
         {
@@ -45,11 +46,12 @@ namespace GaltaNia.Projects
             switch (Type)
             {
                 case "In Progress":
+                default:
                     Title = Global.OrderNo + ProjectNo;
 
-                    // An order ID takes precedence over a lead ID; with neither set, LeadId.Value
-                    // throws InvalidOperationException.
-                    if (OrderId != null)
+                    // An order ID takes precedence over a lead ID; Guid.Empty counts as unset. With
+                    // neither set, LeadId.Value throws InvalidOperationException.
+                    if (OrderId.GetValueOrDefault() != Guid.Empty)
                     {
                         // Guid.Empty fills the unused ID slot so the note page loads by order
                         // rather than by lead.
@@ -75,6 +77,7 @@ namespace GaltaNia.Projects
                         Children.Add(_NoteView);
 
                         Children.Add(new WorkImage(LeadId, Guid.Empty) { Icon = "job_images.png", Title = Global.Images });
+                        Children.Add(new Estimate(LeadId.Value) { Title = Global.Estimate });
 
                     }
                     break;

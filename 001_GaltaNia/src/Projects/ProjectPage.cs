@@ -1,7 +1,9 @@
 using System;
+using System.Threading.Tasks;
 using ImageCircle.Forms.Plugin.Abstractions;
 using GaltaNia.Controls;
 using GaltaNia.Leads.ViewModel;
+using GaltaNia.Orders;
 using GaltaNia.Projects.Pages;
 using GaltaNia.Resources;
 using Plugin.Connectivity;
@@ -94,6 +96,19 @@ namespace GaltaNia.Projects
                 await BindData();
         }
 
+        /// <summary>
+        /// Loads the customer's leads and jobs in one flat list; the empty-state prompt shows when
+        /// there are none.
+        /// </summary>
+        private async Task BindData()
+        {
+            var projects = await Registry.Get<IOrderService>().GetAllCustomerOrders();
+            ProjectsListView.ItemsSource = projects;
+            ProjectsListView.IsVisible = projects.Count > 0;
+            NoDataStack.IsVisible = projects.Count == 0;
+            IsLoaded = true;
+        }
+
         private async void StartAProjectButton_Clicked(object sender, EventArgs e)
         {
             // Guards against a double tap pushing two search pages; the flag is only cleared when
@@ -118,13 +133,13 @@ namespace GaltaNia.Projects
 
                 if (e.Item != null)
                 {
-                    // Only LeadOrderCombinationModel rows open the chat history. Other item types
+                    // Only LeadOrderCombinationModel rows open the project detail. Other item types
                     // are ignored.
                     var commandpro = e.Item as LeadOrderCombinationModel;
 
                     if (commandpro != null)
                     {
-                        await Navigation.PushAsync(new ChatHistoryPage(commandpro.LeadID));
+                        await Navigation.PushAsync(new ProjectDetailTabbed(commandpro.LeadId, commandpro.OrderId, commandpro.Type, commandpro.OrderNbr ?? commandpro.LeadNbr));
                     }
                 }
 

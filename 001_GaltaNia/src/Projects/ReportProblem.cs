@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using GaltaNia.Common;
 using GaltaNia.Customer;
 using GaltaNia.Projects;
@@ -29,8 +31,10 @@ namespace GaltaNia.Projects
         /// <returns>The page.</returns>
         protected override IEnumerable<IWizardPage> RegisterPages()
         {
-            // Pages are yielded in step order and built only as the sequence is enumerated.
-            yield return new StepPageRadioButton(Model.CustomerIssues)
+            // Pages are yielded in step order and built only as the sequence is enumerated. They
+            // are built while Model is still the empty instance, so the radio page takes the
+            // issues from its bound model when it appears.
+            yield return new StepPageRadioButton(Model.CustomerIssues?.ToArray())
             {
                 IsQuestionRequired=true,
                 Question = Global.PleaseSelectAnOptionWhichBestDescribeYourProblem,
@@ -54,6 +58,18 @@ namespace GaltaNia.Projects
             finishPage.Title = Global.Details;
             yield return finishPage;
           
+        }
+
+        /// <summary>
+        /// Sends the report when the description step is done; the thank-you page follows.
+        /// </summary>
+        async void FinishButtonClickedAsync(object sender, EventArgs e)
+        {
+            var results = await Registry.Get<ICustomerService>().IssueSubmission(_Model);
+            if (!results.IsSuccess)
+            {
+                await ((Page)sender).DisplayAlert(Global.Error, Global.ErrorTryAgain, Global.Ok);
+            }
         }
     }
 }

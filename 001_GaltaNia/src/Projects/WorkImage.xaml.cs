@@ -1,5 +1,7 @@
 using GaltaNia.Controls;
+using GaltaNia.Leads;
 using GaltaNia.Leads.ViewModel;
+using GaltaNia.Orders;
 using GaltaNia.Projects.Pages;
 using GaltaNia.Projects.Views.Detail;
 using Plugin.Connectivity;
@@ -62,11 +64,11 @@ namespace GaltaNia.Projects
                 // LeadId takes precedence: OrderId is consulted only when LeadId is empty.
                 if (!object.Equals(this.LeadId, Guid.Empty))
                 {
-                    AllImages = await LeadImageServices.LeadImageService.GetImageByLeadId(this.LeadId);
+                    AllImages = await Registry.Get<ILeadService>().GetCustomerLeadImages(this.LeadId);
                 }
                 else
                 {
-                    AllImages = await OrderImageServices.OrderImageService.GetImageByOrderId(this.OrderId);
+                    AllImages = await Registry.Get<IOrderService>().GetCustomerOrderImages(this.OrderId);
                 }
                 if (AllImages.Count > 0)
                 {
@@ -92,16 +94,16 @@ namespace GaltaNia.Projects
                         // 2 stays in range only because count >= 3 here.
                         if (count >= 3)
                         {
-                            img1.Sender += RemoveImage;
-                            img1.sendEdit += EditImage;
+                            img1.OnTapped += RemoveImage;
+                            img1.OnEditTapped += EditImage;
                             img1._Model = AllImages[AddedCount];
                             stack.Children.Add(img1);
-                            img2.Sender += RemoveImage;
-                            img2.sendEdit += EditImage;
+                            img2.OnTapped += RemoveImage;
+                            img2.OnEditTapped += EditImage;
                             img2._Model = AllImages[AddedCount + 1];
                             stack.Children.Add(img2);
-                            img3.Sender += RemoveImage;
-                            img3.sendEdit += EditImage;
+                            img3.OnTapped += RemoveImage;
+                            img3.OnEditTapped += EditImage;
                             img3._Model = AllImages[AddedCount + 2];
                             stack.Children.Add(img3);
                             count = count - 3;
@@ -109,12 +111,12 @@ namespace GaltaNia.Projects
                         }
                         else if (count > 1)
                         {
-                            img1.Sender += RemoveImage;
-                            img1.sendEdit += EditImage;
+                            img1.OnTapped += RemoveImage;
+                            img1.OnEditTapped += EditImage;
                             img1._Model = AllImages[AddedCount];
                             stack.Children.Add(img1);
-                            img2.Sender += RemoveImage;
-                            img2.sendEdit += EditImage;
+                            img2.OnTapped += RemoveImage;
+                            img2.OnEditTapped += EditImage;
                             img2._Model = AllImages[AddedCount + 1];
                             stack.Children.Add(img2);
                             count = count - 2;
@@ -122,8 +124,8 @@ namespace GaltaNia.Projects
                         }
                         else
                         {
-                            img1.Sender += RemoveImage;
-                            img1.sendEdit += EditImage;
+                            img1.OnTapped += RemoveImage;
+                            img1.OnEditTapped += EditImage;
                             img1._Model = AllImages[AddedCount];
                             stack.Children.Add(img1);
                             count = count - 1;
@@ -189,7 +191,10 @@ namespace GaltaNia.Projects
             // reflow into groups of three.
             if (await DisplayAlert(i18n.Global.ConfirmationRequired, i18n.Global.AreYouSureYouWantToRemoveThisImage, i18n.Global.Yes, i18n.Global.No))
             {
-                await ImageService.RemoveWorkImages(sender._Model);
+                if (!object.Equals(this.LeadId, Guid.Empty))
+                    await Registry.Get<ILeadService>().RemoveImage(sender._Model.Id);
+                else
+                    await Registry.Get<IOrderService>().RemoveImage(sender._Model.Id);
                 await Bind();
             }
         }

@@ -106,5 +106,25 @@ namespace GaltaNia
         /// Text form of the sub programs, held separately from the single SubProgramId value.
         /// </summary>
         public string SubPrograms { get; set; }
+
+        /// <summary>
+        /// The crew's rate for each service it offers.
+        /// </summary>
+        public ICollection<CrewServiceRateModel> CrewServices { get; set; }
+
+        /// <summary>
+        /// The profile parts CrewDetail shows, as GetCrew sends them.
+        /// </summary>
+        public string BusinessName { get; set; }
+        public string CompanyName { get; set; }
+        public string BusinessDescription { get; set; }
+        public string ProfileImagePath { get; set; }
+        public string Email { get; set; }
+        public string Website { get; set; }
+        public CrewLocationModel Location { get; set; }
+        public List<CrewPhoneModel> Phones { get; set; }
+        public List<CrewPortfolioModel> Portfolio { get; set; }
+        public List<CrewSkillModel> ProfessionAndSkills { get; set; }
+        public List<CrewEmployeeModel> Employees { get; set; }
     }
 }

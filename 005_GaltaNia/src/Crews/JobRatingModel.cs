@@ -16,5 +16,8 @@ namespace GaltaNia.Crews
         public decimal? CustomerRating { get; set; }
         public string CustomerReview { get; set; }
         public DateTime DateCreated { get; set; }
+        public Guid? EmployeeId { get; set; }
+        public string CustomerImage { get; set; }
+        public string JobTitle { get; set; }
     }
 }

@@ -7,6 +7,8 @@ namespace GaltaNia.Customer
     /// </summary>
     public class IssueSubmissionModel : IWizardModel
     {
+        public System.Guid LeadId { get; set; }
+        public System.Guid OrderId { get; set; }
         public string Name { get; set; }
         public string Description { get; set; }
         public IEnumerable<DropDownItem> CustomerIssues { get; set; }

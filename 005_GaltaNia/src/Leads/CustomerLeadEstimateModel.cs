@@ -15,5 +15,8 @@ namespace GaltaNia.Leads
         public Guid EstimateId { get; set; }
         public DateTime InstallDate { get; set; }
         public decimal CustomerAmount { get; set; }
+        public Guid EmployeeId { get; set; }
+        public bool IsHired { get; set; }
+        public decimal Rating { get; set; }
     }
 }

@@ -18,5 +18,11 @@ namespace GaltaNia.Notes
         
         public ImageSource ProfileImage { get; set; }
         public string ProImage { get; set; }
+        public Guid CreatedBy { get; set; }
+        public DateTime ModifiedOn { get; set; }
+        /// <summary>
+        /// True when the customer wrote the note.
+        /// </summary>
+        public bool FromLead { get; set; }
     }
 }

@@ -253,10 +253,6 @@ namespace GaltaNia.AccountSignup.Facebook
         {
             await Task.Run(() =>
             {
-                // Passed to the signup helper as the depth of the address hierarchy built from the
-                // model.
-                var AddressLevel = 2;
-
                 if (CityPicker.SelectedItem == null)
                 {
                     // Each failed check hides any loading dialog and stops before the model is
@@ -292,9 +288,11 @@ namespace GaltaNia.AccountSignup.Facebook
                     }
                 }
                 var model = this.BindingContext as SignUpModel;
-                // ProfileAddress must be set before RegisteredUser runs, because RegisteredUser
+                // The city and area must be set before RegisteredUser runs, because RegisteredUser
                 // reads its data from the same binding context.
-                model.ProfileAddress = SignupHelper.GetSignupAddressHierarchy(model, AddressLevel);
+                model.City = _SelectedCity.Name;
+                model.CityId = _SelectedCity.Id;
+                model.Area = lblAreaSearch.Text;
 
                 RegisteredUser();
             });
@@ -353,21 +351,21 @@ namespace GaltaNia.AccountSignup.Facebook
                     var loginStatus = await service.LoginAsync(model.Email, string.Empty, "facebook");
                     switch (loginStatus)
                     {
-                        case SignInStatus.Failure:
+                        case SignInStatus.Failed:
                             await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.RegisteringUser, GaltaNia.Resources.Global.Ok);
                             await Navigation.PushAsync(new Login());
                             break;
                         // An available update still lets the user into Main. A disabled app, a
                         // locked user or a failure sends the user to Login instead.
-                        case SignInStatus.UpdateAvailable:
+                        case SignInStatus.SuccessUpdateRequired:
                             await DisplayAlert(GaltaNia.Resources.Global.UpdateAvailable, GaltaNia.Resources.Global.ThereIsNewUpdateAvailablePleaseUpdateToNewApp, GaltaNia.Resources.Global.Ok);
                             await Navigation.PushAsync(new Main());
                             break;
-                        case SignInStatus.IsDisabled:
+                        case SignInStatus.SuccessVersionOutdated:
                             await DisplayAlert(GaltaNia.Resources.Global.AppIsLocked, GaltaNia.Resources.Global.YouAreUsingUnstableOrOldVersionOfApp, GaltaNia.Resources.Global.Ok);
                             await Navigation.PushAsync(new Login());
                             break;
-                        case SignInStatus.IsLocked:
+                        case SignInStatus.UserLocked:
                             await DisplayAlert(GaltaNia.Resources.Global.InvalidGrant, GaltaNia.Resources.Global.UserIsLocked, GaltaNia.Resources.Global.Ok);
                             await Navigation.PushAsync(new Login());
                             break;

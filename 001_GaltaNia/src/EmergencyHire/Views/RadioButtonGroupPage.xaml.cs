@@ -84,6 +84,20 @@ namespace GaltaNia.EmergencyHire.Views
             NextButton.IsEnabled = true;
         }
 
+        /// <summary>
+        /// Stores the choice and moves on; a required question waits for a choice, an optional
+        /// one can be skipped without one.
+        /// </summary>
+        private async void NextButton_Clicked(object sender, EventArgs e)
+        {
+            if (view.SelectedItem == null && IsQuestionRequired)
+                return;
+            NextButton.IsEnabled = false;
+            if (view.SelectedItem != null)
+                BindData();
+            await Wizard.NextAsync(this);
+        }
+
         private void BindData()
         {
             // Only a QuestionModelForMobile context receives the answer; any other context is left

@@ -62,6 +62,12 @@ namespace GaltaNia.Jobs.Cancel
         private async void FinishButtonClickedAsync(object sender, EventArgs e)
         {
             var page = sender as Page;
+            // The order is cancelled on the server first; a failure keeps the wizard open.
+            if (!await Registry.Get<IOrderService>().CancelOrder(_Model))
+            {
+                await page.DisplayAlert(Global.Error, Global.ErrorTryAgain, Global.Ok);
+                return;
+            }
             // The message goes out before FinishAsync, so subscribers hear of the cancel while
             // this wizard is still current.
             MessagingCenter.Send(this, "CancelWizard");

@@ -1,3 +1,4 @@
+using System;
 using GaltaNia.Common;
 using GaltaNia.Resources;
 using Xamarin.Forms;
@@ -103,6 +104,16 @@ namespace GaltaNia.Jobs.Cancel
             root.Children.Add(NextButton);
             
             Content = root;
+        }
+
+        /// <summary>
+        /// Moves the wizard on; a required answer must not be blank.
+        /// </summary>
+        private async void NextButtonClicked(object sender, EventArgs e)
+        {
+            if (IsRequired && string.IsNullOrWhiteSpace(TextEditor.Text))
+                return;
+            await Wizard.NextAsync(this);
         }
     }
     

@@ -18,7 +18,7 @@ namespace GaltaNia.Jobs.Complete
 
         async void NextButtonClicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new JobComplete());
+            await Wizard.NextAsync(this);
         }
 
         /// <summary>

@@ -49,6 +49,30 @@ namespace GaltaNia.Jobs.Complete
 
 		public FinishPage()
 		{
+			ThankYouLabel = new Label
+			{
+				FontSize = 21,
+				HorizontalOptions = LayoutOptions.CenterAndExpand,
+				VerticalOptions = LayoutOptions.CenterAndExpand,
+				LineBreakMode = LineBreakMode.WordWrap,
+				HorizontalTextAlignment = TextAlignment.Center,
+				Style = (Style)Application.Current.Resources["Heading"]
+			};
+			ThankYouDescriptionLabel = new Label
+			{
+				HorizontalOptions = LayoutOptions.CenterAndExpand,
+				VerticalOptions = LayoutOptions.CenterAndExpand,
+				LineBreakMode = LineBreakMode.WordWrap,
+				HorizontalTextAlignment = TextAlignment.Center
+			};
+			FinishButton = new Button()
+			{
+				Text = Global.Finish,
+				Style = _NextButtonStyle,
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				VerticalOptions = LayoutOptions.EndAndExpand
+			};
+
 			Content = new StackLayout
 			{
 				HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -69,31 +93,11 @@ namespace GaltaNia.Jobs.Complete
 								VerticalOptions = LayoutOptions.CenterAndExpand
 
 							},
-							ThankYouLabel = new Label
-							{
-								FontSize = 21,
-								HorizontalOptions = LayoutOptions.CenterAndExpand,
-								VerticalOptions = LayoutOptions.CenterAndExpand,
-								LineBreakMode = LineBreakMode.WordWrap,
-								HorizontalTextAlignment = TextAlignment.Center,
-								Style = (Style)Application.Current.Resources["Heading"]
-							},
-							ThankYouDescriptionLabel = new Label
-							{
-								HorizontalOptions = LayoutOptions.CenterAndExpand,
-								VerticalOptions = LayoutOptions.CenterAndExpand,
-								LineBreakMode = LineBreakMode.WordWrap,
-								HorizontalTextAlignment = TextAlignment.Center
-							}
+							ThankYouLabel,
+							ThankYouDescriptionLabel
 						}
 					},
-					FinishButton = new Button()
-					{
-						Text = Global.Finish,
-						Style = _NextButtonStyle,
-						HorizontalOptions = LayoutOptions.FillAndExpand,
-						VerticalOptions = LayoutOptions.EndAndExpand
-					}
+					FinishButton
 				}
 			};
 

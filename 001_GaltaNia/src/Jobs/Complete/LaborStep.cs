@@ -20,5 +20,9 @@ namespace GaltaNia.Jobs.Complete {
             // loaded.
             this.NextButton.Clicked += this.NextButtonClicked;
         }
+        
+        private async void NextButtonClicked(object sender, global::System.EventArgs e) {
+            await this.Wizard.NextAsync(this);
+        }
     }
 }

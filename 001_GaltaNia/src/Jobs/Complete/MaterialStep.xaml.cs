@@ -24,21 +24,13 @@ namespace GaltaNia.Jobs.Complete
         }
         private async void NextButtonClicked(object sender, EventArgs e)
         {
-            await TaskChangeToLoadingState();
+            this.ShowLoading(Global.Loading);
 
-            // Stores the raw entry text, unparsed; it may be null or empty. The details editor is
-            // only bound, not copied here.
-            WizardParameters["MaterialCost"] = MaterialCostEntry.Text;
+            // The cost and details entries are bound to the wizard's CompleteJobModel, so moving
+            // on is all that is left.
+            await Wizard.NextAsync(this);
 
-            WizardStep = new InfoLastStep()
-            {
-                WizardParameters = WizardParameters
-            };
-
-            if (WizardStep != null)
-                Application.Current.MainPage.Navigation.PushAsync(WizardStep);
-
-            await TaskResetLoadingState();
+            this.HideLoading();
         }
     }
 }

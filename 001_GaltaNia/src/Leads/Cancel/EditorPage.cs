@@ -133,12 +133,11 @@ namespace GaltaNia.Leads.Cancel
         }
 
         /// <summary>
-        /// Next pops this page off the navigation stack rather than pushing a following page, so
-        /// step order depends on how the wizard stacks its pages.
+        /// Next moves the wizard on to its following page.
         /// </summary>
         async void NextButtonClicked(object sender, EventArgs e)
         {
-            await this.Navigation.PopAsync();
+            await Wizard.NextAsync(this);
         }
     }
 }

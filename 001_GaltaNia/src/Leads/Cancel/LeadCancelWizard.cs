@@ -57,14 +57,17 @@ namespace GaltaNia.Leads.Cancel
         }
 
         /// <summary>
-        /// The message goes out before FinishAsync runs, so subscribers are told of the
-        /// cancellation even if finishing then fails; sender is expected to be a Page, otherwise a
-        /// null is passed on.
+        /// The lead is cancelled on the server first, and subscribers are told only when that
+        /// succeeded. The message goes out before FinishAsync runs, so they are told even if
+        /// finishing then fails; sender is expected to be a Page, otherwise a null is passed on.
         /// </summary>
         async void FinishButtonClickedAsync(object sender, EventArgs e)
         {
             var ParentPage = sender as Page;
-            MessagingCenter.Send(this, "LeadCancelPage");
+            if (await Registry.Get<ILeadService>().CancelLead(_Model))
+                MessagingCenter.Send(this, "LeadCancelPage");
+            else
+                await Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.ErrorTryAgain, GaltaNia.Resources.Global.Ok);
             await FinishAsync(ParentPage);
         }
     }

@@ -17,9 +17,8 @@ namespace GaltaNia.ProfileCrew.Views
         {
             InitializeComponent();
 			BindingContext = model;
-            // The short day name comes from GetShortDayName, declared in another part of this
-            // class.
-            lblDayName.Text = GetShortDayName(model.Day);
+            // The short day name comes from the GetSmallName extension.
+            lblDayName.Text = model.Day.GetSmallName();
 			timePickerFrom.Text = model.Start;
 			timePickerTo.Text = model.End;
         }

@@ -222,7 +222,7 @@ namespace GaltaNia.ProfileCustomer.Addresses
         {
             // Checks run in a fixed order: address, then city, then area. Only the first missing
             // field is reported.
-            if (String.IsNullOrEmpty(this.AddressEntry.Entry.Text))
+            if (String.IsNullOrEmpty(this.AddressEntry.Text))
             {
                 await DisplayAlert(GaltaNia.Resources.Global.HeyMissingAddress, GaltaNia.Resources.Global.TellUSYourAddress, GaltaNia.Resources.Global.Cancel);
                 return;
@@ -244,23 +244,19 @@ namespace GaltaNia.ProfileCustomer.Addresses
             // is not re-added on this page instance.
             this.NextButton.Clicked -= NextButtonClicked;
 
-            var nextPage =  Wizard.GetNextPageAfter(this);
-            nextPage.State.State = this._SelectedState;
-            nextPage.State.City = this._SelectedCity.Name;
-            nextPage.State.Address = this.AddressEntry.Entry.Text;
-            nextPage.State.Area = this.lblAreaSearch.Text;
-            // The landmark is optional and is stored only on the wizard user. Nothing is recorded
-            // when User is null.
-            if (nextPage.State.User != null)
-            {
-                nextPage.State.User.Address = this.AddressEntry.Entry.Text;
-                nextPage.State.User.NearestLandmark = this.LandmarkEntry.Entry.Text;
-            }
+            // Every step of the wizard is bound to the same model, so the next step reads these.
+            var model = (ProfileAddressModel)BindingContext;
+            model.State = this._SelectedState;
+            model.City = this._SelectedCity.Name;
+            model.AddressLine1 = this.AddressEntry.Text;
+            model.Area = this.lblAreaSearch.Text;
+            // The landmark is optional.
+            model.Landmark = this.LandmarkEntry.Text;
           
             // Sent before Wizard.Next, so subscribers can save the address while this page is
             // still current.
             MessagingCenter.Send(this, "SaveAddressLocally");
-            await this.Wizard.Next(this);
+            await this.Wizard.NextAsync(this);
         }
 
 

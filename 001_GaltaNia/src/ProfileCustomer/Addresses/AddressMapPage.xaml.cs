@@ -70,16 +70,20 @@ namespace GaltaNia.ProfileCustomer.Addresses
         private async void NextButtonClicked(object sender, EventArgs e)
         {
             try {
-                // Ticking "save without location" makes Next advance without calling Save; the
-                // address is then never saved on this page.
-                bool IsValid = LocationCheckBox.Checked;
+                bool IsValid = IsSaved;
                 ProfileAddressModel model = BindingContext as ProfileAddressModel;
                 // IsSaved stops a second Save when Next is pressed again, for example after
-                // NextStep returned false or after returning to this step.
-                if (LocationCheckBox.Checked == false && IsSaved == false)
+                // returning to this step.
+                if (IsSaved == false)
                 {
+                    // Ticking "save without location" saves the address without its coordinates.
+                    if (LocationCheckBox.Checked)
+                    {
+                        model.Latitude = null;
+                        model.Longitude = null;
+                    }
                     var results = await model.Save();
-                    if (results.Status == GaltaNia.Common.SaveResults.Status.Updated || results.Status == GaltaNia.Common.SaveResults.Status.Saved)
+                    if (results.IsSuccess)
                     {
                         IsValid = true;
                         IsSaved = true;
@@ -89,21 +93,13 @@ namespace GaltaNia.ProfileCustomer.Addresses
                 if (IsValid)
                 {
 
-                    if (await Wizard.NextStep(this))
-                    {
-                        // Finished is invoked without a null check, so a listener must be attached
-                        // before the last step completes.
-                        Finished.Invoke(this, null);
-                    }
+                    await Wizard.NextAsync(this);
+                    Finished?.Invoke(this, null);
                 }
-            }
-            catch (AddressModelException ax)
-            {
-                await DisplayAlert(GetTranslation("Error"), ax.GetTranslation(), GetTranslation("OK"));
             }
             catch (Exception ex)
             {
-                await DisplayAlert(GetTranslation("Error"), "Unexpected error saving address", GetTranslation("OK"));
+                await DisplayAlert(Global.Error, "Unexpected error saving address", Global.OK);
             }
 
         }

@@ -9,6 +9,9 @@ using GaltaNia.Resources;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using GaltaNia.Leads.ViewModel;  
+using GaltaNia.Leads;
+using GaltaNia.Orders;
+using System.Threading.Tasks;
 
 namespace GaltaNia.Projects.Pages 
 {
@@ -163,7 +166,7 @@ namespace GaltaNia.Projects.Pages
                 // only from the first tap on Save.
                 _Model.OrderId = _OrderId;
 
-                await _Model.SaveImageAsync();
+                await SaveImageAsync();
 				// The page is popped only after SaveImageAsync completes. If saving throws, the
 				// user stays on the page with the chosen photo and can retry.
 				await Navigation.PopAsync();
@@ -171,10 +174,27 @@ namespace GaltaNia.Projects.Pages
             }
             catch (Exception ex)
             {
-                Logging.Logger.LogException(ex);
+                Logging.Logger.LogException("Add Image", ex);
                 await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.ErrorTryAgain, GaltaNia.Resources.Global.Ok);
             }
         }
 
+        /// <summary>
+        /// Sends the picked file to the server's storage, then adds it to the order's images when
+        /// there is an order, else to the lead's; throws when either step is refused.
+        /// </summary>
+        private async Task SaveImageAsync()
+        {
+            var fileName = Path.GetFileName(_Model.ImagePath);
+            using (var stream = File.OpenRead(_Model.ImagePath))
+            {
+                if (!await Registry.ApiService().UploadAsync(fileName, stream))
+                    throw new InvalidOperationException("Upload refused: " + fileName);
+            }
+            var model = new AddImageViewModel { LeadId = _Model.LeadId, OrderId = _Model.OrderId, ImagePath = fileName, Name = Description.Text };
+            var saved = model.OrderId != Guid.Empty ? await Registry.Get<IOrderService>().AddImage(model) : await Registry.Get<ILeadService>().AddImage(model);
+            if (!saved)
+                throw new InvalidOperationException("Image not saved: " + fileName);
+        }
     }
 }

@@ -30,24 +30,25 @@ namespace GaltaNia.Projects.Pages
             // Whitespace-only text passes this check and is accepted.
             if (String.IsNullOrEmpty (NoteEntry.Text))
             {
-                await DisplayAlert ("", "PleaseAddYourMessage".Translate (), "Ok".Translate ());
+                await DisplayAlert ("", GaltaNia.Resources.Global.PleaseAddYourMessageBelow, GaltaNia.Resources.Global.Ok);
                 return;
             }
 
-            await DisplayAlert ("", "SavedSuccessfully".Translate (), "Ok".Translate ());
+            // The note goes to the lead when there is one, else to the order.
+            if (LeadId != Guid.Empty)
+                result = await Registry.Get<Leads.ILeadService> ().SaveLeadNote (new Leads.AddLeadNoteModel { LeadId = LeadId, Description = NoteEntry.Text });
+            else
+                result = await Registry.Get<Orders.IOrderService> ().SaveOrderNote (new Orders.AddOrderNoteModel { OrderId = OrderId, Description = NoteEntry.Text });
+            if (!result)
+            {
+                await DisplayAlert (GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.SomethingWentWrongCouldSave, GaltaNia.Resources.Global.Ok);
+                return;
+            }
 
-            result = true;
+            await DisplayAlert ("", GaltaNia.Resources.Global.Success, GaltaNia.Resources.Global.Ok);
 
-            // The page beneath this modal is read before popping; after PopModalAsync it would no
-            // longer sit at Count - 2. This assumes at least two modal pages are open, otherwise
-            // the index is negative and throws.
-            var navPage = Navigation.ModalStack [Navigation.ModalStack.Count - 2];
-            await Navigation.PopModalAsync (true);
-            var NewPage = new OrderDetail (null, 0, OrderId);
-            
-            // Pushing on the underlying page's navigation opens the order details inside that
-            // stack rather than as another modal.
-            await navPage.Navigation.PushAsync (NewPage);
+            // The notes page beneath reloads when it appears again.
+            await Navigation.PopAsync (true);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace GaltaNia.Projects.Pages
     {
         /// <summary>
         /// Guards against re-entry while a save is awaiting; it is reset after each attempt so the
-        /// button works again, including after the non-inspector warning.
+        /// button works again.
         /// </summary>
         bool isSaveClicked = false;
 
@@ -52,6 +52,15 @@ namespace GaltaNia.Projects.Pages
 
             MessagingCenter.Subscribe<CheckBoxTile, bool>(this, "TileChecked", TileChecked);
 
+        }
+
+        /// <summary>
+        /// Shows the sub-program's services heading above the tiles, when it has one.
+        /// </summary>
+        private void GetServiceHeading(Guid subProgramId)
+        {
+            lblServiceHeading.Text = Registry.Get<IOrderService>().GetServiceHeading(subProgramId)?.ServicesHeading;
+            lblServiceHeading.IsVisible = !string.IsNullOrWhiteSpace(lblServiceHeading.Text);
         }
 
         private void TileChecked(CheckBoxTile arg1, bool arg)
@@ -100,73 +109,16 @@ namespace GaltaNia.Projects.Pages
                 //Save button clicked
                 isSaveClicked = true;
 
-                var isInspector = await AppDataStore.Current.IsInspector();
+                // The tiles have already marked the services they select; a short pause before
+                // notifying the caller and closing the modal.
+                await Task.Delay(100);
 
-                if (isInspector)
-                {
-                    /*
-                     * If User is Inspector 
-                     * then Group Services for Caluculation
-                     * */
+                // The sender is null, so handlers cannot rely on it to identify this page.
+                NewServicesAdded?.Invoke(null, EventArgs.Empty);
 
-                    //Grouping With AQL
+                await Navigation.PopModalAsync();
 
-                    var AQLSampledServices = _Data.Where(c => c.IsThresholdValueRequired && c.IsSwitch);
-
-                    if (AQLSampledServices != null)
-                    {
-                        if (AQLSampledServices.Count() > 0)
-                        {
-                            foreach (var service in AQLSampledServices)
-                            {
-                                // Batches are fetched one service at a time, each awaited before
-                                // the next.
-                                service._Batches = await GetAQLGroupedBatches(service);
-                            }
-                        }
-                    }
-
-                    if (this._IsTileChecked)
-                    {
-                        var grpdParentServices = _Data.GroupBy(x => x.ItemParentId);
-
-                        foreach (var grp in grpdParentServices)
-                        {
-                            // Parents with two or more services are grouped, but only selected
-                            // ones with no decimal, numeric or text value and no BatchAndSample
-                            // object; single services are completed directly.
-                            if (grp.Count() >= 2)
-                            {
-                                Group(grp.Where(x => x.IsSelected && string.IsNullOrWhiteSpace(x.ValueDecimal) && string.IsNullOrWhiteSpace(x.ValueNumeric) && string.IsNullOrWhiteSpace(x.ValueText) && !(x.ValueObject is BatchAndSample)));
-                            }
-                            else
-                            {
-                                foreach (var item in grp)
-                                {
-                                    item.CompleteMeasurement();
-                                }
-                            }
-                        }
-                    }
-
-                    // A short pause before notifying the caller and closing the modal.
-                    await Task.Delay(100);
-
-                    // The sender is null, so handlers cannot rely on it to identify this page.
-                    NewServicesAdded?.Invoke(null, new WizardButtonEventArgs(ButtonName.Next.TranslatedString()) { });
-
-                    await Navigation.PopModalAsync();
-
-                    OnDisappearing();
-
-                }
-                else
-                {
-                    await App.Current.MainPage.DisplayAlert(
-                        AboutResources.alert,
-                        AboutResources.you_are_not_allowed_to_update_anything_in_a_sent_order,
-                        AboutResources.close);
-                }
+                OnDisappearing();
 
                 isSaveClicked = false;
             }

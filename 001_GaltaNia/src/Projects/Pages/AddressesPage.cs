@@ -6,6 +6,7 @@ using GaltaNia.Common;
 using GaltaNia.Controls;
 using GaltaNia.Helpers;
 using GaltaNia.Identity;
+using GaltaNia.Leads;
 using GaltaNia.Leads.ViewModel;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
@@ -245,20 +246,19 @@ namespace GaltaNia.Projects.Pages
 
         private async void SaveButtonClicked(object sender, EventArgs e)
         {
-            if (RadioButtonList.SelectedValues.Count == 0)
+            if (string.IsNullOrEmpty(RadioButtonList.SelectedValue))
             {
                 await DisplayAlert("Address Error",
                     "Select preferred address from the grid", "OK");
                 return;
             }
 
-            // Only the first selected value is used. It must be the Guid string produced in
-            // BindData.
-            var id = Guid.Parse(RadioButtonList.SelectedValues[0].ToString());
+            // The selected value must be the Guid string produced in BindData.
+            var id = Guid.Parse(RadioButtonList.SelectedValue);
 
             // The address is fetched fresh by Id rather than taken from the list item, so every
             // field below comes from the service.
-            var result = Registry.Get<IMobileService>().GetAddress(id);
+            var result = Registry.Get<IMobileService>().GetAddresById(id);
             _Model.AddressId = result.Id;
             // LocationAddress joins only line 1 and the area with a space, for example "12 Main
             // St" and "Riverside" give "12 Main St Riverside". This differs from the comma-joined
@@ -271,11 +271,18 @@ namespace GaltaNia.Projects.Pages
             _Model.Country = result.Country;
             _Model.Area = result.Area;
             _Model.State = result.State;
-            _Model.Pincode = result.Pincode;
+            _Model.Pincode = result.Zip;
             _Model.Latitude = result.Latitude;
             _Model.Longitude = result.Longitude;
-            // Move back to previous page.
-            
+
+            // The lead takes the chosen address; the detail page reloads and this page moves back
+            // to it.
+            if (!await Registry.Get<ILeadService>().EditLeadJobAddress(_Model))
+            {
+                await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.SomethingWentWrongCouldSave, GaltaNia.Resources.Global.Ok);
+                return;
+            }
+            MessagingCenter.Send(this, "AddressesPage");
             await Navigation.PopAsync();
         }
 

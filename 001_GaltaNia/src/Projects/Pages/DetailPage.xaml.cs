@@ -122,9 +122,20 @@ namespace GaltaNia.Projects.Pages
 
         public async Task Bind(Guid LeadId)
         {
-            // The Guid becomes its default hyphenated text form in the query string.
-            var apiParameters = new ConnectionManager<CustomerLeadDetailViewModel>().GetApiParameters("api/Lead/DetailSearch?leadId=" + LeadId);
-            CustomerLeadDetailViewModel viewModel = await new ConnectionManager<CustomerLeadDetailViewModel>().Search(apiParameters);
+            CustomerLeadDetailViewModel viewModel = await Registry.Get<ILeadService>().GetCustomerLeadDetail(LeadId);
+
+            // One section per part of the lead, then the lead's actions; a rebind starts afresh.
+            stkMain.Children.Clear();
+            stkMain.Children.Add(new JobSummaryView(viewModel.JobSummary));
+            if (viewModel.EmployeeId.HasValue)
+                stkMain.Children.Add(new CrewProfileView(viewModel.ProProfile, viewModel.EmployeeId.Value, viewModel.SubProgramId));
+            stkMain.Children.Add(new JobDetailView(viewModel.JobDetail));
+            stkMain.Children.Add(new JobAddressView(viewModel.JobAddress));
+            stkMain.Children.Add(new LabourDetailView(viewModel.LabourDetail));
+            stkMain.Children.Add(new MaterialView(viewModel.MaterialDetail));
+            if (viewModel.OtherRequirments != null)
+                stkMain.Children.Add(new OtherRequirmentDetailView(viewModel.OtherRequirments));
+            stkMain.Children.Add(new InReviewActionsView(LeadId));
         }
     }
 }

@@ -20,13 +20,18 @@ namespace GaltaNia.Projects.Pages
         }
 
 		/// <summary>
-		/// Saving is only a modal pop; the editor's two-way binding to Name has already written the
-		/// text into the model, so nothing is copied here.
+		/// The editor's two-way binding to Name has already written the text into the model, so
+		/// nothing is copied here before it is saved.
 		/// </summary>
 		private async void SaveButton_Clicked(object sender, EventArgs args)
 		{
+			if (!await Registry.Get<Leads.ILeadService>().EditImage(_Model))
+			{
+				await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.ErrorTryAgain, GaltaNia.Resources.Global.Ok);
+				return;
+			}
 			//Close Page
-			await Navigation.PopModalAsync(true);
+			await Navigation.PopAsync(true);
 
 		}
 	}

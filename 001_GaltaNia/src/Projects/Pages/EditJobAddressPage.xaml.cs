@@ -239,8 +239,8 @@ namespace GaltaNia.Projects.Pages
 
 
         /// <summary>
-        /// Location is captured first; if geolocation is off or unavailable the page is replaced by
-        /// WizardPage and nothing is saved.
+        /// Location is captured first; if geolocation is off or unavailable the page closes and
+        /// nothing is saved.
         /// </summary>
         async void OnSave_Clicked(object sender, EventArgs e)
         {
@@ -248,7 +248,6 @@ namespace GaltaNia.Projects.Pages
             if (!locator.IsGeolocationEnabled || !locator.IsGeolocationAvailable)
             {
                 await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.LocationupdatefailedPleaseremoveKamkajfrominBackgroundlocationpermissionandretry, GaltaNia.Resources.Global.Cancel);
-                Navigation.InsertPageBefore(new WizardPage(), this);
                 await Navigation.PopModalAsync();
                 return;
             }
@@ -280,16 +279,18 @@ namespace GaltaNia.Projects.Pages
 
             if (_SelectedCity != null)
             {
-                _Model.City = _SelectedCity;
+                _Model.City = _SelectedCity.Name;
             }
 
-            // The safety check is reached only when an address type is selected; since the
-            // constructor selects "Home", this normally holds.
+            // The save is reached only when an address type is selected; since the constructor
+            // selects "Home", this normally holds.
             if (AddressTypePicker.SelectedItem != null)
             {
                 _Model.AddressType = AddressTypePicker.SelectedItem.ToString();
-                MasterDetailPage1 masterDetailPage = new MasterDetailPage1();
-                masterDetailPage.SafotyCheck(this, _Model);
+                if (await Registry.Get<ILeadService>().EditLeadJobAddress(_Model))
+                    await Navigation.PopModalAsync();
+                else
+                    await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.SomethingWentWrongCouldSave, GaltaNia.Resources.Global.Ok);
             }
         }
 

@@ -90,9 +90,15 @@ namespace GaltaNia.Projects.Pages
                     model.Timeframe = Convert.ToString(TimeRadioButtons.GetValue(GaltaNia.Controls.RadioButtonList.SelectedValuesProperty));
                     model.ModifiedDate = DateTime.Now.ToLocalTime();
   
-                    // The edited model is passed on to the confirmation step. It is not persisted
-                    // on this page.
-                    await Navigation.PushAsync(new ConfirmDetailsPage(model));
+                    // The edited model is saved to the lead; the detail page reloads and this page
+                    // moves back to it.
+                    if (await Registry.Get<Leads.ILeadService>().EditJobSummary(model))
+                    {
+                        MessagingCenter.Send(this, "EditPaymentTypePage");
+                        await Navigation.PopAsync();
+                    }
+                    else
+                        await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.SomethingWentWrongCouldSave, GaltaNia.Resources.Global.Ok);
                 }
             }
             else

@@ -1,4 +1,5 @@
 using GaltaNia.Controls;
+using GaltaNia.Leads;
 using GaltaNia.Leads.ViewModel;
 using GaltaNia.Orders;
 using GaltaNia.Resources;
@@ -40,7 +41,9 @@ namespace GaltaNia.Projects.Pages
             try
             {
                 // Any failure is swallowed here, which leaves the page with its controls hidden.
-                Services = await InformationProvider.Instance.GetServices(_Model.ProjectId, _Model.SourceId);
+                // The list is the sub-program's catalogue; the lead's own lines are marked in it.
+                Services = await Registry.Get<IOrderService>().GetSubprogramServices(_Model.SubProgramId);
+                BindingContext = Services;
                 BindData(Services);
 
 
@@ -111,11 +114,12 @@ namespace GaltaNia.Projects.Pages
                 // Nothing is sent unless the user confirms.
                 if (await DisplayAlert(GaltaNia.Resources.Global.ModifingText, GaltaNia.Resources.Global.AreYouWantToModify, GaltaNia.Resources.Global.Yes, GaltaNia.Resources.Global.No))
                 {
-                    if (await InformationProvider.Instance.UpdateModify(_Model.Id, ProjectType.ModifyOngoing.ToString(), true))
+                    if (await Registry.Get<ILeadService>().EditJobServices(Services.Where(c => c.IsSelected).ToList(), _Model.LeadId))
                     {
                         await DisplayAlert(GaltaNia.Resources.Global.Success, GaltaNia.Resources.Global.RequestToModifyMessage, GaltaNia.Resources.Global.Ok);
-                        // The finally block still runs after this return.
-                        await Navigation.PopModalAsync();
+                        // The detail page reloads; the finally block still runs after this return.
+                        MessagingCenter.Send(this, "EditServicePage");
+                        await Navigation.PopAsync();
                         return;
                     }
                     else
@@ -124,7 +128,7 @@ namespace GaltaNia.Projects.Pages
             }
             catch (Exception ex)
             {
-                Helpers.Logger.AddToLog(ex.ToString(), memberName: "SaveButton_Clicked");
+                Logging.Logger.LogException("SaveButton_Clicked", ex);
                 await DisplayAlert(GaltaNia.Resources.Global.Fail, GaltaNia.Resources.Global.OperationFailed, GaltaNia.Resources.Global.Ok);
             }
             finally
@@ -140,25 +144,11 @@ namespace GaltaNia.Projects.Pages
             Device.BeginInvokeOnMainThread(async () =>
             {
                 _IsTapped = true;
-                // This replaces the loaded list with the full catalogue of services.
-                Services = await InformationProvider.Instance.GetAllServices();
-                // ForEach does not await the async lambda, so images keep loading after BindData
-                // runs.
-                Services.ForEach(async c => await c.ToImageSourceAsyc());
-                var services = BindingContext as System.Collections.Generic.List<ServiceModel>;
-                if (services != null)
-                {
-                    // Only services that are not selected are kept when the binding context is a
-                    // service list.
-                    Services = Services?.Where(c => !c.IsSelected).ToList();
-                    if (!(Services?.Count > 0))
-                    {
-                        var selectedServices = Services.Where(c => c.IsSelected == false).ToList();
-                        Services.Clear();
-                        Services = selectedServices;
-                    }
-                }
-                BindData(Services);
+                // The catalogue page offers the services not yet selected; those ticked there get
+                // a cell here once it closes.
+                var addServices = new AddServices(Services) { SubProgramId = _Model.SubProgramId };
+                addServices.NewServicesAdded += (s, args) => BindData(Services);
+                await Navigation.PushModalAsync(new NavigationPage(addServices));
                 if (_IsTapped)
                     _IsTapped = false;
             });

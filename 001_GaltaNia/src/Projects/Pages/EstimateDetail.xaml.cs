@@ -1,6 +1,9 @@
 using System;
 using System.Threading.Tasks;
+using GaltaNia.Leads;
 using GaltaNia.Leads.ViewModel;
+using GaltaNia.Projects.Views.Detail;
+using GaltaNia.Projects.Views.Estimate;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -44,7 +47,14 @@ namespace GaltaNia.Projects.Pages
             MainStack.Children.Clear();
             MainStack.IsVisible = true;
 
-            LeadEstimateDetailViewModel EstimateDetails = await new LeadService().GetLeadEstimationDetails(EstimateId);
+            LeadEstimateDetailViewModel EstimateDetails = await Registry.Get<ILeadService>().GetCustomerEstimateDetail(EstimateId);
+
+            MainStack.Children.Add(new CrewProfileView(EstimateDetails.ProProfile, EstimateDetails.EmployeeId, EstimateDetails.SubProgramId));
+            MainStack.Children.Add(new EstimateSummaryView(EstimateDetails.JobSummary));
+            MainStack.Children.Add(new EstimateDetailsView(EstimateDetails.JobDetail));
+            MainStack.Children.Add(new LaborsDetailView(EstimateDetails.LabourDetail));
+            MainStack.Children.Add(new MaterialsView(EstimateDetails.MaterialDetail));
+            MainStack.Children.Add(new EstimateSummary(EstimateDetails.EstimateSummary));
         }
 
         /// <summary>

@@ -38,36 +38,34 @@ namespace GaltaNia.Projects.Pages
             // user may still choose to send.
             if (Accuracy <= 0)
             {
-                // Cancel is passed as the accept text and OK as the cancel text, so the result is
-                // true when the user taps Cancel.
-                bool retAnswer = await DisplayAlert(App.ApplicationUser.FirstName, Global.GPSNotGood, Global.Cancel, Global.OK);
+                // OK goes on sending the weak fix; Cancel keeps the page open.
+                bool retAnswer = await DisplayAlert(Identity.LoggedInUser.FirstName, Global.GPSNotGood, Global.OK, Global.Cancel);
                 if (!retAnswer)
                 {
                     return;
                 }
 
             }
-            Dictionary<string, dynamic> Items = new Dictionary<string, dynamic>();
+            // The order is sent when there is one, else the lead.
+            var model = new MarkLocationModel { Longitude = _Position.Longitude, Latitude = _Position.Latitude, Accuracy = Accuracy };
             if (OrderId != null)
             {
-                // An order id is sent under the same "LeadId" key as a lead id; when both are set,
-                // the order id wins.
-                Items.Add("LeadId", OrderId);
+                model.OrderId = OrderId;
             }
             else if (LeadId != null)
             {
-                Items.Add("LeadId", LeadId);
+                model.LeadId = LeadId;
             }
-            Items.Add("Longitude", _Position.Longitude);
-            Items.Add("Latitude", _Position.Latitude);
-            Items.Add("Id", App.ApplicationUser.Id);
-            Page ReturnPage = await CustomVoidRequestManager.ExecuteCustomVoidRequest("UpdateUserLongLat", Items);
-            // Only a PopPopMessagePage result closes the page and notifies subscribers keyed by
-            // its MessageTitle; any other result leaves the page open.
-            if (ReturnPage is PopPopMessagePage)
+            // Only a saved location closes the page and notifies subscribers of "MarkLocation";
+            // a refusal shows an error and leaves the page open.
+            if (await Registry.Get<IMobileService>().MarkLocation(model))
             {
-                MessagingCenter.Send(this, ((PopPopMessagePage)ReturnPage).MessageTitle, true);
+                MessagingCenter.Send(this, "MarkLocation", true);
                 await Navigation.PopModalAsync();
+            }
+            else
+            {
+                await DisplayAlert(Global.Error, Global.ErrorTryAgain, Global.Ok);
             }
         }
 

@@ -31,20 +31,26 @@ namespace GaltaNia.Projects.Pages
 
         private async void SubmitButton_Clicked(object sender, EventArgs e)
         {
-            // Only the job id and the two review fields are set; EmployeeId is not sent. The cast
+            // The job, its pro, the customer and the two review fields are sent. The cast
             // truncates, and the XAML uses Standard precision with five items, so whole stars 0 to
             // 5 are expected; 0 means nothing was tapped.
-            DMJob job = new DMJob
+            var review = new Crews.ReviewCrewModel
             {
-                Id = JobId,
-                EmployeeReview = Review.Text,
-                EmployeeRating = (int)Rating.Value
+                JobId = JobId,
+                EmployeeId = EmployeeId,
+                CustomerId = Identity.LoggedInUser.CustomerId,
+                Review = Review.Text,
+                Rating = (int)Rating.Value
             };
 
-            JobService jobService = new JobService();
-            await jobService.JobEmployeeReview(job);
+            if (!await Registry.Get<Crews.ICrewService>().ReviewCrew(review))
+            {
+                await DisplayAlert(Global.Error, Global.ErrorTryAgain, Global.Ok);
+                return;
+            }
             // Listeners are told only after the save returns, before the modal page closes.
             Reviewed?.Invoke(this, new EventArgs());
+            MessagingCenter.Send(this, "ReviewPro");
 
             await Navigation.PopModalAsync();
         }

@@ -143,6 +143,13 @@ namespace GaltaNia.Leads.ViewModel
         public bool HasEstimate { get; set; }
         public string Area { get; set; }
         public bool IsProAttached { get; set; }
+        public string Address1 { get; set; }
+        public string Address2 { get; set; }
+        public string Landmark { get; set; }
+        public string State { get; set; }
+        public string Pincode { get; set; }
+        public string LocationAddress { get; set; }
+        public DateTime? ArrivalTime { get; set; }
         /// <summary>
         /// Blank or whitespace parts are dropped before joining, so there are no empty slots. The
         /// comma has no space after it, so "12 Oak St", "" and "Leeds, UK" give "12 Oak St,Leeds,
@@ -174,6 +181,7 @@ namespace GaltaNia.Leads.ViewModel
         public long Number { get; set; }
         public bool IsProAttached { get; set; }
         public DateTime InstallDate { get; set; }
+        public DateTime? ModifiedDate { get; set; }
     }
     /// <summary>
     /// Data starts as an empty list so requirement rows can be added without a null check.

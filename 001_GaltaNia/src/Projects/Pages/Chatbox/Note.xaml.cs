@@ -5,8 +5,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
 using Plugin.AzurePushNotification.Abstractions;
+using GaltaNia.Helpers;
+using GaltaNia.Identity;
 using GaltaNia.Leads;
-using GaltaNia.Notes;
+using NoteModel = GaltaNia.Notes.NoteModel;
 
 namespace GaltaNia.Projects.Pages.Chatbox
 {
@@ -16,7 +18,7 @@ namespace GaltaNia.Projects.Pages.Chatbox
         public Guid _LeadId { get; set; }
         public Guid _OrderId { get; set; }
         bool _IsLoaded = false;
-        object docDownload = DependencyService.Get<IFile>();
+        IFile docDownload = DependencyService.Get<IFile>();
         bool result = false;
 
         public Note(Guid LeadId, Guid OrderId, bool showClose = false)
@@ -63,19 +65,20 @@ namespace GaltaNia.Projects.Pages.Chatbox
             // thread.
             Device.BeginInvokeOnMainThread(() =>
             {
-                var rootObject = Newtonsoft.Json.JsonConvert.DeserializeObject<Models.Connections.ReceiveMessage>(args.Data["NewMessage"].ToString(), Services.Connections.ConnectionService.JsonIgnoringNull);
-                // Only a message for this lead is shown inline; any other lead's message becomes a
-                // system notification instead.
-                if (_LeadId == rootObject.LeadId)
+                // The push names the lead or order it is about by its id.
+                var message = args.GetMessage();
+                // Only a message for this thread is shown inline; any other thread's message
+                // becomes a notice instead.
+                if (args.GetObjectId() == (_OrderId != Guid.Empty ? _OrderId : _LeadId))
                 {
-                    IncomingView incomingMsg = new IncomingView(rootObject.Message, rootObject.TimeStamp);
+                    IncomingView incomingMsg = new IncomingView(new NoteModel { Message = message, Date = DateTime.Now, DisplayDate = CommonHelper.TimeAgo(DateTime.Now) });
                     MainStack.Children.Add(incomingMsg);
                     IndicatorLabel.IsVisible = true;
                     ScrollToBottom();
                 }
                 else
                 {
-                    Notification.SendNotification(rootObject.Title, rootObject.Message, rootObject.Image);
+                    this.ToastSuccess(message);
                 }
             });
         }
@@ -97,74 +100,32 @@ namespace GaltaNia.Projects.Pages.Chatbox
         public async Task Bind()
         {
             List<NoteModel> notesList = new List<NoteModel>();
-            Availability.Indicator(true);
-            notesList = await _Manager.GetLeadOrderNotes(_LeadId, _OrderId);
-            Availability.Indicator(false);
-            if (notesList != null)
+            this.ShowLoading(GaltaNia.Resources.Global.Loading);
+            // An order thread reads the order's notes, any other the lead's.
+            if (_OrderId != Guid.Empty)
+                notesList = await Registry.Get<Orders.IOrderService>().GetCustomerOrderNotes(_OrderId);
+            else
+                notesList = await Registry.Get<ILeadService>().GetCustomerLeadNotes(_LeadId);
+            this.HideLoading();
+            if (notesList != null && notesList.Count > 0)
             {
-                foreach (var list in notesList)
+                IndicatorLabel.IsVisible = true;
+                // The chat replaces the empty-state view as soon as a note exists.
+                ChatScroll.IsVisible = true;
+                NoDataStack.IsVisible = false;
+                foreach (var item in notesList)
                 {
-                    // Each entry in the list overwrites this flag, so the last entry decides it
-                    // unless a later branch sets it true.
-                    if (list.Notes.Count == 0)
-                        IndicatorLabel.IsVisible = false;
-                    else
-                        IndicatorLabel.IsVisible = true;
-
-                    // The chat replaces the empty-state view as soon as any entry exists, even if
-                    // it holds no notes.
-                    ChatScroll.IsVisible = true;
-                    NoDataStack.IsVisible = false;
-                    if (!AppSettings.IsSupplier)
+                    item.ProfileImage = Source(docDownload, item.ProImage);
+                    // FromLead notes are the customer's own and go on the right as outgoing.
+                    if (item.FromLead)
                     {
-                        if (list.Notes.Count > 0)
-                        {
-                            // The first note of each entry is always shown as incoming, whatever
-                            // its FromLead value; the rest are split by sender below.
-                            var receiveMsg = new IncomingView(list.Notes.FirstOrDefault().Note, list.Notes.FirstOrDefault().CreatedOn);
-                            MainStack.Children.Add(receiveMsg);
-                            IndicatorLabel.IsVisible = true;
-                        }
-                        // Skip(1) on an empty list yields nothing, so an empty Notes is safe here.
-                        foreach (var item in list.Notes.Skip(1))
-                        {
-                            // For a customer, FromLead notes are their own and go on the right as
-                            // outgoing.
-                            if (item.FromLead)
-                            {
-                                var outgoingMsg = new OutgoingView(item.Note, item.CreatedOn);
-                                MainStack.Children.Add(outgoingMsg);
-                            }
-                            else
-                            {
-                                var receiveMsg = new IncomingView(item.Note, item.CreatedOn);
-                                MainStack.Children.Add(receiveMsg);
-                            }
-                        }
+                        var outgoingMsg = new OutgoingView(item);
+                        MainStack.Children.Add(outgoingMsg);
                     }
                     else
                     {
-                        if (list.Notes.Count > 0)
-                        {
-                            var receiveMsg = new IncomingView(list.Notes.FirstOrDefault().Note, list.Notes.FirstOrDefault().CreatedOn);
-                            MainStack.Children.Add(receiveMsg);
-                            IndicatorLabel.IsVisible = true;
-                        }
-                        foreach (var item in list.Notes.Skip(1))
-                        {
-                            // For a supplier the sides are swapped: FromLead notes come from the
-                            // customer and show as incoming.
-                            if (item.FromLead)
-                            {
-                                var receiveMsg = new IncomingView(item.Note, item.CreatedOn);
-                                MainStack.Children.Add(receiveMsg);
-                            }
-                            else
-                            {
-                                var outgoingMsg = new OutgoingView(item.Note, item.CreatedOn);
-                                MainStack.Children.Add(outgoingMsg);
-                            }
-                        }
+                        var receiveMsg = new IncomingView(item);
+                        MainStack.Children.Add(receiveMsg);
                     }
                 }
             }
@@ -175,26 +136,29 @@ namespace GaltaNia.Projects.Pages.Chatbox
             // Whitespace-only text passes this check and is sent.
             if (EntryMessage.Text != null && EntryMessage.Text != string.Empty)
             {
-                AddLeadNoteModel _AddLeadNoteModel = new AddLeadNoteModel()
-                {
-                    LeadId = _LeadId,
-                    Entityid = _OrderId,
-                    Note = EntryMessage.Text.ToString(),
-                    UserId = AppSettings.User.UserId,
-                    CreatedBy = AppSettings.User.UserId,
-                    ModifiedBy = AppSettings.User.UserId
-                };
-                Availability.Indicator(true);
+                this.ShowLoading(GaltaNia.Resources.Global.Loading);
                 // Time is taken before the call so the bubble shows when the user pressed Send,
                 // not when the server answered.
                 var dtNow = DateTime.Now;
-                result = await _Manager.AddLeadOrderNotes(_AddLeadNoteModel);
-                Availability.Indicator(false);
+                // An order thread takes the note on the order, any other on the lead.
+                if (_OrderId != Guid.Empty)
+                    result = await Registry.Get<Orders.IOrderService>().SaveOrderNote(new Orders.AddOrderNoteModel { OrderId = _OrderId, Description = EntryMessage.Text.ToString() });
+                else
+                    result = await Registry.Get<ILeadService>().SaveLeadNote(new AddLeadNoteModel { LeadId = _LeadId, Description = EntryMessage.Text.ToString() });
+                this.HideLoading();
                 // The bubble is added and the box cleared only on success, so a failed send keeps
                 // the text for another try.
                 if (result)
                 {
-                    OutgoingView outgoingMsg = new OutgoingView(EntryMessage.Text.ToString(), dtNow);
+                    OutgoingView outgoingMsg = new OutgoingView(new NoteModel
+                    {
+                        Name = LoggedInUser.FirstName + " " + LoggedInUser.LastName,
+                        Date = dtNow,
+                        DisplayDate = CommonHelper.TimeAgo(dtNow),
+                        Message = EntryMessage.Text.ToString(),
+                        ProfileImage = Source(docDownload, LoggedInUser.ProfilePicture),
+                        FromLead = true
+                    });
                     MainStack.Children.Add(outgoingMsg);
                     IndicatorLabel.IsVisible = true;
                     EntryMessage.Text = "";

@@ -1,11 +1,17 @@
 namespace GaltaNia.Projects.Pages.Done
 {
     using System;
+    using System.Threading.Tasks;
 
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
     using Plugin.Connectivity;
+
+    using GaltaNia.Orders;
+    using GaltaNia.Projects.Views.Detail;
+    using GaltaNia.Projects.Views.Estimate;
+    using GaltaNia.Projects.Views.InHired;
 
     /// <summary>
     /// Detail page.
@@ -72,11 +78,39 @@ namespace GaltaNia.Projects.Pages.Done
         }
 
         /// <summary>
-        /// Sets the open review.
+        /// Loads the order with its estimate and lays out its sections, then the actions of a done
+        /// job, or of a hired one while it is in progress.
+        /// </summary>
+        public async Task Bind()
+        {
+            var order = await Registry.Get<IOrderService>().GetCustomerOrderWithEstimate(_OrderId);
+            IsReviewed = order.EmployeeRating.HasValue;
+
+            MainStack.Children.Clear();
+            HireDetailPage.AddSections(MainStack, order);
+
+            if (_Type == "Done")
+            {
+                var actions = new InDoneActionView(order.EmployeeId.GetValueOrDefault(), _OrderId, order.JobId, _ShouldOpenReview, IsReviewed) { OrderNumber = order.OrderNo };
+                MainStack.Children.Add(actions);
+                if (_ShouldOpenReview)
+                    actions.OpenReviewView();
+            }
+            else
+            {
+                var actions = new InHiredActionView(order.Phone, order.EmployeeId, _OrderId, order.JobId, _ShouldOpenReview, IsReviewed) { OrderNumber = order.OrderNo };
+                MainStack.Children.Add(actions);
+                if (_ShouldOpenReview)
+                    actions.OpenReviewView();
+            }
+            _ShouldOpenReview = false;
+        }
+
+        /// <summary>
+        /// Sets the open review: the next Bind opens the review of the job.
         /// </summary>
         public void SetOpenReview()
         {
-            // Only records the request; nothing in this file reads the flag.
             _ShouldOpenReview = true;
         }
     }

@@ -41,11 +41,12 @@ namespace GaltaNia.Projects.Pages.Hired
             var list = await Task<List<ImageViewModel>>.Factory.StartNew(() =>
             {
                 var imageService = Registry.Get<IOrderService>();
-                return imageService.GetHireProjectsImages(_OrderId);
+                return imageService.GetCustomerOrderImages(_OrderId).Result;
             });
             // A null result counts as zero photos, so adding stays allowed.
             ImagesCount = list == null ? 0 : list.Count;
-            MainStack.Children.Add(new CarousalContainer(list, Source, null, RemoveImage));
+            // One image card each, with no edit action and the remove action below.
+            list?.ForEach(x => MainStack.Children.Add(new ImageView { _Model = x, ImageId = x.Id, BindingContext = x, OnTapped = RemoveImage }));
 
         }
         private void OnAddImage()

@@ -35,8 +35,7 @@ namespace GaltaNia.Projects.Pages.Hired
             // the flag, so the next appearance fetches again.
             if (IsLoaded) return;
 
-            NoteTable noteTable = new NoteTable();
-            var noteList = await noteTable.GetNotesByOrder(_OrderId);
+            var noteList = await Registry.Get<Orders.IOrderService>().GetCustomerOrderNotes(_OrderId);
 
             // Convert.ToDateTime throws on a Date it cannot parse, which ends the whole bind.
             noteList.ForEach(x => x.DisplayDate = CommonHelper.TimeAgo(Convert.ToDateTime(x.Date)));
@@ -53,7 +52,7 @@ namespace GaltaNia.Projects.Pages.Hired
             // Cleared before pushing the note screen, so coming back reloads the list with the new
             // note.
             IsLoaded = false;
-            Navigation.PushAsync(new Note(Guid.Empty, _OrderId, false));
+            Navigation.PushAsync(new Chatbox.Note(Guid.Empty, _OrderId, false));
         }
 
         protected override void OnDisappearing()

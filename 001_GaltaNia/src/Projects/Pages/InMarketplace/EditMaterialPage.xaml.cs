@@ -14,7 +14,7 @@ namespace GaltaNia.Projects.Pages.InMarketplace
             InitializeComponent();
             this._Model = model;
             // The Editor binds Text to Description on this same instance, so edits land in the
-            // caller's model as typed; saving performs no separate write.
+            // caller's model as typed; saving sends that model.
             BindingContext = _Model;
         }
         async void OnSave(object sender, EventArgs e)
@@ -23,8 +23,14 @@ namespace GaltaNia.Projects.Pages.InMarketplace
             if (confirm)
             {
                 // Declining the prompt keeps the page open; edits already sit in the model either
-                // way.
-                await NavigationService.PopModalAsync();
+                // way. A saved edit reloads the detail page.
+                if (!await Registry.Get<Leads.ILeadService>().EditMaterialDetail(_Model))
+                {
+                    await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.SomethingWentWrongCouldSave, GaltaNia.Resources.Global.Ok);
+                    return;
+                }
+                MessagingCenter.Send(this, "EditMaterialPage");
+                await Navigation.PopAsync();
             }
         }
     }

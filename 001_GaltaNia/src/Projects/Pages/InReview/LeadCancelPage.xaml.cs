@@ -39,18 +39,17 @@ namespace GaltaNia.Projects.Pages.InReview
             {
                 await Task.Delay(200);
                 // The note goes as typed and may be null if the editor was never edited.
-                var response = await App.DataManager.LeadCancel(_LeadId, CancelReasonPicker.SelectedItem.ToString()  ,CancelDescription.Text);
-                if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                var response = await Registry.Get<Leads.ILeadService>().CancelLead(new Leads.CancelLeadModel { LeadId = _LeadId, CancelReason = CancelReasonPicker.SelectedItem.ToString(), CancelDescription = CancelDescription.Text });
+                if (response)
                 {
-                   DependencyService.Get<IPopupAlert>().LongAlert(Global.LeadCanceledSucesfully);
-                   // Only a 200 OK response leaves the page; any other status shows the returned
-                   // message and stays.
+                   this.ToastSuccess(Global.LeadCanceledSucesfully);
+                   // Only a cancelled lead leaves the page; a refusal shows an error and stays.
                    await Navigation.PopAsync();
                 }
 
                 else
                 {
-                    await DisplayAlert("Error", response.Message, "ok");
+                    await DisplayAlert("Error", Global.ErrorTryAgain, "ok");
                 }
             }
 

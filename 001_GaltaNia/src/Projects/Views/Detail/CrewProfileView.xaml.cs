@@ -28,6 +28,17 @@ namespace GaltaNia.Projects.Views.Detail
             TapGesture.Tapped += TapGesture_Tapped;
             GestureRecognizers.Add(TapGesture);
         }
+        /// <summary>
+        /// Opens the pro's profile in a modal; further taps wait until the push has finished.
+        /// </summary>
+        void TapGesture_Tapped(object sender, EventArgs e)
+        {
+            if (!_IsTapped)
+            {
+                _IsTapped = true;
+                Navigation.PushModalAsync(new ProfileCrew.CrewProfilePopup(_EmployeeId, _SubProgramId)).ContinueWith(OnTapTaskCompleted);
+            }
+        }
         void OnTapTaskCompleted(System.Threading.Tasks.Task task){
          // IsCompleted is also true for faulted and canceled tasks, so the tap lock is released
          // however the task ends.

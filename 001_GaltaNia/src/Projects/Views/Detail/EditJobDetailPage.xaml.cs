@@ -1,4 +1,7 @@
+using System;
+using GaltaNia.Leads;
 using GaltaNia.Leads.ViewModel;
+using GaltaNia.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -22,6 +25,22 @@ namespace GaltaNia.Projects.Views.Detail
 			// Binding after InitializeComponent so the Editor's JobDetail binding resolves against
 			// the passed model.
 			BindingContext = _Model;
+		}
+
+		/// <summary>
+		/// Saves the edited description; the lead's detail page reloads on the message.
+		/// </summary>
+		async void OnSave(object sender, EventArgs e)
+		{
+			if (await Registry.Get<ILeadService>().EditJobDetal(_Model))
+			{
+				MessagingCenter.Send(this, "EditJobDetailPage");
+				await Navigation.PopAsync();
+			}
+			else
+			{
+				await DisplayAlert(Global.Error, Global.ErrorTryAgain, Global.Ok);
+			}
 		}
 	}
 }

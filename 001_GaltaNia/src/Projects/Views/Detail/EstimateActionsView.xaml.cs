@@ -44,14 +44,12 @@ namespace GaltaNia.Projects.Views.Detail
             {
 
 
-                var user = new GaltaNia.Configurations.Configurations().CustomerUserId;
-                    var cus = new GaltaNia.CustomerRms.CustomerRmsWebService();
-                    var c = await cus.GetCustomerDetails(user);
+                    var c = await Registry.Get<IUserProfileService>().GetUser();
                             // With no customer details the hire request is never sent; the login
                             // page is pushed instead and the handler stops.
                             if (c == null)
                                 {
-                                    var pg = new Login.LoginPage();
+                                    var pg = new GaltaNia.Login();
                         
                                     await Application.Current.MainPage.Navigation.PushAsync(pg);
                         
@@ -61,11 +59,8 @@ namespace GaltaNia.Projects.Views.Detail
                                    
                                 }
 
-                    var ler = new LeadWebService();
-
-                    // All four identifiers go to the service as strings, and the customer id comes
-                    // from the fetched details, not the stored user id.
-                    var response = ler.HireCrewThrowEstimate(_EmployeeId.ToString(), _SubprogramId.ToString(), c.Id.ToString(), _LeadId.ToString());
+                    // The pro is hired on the lead through this estimate.
+                    var response = Registry.Get<ILeadService>().HireCrewThrowEstimate(_EmployeeId, _LeadId);
                     var isSuccess = false;
                     var error = "";
                     // The continuation runs even if the request faults or is cancelled, so
@@ -92,10 +87,13 @@ namespace GaltaNia.Projects.Views.Detail
                     } 
                     );
 
-                    // On success the page is popped, returning the customer to the previous
-                    // screen.
+                    // On success the hire is announced and the page is popped, returning the
+                    // customer to the previous screen.
                     if(isSuccess)
+                    {
+                    MessagingCenter.Send(this, "CrewHired");
                     await Application.Current.MainPage.Navigation.PopAsync();
+                    }
                     else
                     {
                         await Application.Current.MainPage.DisplayAlert(Global.ConnectionFailure, Global.CannotTrackErrorOfHire, Global.Ok);
@@ -108,14 +106,12 @@ namespace GaltaNia.Projects.Views.Detail
         private async void ViewProfileButton_Clicked(object sender, EventArgs e)
         {
 
-            var user = new GaltaNia.Configurations.Configurations().CustomerUserId;
-            var cus = new GaltaNia.CustomerRms.CustomerRmsWebService();
-            var c = await cus.GetCustomerDetails(user);
+            var c = await Registry.Get<IUserProfileService>().GetUser();
             // The profile lookup needs the customer's id, so a missing customer redirects to login
             // and skips the lookup.
             if (c == null)
             {
-                var pg = new Login.LoginPage();
+                var pg = new GaltaNia.Login();
 
                 await Application.Current.MainPage.Navigation.PushAsync(pg);
 
@@ -125,12 +121,8 @@ namespace GaltaNia.Projects.Views.Detail
                
             }
 
-            var service = new EmployeeWebServices();
-
-             var response =await service.GetEmployeeProfile(_EmployeeId.ToString(), c.Id.ToString());
-
-
-            await Application.Current.MainPage.Navigation.PushAsync(new EmployeeProfilePage(response.Employee));
+            // The profile page loads the pro by id and sub-program itself.
+            await Application.Current.MainPage.Navigation.PushAsync(new CrewDetail(_EmployeeId, _SubprogramId, true));
 
         }
         public void CallButton_Clicked(object sender, EventArgs args)

@@ -8,11 +8,21 @@ namespace GaltaNia.Projects.Views.Detail
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ImageView : ContentView
     {
+        private ImageViewModel _ImageModel;
+
         /// <summary>
         /// Read by the tap handler when the photo opens full-screen, so it must be set before the
-        /// card can be tapped.
+        /// card can be tapped; it is also what the card's bindings show.
         /// </summary>
-        public ImageViewModel _Model { get; set; }
+        public ImageViewModel _Model
+        {
+            get { return _ImageModel; }
+            set
+            {
+                _ImageModel = value;
+                BindingContext = value;
+            }
+        }
 
         public Guid ImageId { get; set; }
 
@@ -21,6 +31,17 @@ namespace GaltaNia.Projects.Views.Detail
         public Action<ImageView, object> OnTapped { get; set; }
 
         public Action<ImageView, object> OnEditTapped { get; set; }
+
+        public ImageView()
+        {
+            InitializeComponent();
+            EditButton.Clicked += EditButton_Clicked;
+            RemoveButton.Clicked += RemoveButton_Clicked;
+            // A tap on the photo opens it full-screen.
+            var TapGesture = new TapGestureRecognizer();
+            TapGesture.Tapped += TapGesture_Tapped;
+            IconImage.GestureRecognizers.Add(TapGesture);
+        }
 
         async void TapGesture_Tapped(object sender, EventArgs e)
         {

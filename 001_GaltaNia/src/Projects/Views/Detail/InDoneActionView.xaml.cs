@@ -1,3 +1,4 @@
+using GaltaNia.Customer;
 using GaltaNia.Projects.Pages;
 using GaltaNia.Projects.Pages.Chatbox;
 using System;
@@ -41,8 +42,23 @@ namespace GaltaNia.Projects.Views.Detail
                 _IsTapped = true;
                 // The title is the order-number label followed by OrderNumber. If OrderNumber is
                 // null, only the label shows.
-                _ = Navigation.PushAsync(new Note(Guid.Empty, _OrderId, false) { Title = string.Format(GaltaNia.Resources.Global.OrderNo + "{0}", OrderNumber) })
+                _ = Navigation.PushAsync(new Pages.Chatbox.Note(Guid.Empty, _OrderId, false) { Title = string.Format(GaltaNia.Resources.Global.OrderNo + "{0}", OrderNumber) })
                             .ContinueWith(x => { if (x.IsCompleted) _IsTapped = false; });
+            }
+        }
+
+        /// <summary>
+        /// Opens the report-a-problem wizard for this order, offering the customer issues the
+        /// server lists.
+        /// </summary>
+        private async void Report_Clicked(object sender, EventArgs e)
+        {
+            if (!_IsTapped)
+            {
+                _IsTapped = true;
+                var issues = await Registry.Get<IMobileService>().GetValueType("CustomerIssues");
+                await new ReportProblem(Navigation, new IssueSubmissionModel { OrderId = _OrderId, CustomerIssues = issues }).LaunchAsync(true);
+                _IsTapped = false;
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using GaltaNia.Customer;
 using GaltaNia.Resources;
 using Plugin.Messaging;
 using Xamarin.Forms;
@@ -99,7 +100,7 @@ namespace GaltaNia.Projects.Views.Detail
         {
             var phoneDialer = CrossMessaging.Current.PhoneDialer;
             if (phoneDialer.CanMakePhoneCall)
-                phoneDialer.MakePhoneCall("+920000000000", null);
+                phoneDialer.MakePhoneCall(PhoneNumber, null);
             else
             {
                 Application.Current.MainPage.DisplayAlert(GaltaNia.Resources.Global.InvalidAction, GaltaNia.Resources.Global.YouCannotCallThereIsProblemWithDevice, Global.Ok);
@@ -115,6 +116,30 @@ namespace GaltaNia.Projects.Views.Detail
 
                     Title = string.Format(GaltaNia.Resources.Global.OrderNo + "{0}", OrderNumber)
                 }).ContinueWith((x) => { if (x.IsCompleted) _IsTapped = false; });
+            }
+        }
+
+        async void MarkLoc_Clicked(object sender, EventArgs e)
+        {
+            if (!_IsTapped)
+            {
+                _IsTapped = true;
+                await ShareLocation();
+            }
+        }
+
+        /// <summary>
+        /// Opens the report-a-problem wizard for this order, offering the customer issues the
+        /// server lists.
+        /// </summary>
+        async void Report_Clicked(object sender, EventArgs e)
+        {
+            if (!_IsTapped)
+            {
+                _IsTapped = true;
+                var issues = await Registry.Get<IMobileService>().GetValueType("CustomerIssues");
+                await new ReportProblem(Navigation, new IssueSubmissionModel { OrderId = _OrderId, CustomerIssues = issues }).LaunchAsync(true);
+                _IsTapped = false;
             }
         }
 

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using GaltaNia.Controls;
+using GaltaNia.Customer;
+using GaltaNia.Logging;
 using GaltaNia.Projects.Pages;
 using GaltaNia.Resources;
 using Plugin.Permissions;
@@ -74,7 +76,7 @@ namespace GaltaNia.Projects.Views.Detail
             {
                 // A failed permission check is tracked and the tap is dropped without opening the
                 // map; _IsTapped is not touched on this path.
-                e.Track();
+                Logger.LogException(nameof(MarkLocButton_Clicked), e);
                 return;
             }
             // _IsTapped is shared by the map, report and message buttons, so only one of these
@@ -113,72 +115,41 @@ namespace GaltaNia.Projects.Views.Detail
             {
                 _IsTapped = true;
 
-                // The flag is set and cleared in the same synchronous call, so it only keeps this
-                // send from starting while another action holds the flag.
-                MessagingCenter.Instance.Send(this, MessageType.ShowCallPage, "Sending Done-From Message");
-
-                _IsTapped = false;
+                // Opens the lead's message thread; the flag clears once the push has finished.
+                Navigation.PushAsync(new Pages.Chatbox.Note(LeadId, Guid.Empty, false)
+                {
+                    Title = string.Format(GaltaNia.Resources.Global.OrderNo + "{0}", OrderNumber)
+                }).ContinueWith(x => { if (x.IsCompleted) _IsTapped = false; });
             }
 
 
 
         }
 
+        /// <summary>
+        /// Opens the report-a-problem wizard for this lead, offering the customer issues the
+        /// server lists.
+        /// </summary>
         private async void Report_Clicked(object sender, EventArgs e)
         {
             if (!_IsTapped)
             {
                 _IsTapped = true;
-                var reasons = await ReportService.GetMasterDataList(MasterDataType.ReportReasonType);
-                var viewModel = new ReportViewModel();
-
-                // Dropdown indexes start at 1 and follow the order of the returned reasons.
-                var index = 1;
-                var dropDownList = new List<DropDownItem>();
-
-                foreach (var reason in reasons)
-                {
-                    dropDownList.Add(new DropDownItem
-                    {
-                        Id = Guid.NewGuid(),
-                        Name = reason.Name,
-                        Index = index
-                    });
-                    index++;
-                }
-
-                // Aggregate throws on an empty sequence, so the width is set only when at least
-                // one reason exists.
-                if (dropDownList.Count > 0)
-                {
-                    // The title width is the longest reason name's length times 14, rounded; a
-                    // longest name of 10 characters gives 140.
-                    viewModel.TitleWidth = Math.Round((dropDownList.Select(x => x.Name).Aggregate((a, b) => a.Length > b.Length ? a : b).Length * 14.0), 0);
-                }
-
-
-
-                var popup = new ReportPopup("Please Select Your Reason for Report!", dropDownList, viewModel);
-                var res = await popup.Show();
-                if (res.IsSuccess)
-                {
-                    var selectedReasonIndex = (int)res.Data;
-                    var lead = await LeadRepository.GetById(LeadId);
-                    // The note gets the reason whose Index equals the chosen value; if none
-                    // matches, FirstOrDefault yields null and only the prefix and a space remain.
-                    lead.Note = Translate.Localize("ReportPrefix") + " " + reasons.Where(x => x.Index == selectedReasonIndex).Select(x => x.Name).FirstOrDefault();
-
-                    // The action is recorded before the push to the API, and the deleted message
-                    // is sent last, so listeners hear of the lead only after both have finished.
-                    await LeadService.TakeAction(LeadActionType.Report, lead);
-
-                    await UserDialogs.Instance.AlertAsync("Order reported successfully.", "Done!");
-
-                    await LeadService.PushToAPI(false);
-
-                    MessagingCenter.Instance.Send(this, MessageType.ReportLeadDeleted, LeadId);
-                }
+                var issues = await Registry.Get<IMobileService>().GetValueType("CustomerIssues");
+                await new ReportProblem(Navigation, new IssueSubmissionModel { LeadId = LeadId, CustomerIssues = issues }).LaunchAsync(true);
                 _IsTapped = false;
+            }
+        }
+
+        /// <summary>
+        /// Opens the lead's cancel wizard; further taps wait until it has opened.
+        /// </summary>
+        private void CancelButton_Clicked(object sender, EventArgs e)
+        {
+            if (!_IsTapped)
+            {
+                _IsTapped = true;
+                new Leads.Cancel.LeadCancelWizard(Navigation, LeadId).LaunchAsync(true).ContinueWith(x => { if (x.IsCompleted) _IsTapped = false; });
             }
         }
 
