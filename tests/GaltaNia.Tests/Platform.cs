@@ -28,5 +28,15 @@ namespace GaltaNia.Tests
             Registry.AuthenticationService().Logout();
             CrossConnectivity.Current.IsConnected = true;
         }
+
+        /// <summary>
+        /// Signs the seed customer in on the Login page; returns the screen that follows.
+        /// </summary>
+        public static string SignIn(Phone phone, string password = Server.Password)
+        {
+            phone.Run("type EmailEntry " + Server.Email);
+            phone.Run("type PasswordEntry " + password);
+            return phone.Run("tap LoginButton");
+        }
     }
 }

@@ -15,13 +15,6 @@ namespace GaltaNia.Tests
             Platform.Start();
         }
 
-        static string SignIn(Phone phone, string password)
-        {
-            phone.Run("type EmailEntry " + Server.Email);
-            phone.Run("type PasswordEntry " + password);
-            return phone.Run("tap LoginButton");
-        }
-
         [Fact]
         public void FirstStartShowsLoginAndARestartAfterSignInGoesStraightToMain()
         {
@@ -30,7 +23,7 @@ namespace GaltaNia.Tests
                 using (var phone = new Phone())
                 {
                     Assert.StartsWith("# Login", phone.Start());
-                    Assert.Contains(Main, SignIn(phone, Server.Password));
+                    Assert.Contains(Main, Platform.SignIn(phone));
                 }
                 using (var phone = new Phone())
                     Assert.Contains(Main, phone.Start());
@@ -44,11 +37,11 @@ namespace GaltaNia.Tests
             using (var phone = new Phone())
             {
                 phone.Start();
-                var refused = SignIn(phone, "wrong");
+                var refused = Platform.SignIn(phone, "wrong");
                 Assert.StartsWith("# Login", refused);
                 Assert.Contains("dialog: Error: Invalid email or password", refused);
                 phone.Run("answer OK");
-                Assert.Contains(Main, SignIn(phone, Server.Password));
+                Assert.Contains(Main, Platform.SignIn(phone));
             }
         }
 
@@ -59,7 +52,7 @@ namespace GaltaNia.Tests
             using (var phone = new Phone())
             {
                 phone.Start();
-                SignIn(phone, Server.Password);
+                Platform.SignIn(phone);
                 Assert.Contains("toolbar: Logout", phone.Run("tab You"));
                 Assert.StartsWith("# Login", phone.Run("tap Logout"));
             }
@@ -73,14 +66,14 @@ namespace GaltaNia.Tests
                 using (var phone = new Phone())
                 {
                     phone.Start();
-                    SignIn(phone, Server.Password);
+                    Platform.SignIn(phone);
                 }
                 Registry.AuthenticationService().Logout();
                 using (var phone = new Phone())
                 {
                     phone.Run("offline");
                     phone.Start();
-                    var offline = SignIn(phone, Server.Password);
+                    var offline = Platform.SignIn(phone);
                     Assert.Contains("tabs: *No Internet\n", offline);
                     phone.Run("online");
                     Assert.Contains(Main, phone.Run("tap RetryButton"));
