@@ -41,6 +41,8 @@ namespace GaltaNia
 			TapGestureRecognizer Ele = new TapGestureRecognizer();
 			Ele.Tapped += SearchTapGesture_Tapped;
 			SearchBottomButton.GestureRecognizers.Add(Ele);
+			// The English/Urdu toggle redraws this page and tells the others through UpdateLanguage.
+			new GaltaNia.Common.PageBuilder(this).AddUrduToolBarItem(UpdateLanguage);
 			UpdateLanguage();
 			// Subscribed once for the page's lifetime; opened notifications are routed here
 			// whichever page is on top.

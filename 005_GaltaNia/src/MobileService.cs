@@ -87,9 +87,11 @@ namespace GaltaNia
             var existingAddress = context.Select<Address>(x => x.Id == address.Id).FirstOrDefault();
             if (existingAddress != null)
             {
-                // Only these fields are copied onto the existing record; City, Landmark and the
+                // Only these fields are copied onto the existing record; the coordinates and the
                 // rest keep their old values.
                 existingAddress.Name = address.Name;
+                existingAddress.City = address.City;
+                existingAddress.Landmark = address.Landmark;
                 existingAddress.State = address.State;
                 existingAddress.AddressLine1 = address.AddressLine1;
                 existingAddress.AddressLine2 = address.AddressLine2;
@@ -121,9 +123,9 @@ namespace GaltaNia
             var apiService = Registry.ApiService();
             var context = Registry.InMemoryDb();
             var areasResponse = await apiService.ExecuteAsync<GetAllAreasResponse>(new GetAllAreasRequest { CityId = cityId });
-            // Takes a snapshot of the known rows before the loop, so lookups do not query the
-            // store once per zone.
-            var existinRecords = context.Query<Area>(x => x.Id != Guid.Empty).ToArray();
+            // Takes a snapshot of the known rows, whoever synced them, before the loop, so lookups
+            // do not query the store once per zone.
+            var existinRecords = context.Select<Area>(x => x.Id != Guid.Empty).ToArray();
             foreach (var item in areasResponse.Zones)
             {
                 var existingItem = existinRecords.Where(x => x.Id == item.Id).FirstOrDefault();
@@ -160,7 +162,7 @@ namespace GaltaNia
             var apiService = Registry.ApiService();
             var context = Registry.InMemoryDb();
             var citiesResponse = await apiService.ExecuteAsync<GetAllCitiesResponse>(new GetAllCitiesRequest());
-            var existinRecords = context.Query<City>(x => x.Id != Guid.Empty).ToArray();
+            var existinRecords = context.Select<City>(x => x.Id != Guid.Empty).ToArray();
             foreach (var item in citiesResponse.Cities)
             {
                 var existingItem = existinRecords.Where(x => x.Id == item.Id).FirstOrDefault();

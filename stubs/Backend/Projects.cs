@@ -161,7 +161,7 @@ static partial class Commands
         return (w, avg, count);
     }
 
-    /// <summary>CustomerLeadDetailModel (endpoints.md §7.4).</summary>
+    /// <summary>CustomerLeadDetailModel (endpoints.md §7.4). A pro is attached once one is invited, hired or has sent an estimate.</summary>
     static JsonObject LeadDetail(Ctx c, Lead l)
     {
         var db = c.Db;
@@ -176,7 +176,7 @@ static partial class Commands
             EstimateId = order?.EstimateId ?? Guid.Empty, InstallDate = order?.StartDate ?? l.ProspectStartDate, MaterialAmount = t.Mat,
             l.Site.Longitude, l.Site.Latitude, l.Site.Accuracy, l.Site.AddressId, l.Timeframe, HasEstimate = db.Estimates.Any(e => e.LeadId == l.Id),
             ProfileImage = w?.ProfileImage ?? "", BusinessName = w?.BusinessName ?? "", Rating = (decimal)avg, ReviewCount = count,
-            EmployeeAddress = w?.FullAddress ?? "", IsProAttached = w != null, l.Number, ShowQuantityStep = db.Sub(l.SubProgramId).B("ShowQuantityStep"),
+            EmployeeAddress = w?.FullAddress ?? "", IsProAttached = w != null || db.Estimates.Any(e => e.LeadId == l.Id), l.Number, ShowQuantityStep = db.Sub(l.SubProgramId).B("ShowQuantityStep"),
             Requirements = l.Lines.Select(x => Requirement(l.Id, x)), SurveyAnswers = l.Answers
         });
     }

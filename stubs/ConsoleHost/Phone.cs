@@ -29,6 +29,7 @@ namespace GaltaNia.Host
         static readonly FieldInfo ScopeNames = typeof(NameScope).GetField("_values", BindingFlags.NonPublic | BindingFlags.Instance);
         readonly object subscriber = new object();
         readonly List<Dialog> dialogs = new List<Dialog>();
+        static int abandoned;
         readonly Dictionary<Cell, Action> rowTaps = new Dictionary<Cell, Action>();
         List<Page> shown = new List<Page>();
         List<Item> items = new List<Item>();
@@ -39,7 +40,7 @@ namespace GaltaNia.Host
         {
             Platform.Start();
             Platform.Settle = Settle;
-            Platform.Waiting = () => { lock (dialogs) return dialogs.Count; };
+            Platform.Waiting = () => { lock (dialogs) return abandoned + dialogs.Count; };
             MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (p, a) =>
                 Open(a.Title, a.Message, false, b => a.SetResult(b == a.Accept), a.Accept, a.Cancel));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (p, a) =>
@@ -83,7 +84,9 @@ namespace GaltaNia.Host
             MessagingCenter.Unsubscribe<Page, PromptArguments>(subscriber, Page.PromptSignalName);
             UserDialogs.Ask = null;
             Platform.Settle = null;
-            Platform.Waiting = () => 0;
+            // Handlers of an earlier phone left waiting on its dialogs never finish: they don't count as busy.
+            lock (dialogs) abandoned += dialogs.Count;
+            Platform.Waiting = () => abandoned;
         }
 
         string Wait(string note)
@@ -337,7 +340,7 @@ namespace GaltaNia.Host
             var list = new List<Item>();
             rowTaps.Clear();
             foreach (var tool in shown.SelectMany(p => p.ToolbarItems))
-                list.Add(new Item { El = tool, Kind = "toolbar", Text = tool.Text ?? Source(tool.IconImageSource), Tap = ((IMenuItemController)tool).Activate });
+                list.Add(new Item { El = tool, Kind = "toolbar", Text = string.IsNullOrEmpty(tool.Text) ? Source(tool.IconImageSource) : tool.Text, Tap = ((IMenuItemController)tool).Activate });
             if (shown.LastOrDefault() is Page leaf)
                 Visit(leaf, list, new Dictionary<object, string>(), true);
             return list;
@@ -377,6 +380,11 @@ namespace GaltaNia.Host
                     var pick = Add("picker", picker.SelectedIndex < 0 ? "" : picker.Items[picker.SelectedIndex], picker.Title);
                     pick.Options = picker.Items.ToList();
                     pick.Rows = picker.Items.Select((_, k) => (Action)(() => picker.SelectedIndex = k)).ToList();
+                    return;
+                case Syncfusion.SfRating.XForms.SfRating rating:
+                    var stars = Add("rating", rating.Value.ToString(CultureInfo.InvariantCulture));
+                    if (!rating.ReadOnly && !rating.IsReadOnly) // pick X N: tap star N
+                        stars.Rows = Enumerable.Range(1, rating.ItemCount).Select(k => (Action)(() => rating.Value = k)).ToList();
                     return;
                 case DatePicker date:
                     Add("date", date.Date.ToString("yyyy-MM-dd"));

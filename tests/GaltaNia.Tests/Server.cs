@@ -17,6 +17,10 @@ namespace GaltaNia.Tests
 
         readonly Process process;
         public string Url { get; }
+        readonly System.Text.StringBuilder output = new System.Text.StringBuilder();
+
+        /// <summary>What the server printed after it started listening (the SMS texts it would send).</summary>
+        public string Output { get { lock (output) return output.ToString(); } }
 
         public Server(params string[] settings)
         {
@@ -39,7 +43,11 @@ namespace GaltaNia.Tests
             while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains("Now listening"))
             {
             }
-            System.Threading.Tasks.Task.Run(() => process.StandardOutput.ReadToEnd());
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                for (string more; (more = process.StandardOutput.ReadLine()) != null;)
+                    lock (output) output.AppendLine(more);
+            });
             Environment.SetEnvironmentVariable("GALTANIA_SERVER_URL", Url);
         }
 

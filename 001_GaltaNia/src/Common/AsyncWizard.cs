@@ -138,6 +138,9 @@ namespace GaltaNia.Common
 
         public async Task LaunchAsync(bool openAsPopup)
         {
+            // No pages were built (the alert has told why), so there is nothing to show.
+            if (Pages.Length == 0)
+                return;
             _OpenedAsPopup = openAsPopup;
             if (openAsPopup)
             {
@@ -165,9 +168,10 @@ namespace GaltaNia.Common
                 return;
             }
 
-            // Nothing bounds the new index here, so a jump of next past the end of Pages throws
-            // rather than finishing.
-            SelectedIndex = SelectedIndex + next;
+            // Counted from the page the user is on, so a back over a skipped step does not throw
+            // the count off. Nothing bounds the new index here, so a jump of next past the end of
+            // Pages throws rather than finishing.
+            SelectedIndex = Array.IndexOf(Pages, currentPage) + next;
             var page = Pages[SelectedIndex];
             await currentPage.Navigation.PushAsync(page);
         }

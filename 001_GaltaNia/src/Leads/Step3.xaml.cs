@@ -36,6 +36,8 @@ namespace GaltaNia.Leads
           await GoForwardAnimation();
           var data = Services;
           TransformData(data);
+          // Next stays off from the XAML until the services are shown.
+          NextButton.IsEnabled = true;
           await BackwardForwardAnimation();
         }
         else

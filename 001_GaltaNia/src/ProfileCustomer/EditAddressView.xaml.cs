@@ -167,11 +167,15 @@ namespace GaltaNia.ProfileCustomer
 
         /// <summary>
         /// Saves through the server: an empty Id adds a new address, any other updates that one.
+        /// A saved address is sent to the request wizards' address step, which lists and selects it.
         /// </summary>
-        public Task<SaveResults> Save()
+        public async Task<SaveResults> Save()
         {
             var address = new Identity.Address { Id = Id, Name = Name, AddressLine1 = AddressLine1, AddressLine2 = AddressLine2, Area = Area, City = City, State = State, Landmark = Landmark, Latitude = Latitude, Longitude = Longitude, Accuracy = Accuracy, CustomerId = Identity.LoggedInUser.CustomerId };
-            return Registry.Get<IMobileService>().SaveAddressAsync(address, Id == Guid.Empty ? (Guid?)null : Id, Identity.LoggedInUser.Email, Identity.LoggedInUser.ClientId);
+            var results = await Registry.Get<IMobileService>().SaveAddressAsync(address, Id == Guid.Empty ? (Guid?)null : Id, Identity.LoggedInUser.Email, Identity.LoggedInUser.ClientId);
+            if (results.IsSuccess)
+                MessagingCenter.Send(address, "SelectAddressPage");
+            return results;
         }
 
         public void Prepare()

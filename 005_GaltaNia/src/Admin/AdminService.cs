@@ -283,7 +283,7 @@ namespace GaltaNia.Admin
 
                 //save to local db : Area
 
-                var existingArea = db.Query<Area>(x => x.Id != emptyGuid).ToArray();
+                var existingArea = db.Select<Area>(x => x.Id != emptyGuid).ToArray();
                 foreach (var item in response.Data.Areas)
                 {
                     Area existingOne = existingArea.Where(x => x.Id == item.Id).FirstOrDefault();

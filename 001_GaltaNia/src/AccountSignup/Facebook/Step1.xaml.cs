@@ -294,7 +294,8 @@ namespace GaltaNia.AccountSignup.Facebook
                 model.CityId = _SelectedCity.Id;
                 model.Area = lblAreaSearch.Text;
 
-                RegisteredUser();
+                // It shows alerts and pages, so it runs on the main thread.
+                Device.BeginInvokeOnMainThread(RegisteredUser);
             });
 
         }
@@ -359,7 +360,8 @@ namespace GaltaNia.AccountSignup.Facebook
                         // locked user or a failure sends the user to Login instead.
                         case SignInStatus.SuccessUpdateRequired:
                             await DisplayAlert(GaltaNia.Resources.Global.UpdateAvailable, GaltaNia.Resources.Global.ThereIsNewUpdateAvailablePleaseUpdateToNewApp, GaltaNia.Resources.Global.Ok);
-                            await Navigation.PushAsync(new Main());
+                            await Navigation.PopModalAsync();
+                            Application.Current.MainPage = new NavigationPage(new Main());
                             break;
                         case SignInStatus.SuccessVersionOutdated:
                             await DisplayAlert(GaltaNia.Resources.Global.AppIsLocked, GaltaNia.Resources.Global.YouAreUsingUnstableOrOldVersionOfApp, GaltaNia.Resources.Global.Ok);
@@ -369,9 +371,10 @@ namespace GaltaNia.AccountSignup.Facebook
                             await DisplayAlert(GaltaNia.Resources.Global.InvalidGrant, GaltaNia.Resources.Global.UserIsLocked, GaltaNia.Resources.Global.Ok);
                             await Navigation.PushAsync(new Login());
                             break;
-                        // Every other status, including success, continues to Main.
+                        // Every other status, including success, closes the wizard and continues to Main.
                         default:
-                            await Navigation.PushAsync(new Main());
+                            await Navigation.PopModalAsync();
+                            Application.Current.MainPage = new NavigationPage(new Main());
                             break;
                     }
                 }
