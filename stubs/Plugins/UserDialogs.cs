@@ -1,4 +1,4 @@
-// Stand-in for the Acr.UserDialogs package (not served here): alerts, confirms and action sheets go to the host's
+// Stand-in for the Acr.UserDialogs package (not served here): alerts and action sheets go to the host's
 // Ask hook and complete with its answer; toasts and loading texts are printed.
 using System;
 using System.Collections.Generic;
@@ -13,13 +13,6 @@ namespace Acr.UserDialogs
     public interface IProgressDialog
     {
         void Hide();
-    }
-
-    public class ConfirmConfig
-    {
-        public string Message { get; set; }
-        public string OkText { get; set; } = "OK";
-        public string CancelText { get; set; } = "Cancel";
     }
 
     public class ActionSheetConfig
@@ -55,7 +48,7 @@ namespace Acr.UserDialogs
 
         /// <summary>
         /// Host: shows a dialog (title, message, buttons) and completes with the text of the chosen button. Unset, an
-        /// alert completes at once and a confirm or action sheet is cancelled.
+        /// alert completes at once and an action sheet is cancelled.
         /// </summary>
         public static Func<string, string, string[], Task<string>> Ask { get; set; }
 
@@ -86,9 +79,6 @@ namespace Acr.UserDialogs
 
         public Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null) =>
             AskAsync(title, message, okText ?? "OK");
-
-        public async Task<bool> ConfirmAsync(ConfirmConfig config, CancellationToken? cancelToken = null) =>
-            await AskAsync(null, config.Message, config.OkText, config.CancelText) == config.OkText;
 
         public async void ActionSheet(ActionSheetConfig config)
         {
