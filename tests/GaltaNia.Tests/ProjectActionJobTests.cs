@@ -5,9 +5,9 @@ using Xunit;
 namespace GaltaNia.Tests
 {
     /// <summary>
-    /// Jobs 29, 30, 32, 33 and 34 (cancel a lead, cancel a hired job, review the pro, report a problem, messages), from
-    /// the start against the server stand-in. Projects row 1 is the seed lead in the marketplace, 2 the hired job, 3 the
-    /// done one. Job 31 (complete a job) has none: nothing in the app opens its wizard.
+    /// Jobs 29 to 34 (cancel a lead, cancel a hired job, complete a job, review the pro, report a problem, messages),
+    /// from the start against the server stand-in. Projects row 1 is the seed lead in the marketplace, 2 the hired job,
+    /// 3 the done one.
     /// </summary>
     public class ProjectActionJobTests
     {
@@ -56,10 +56,25 @@ namespace GaltaNia.Tests
             {
                 phone.Start();
                 Platform.SignIn(phone);
-                Run(phone, "tab Projects", "pick list 2", "tap Complete");
+                Run(phone, "tab Projects", "pick list 3", "tap ReviewProClicked");
                 Assert.Contains("dialog: Error: An error occurred. Please try again. [OK]", phone.Run("tap Submit"));
                 Run(phone, "answer OK", "pick Rating 4", "type Review Quick and tidy", "tap Submit", "back");
-                Assert.Contains("label: 4.33( 3 Reviews )\n", phone.Run("pick list 2"));
+                Assert.Contains("label: 4( 2 Reviews )\n", phone.Run("pick list 3"));
+            }
+        }
+
+        [Fact]
+        public void CompletingAJobMarksItDoneWithItsCostsAndCountsTheStars()
+        {
+            using (new Server())
+            using (var phone = new Phone())
+            {
+                phone.Start();
+                Platform.SignIn(phone);
+                Run(phone, "tab Projects", "pick list 2", "tap Complete", "type LaborCostEntry 1200", "tap Next", "type MaterialCostEntry 300",
+                    "tap Next", "pick Rating 5", "tap Next", "type editor Great work", "tap Next", "tap Finish");
+                Assert.Matches(@"2\. .*Plumbing Services .*\| Rs\.1,500 \| .* \| Done\n", phone.Run("back"));
+                Assert.Contains("label: 4.67( 3 Reviews )\n", phone.Run("pick list 2"));
             }
         }
 

@@ -48,9 +48,13 @@ namespace GaltaNia.Projects.Views.Detail
             }
         }
 
-        async void Complete_Clicked(object sender, EventArgs e)
+        void Complete_Clicked(object sender, EventArgs e)
         {
-            await OpenReview();
+            if (!_IsTapped)
+            {
+                _IsTapped = true;
+                new Jobs.Complete.CompleteWizard(Navigation, _JobId).LaunchAsync(true).ContinueWith((x) => { if (x.IsCompleted) _IsTapped = false; });
+            }
         }
         async System.Threading.Tasks.Task OpenReview()
         {
