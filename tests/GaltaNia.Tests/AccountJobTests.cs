@@ -55,7 +55,7 @@ namespace GaltaNia.Tests
                 Assert.StartsWith("# FinishPage", Run(phone, "answer OK", "type MobileNumber 03007654321", "tap NextButton",
                     "type txtPassword secret12", "type txtConfirmPassword secret12", "tap NextButton"));
                 Assert.Contains(Main, phone.Run("tap Finish"));
-                Assert.Contains("tile: Mobile | 03007654321 | >\ntile: City | Lahore | >", phone.Run("tab You"));
+                Assert.Contains("tile: Mobile | 03007654321 | >\ntile: Home Phone | >\ntile: City | Lahore | >", phone.Run("tab You"));
             }
         }
 

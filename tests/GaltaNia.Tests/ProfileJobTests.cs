@@ -8,8 +8,7 @@ using Xunit;
 namespace GaltaNia.Tests
 {
     /// <summary>
-    /// Jobs 35-38 and 40-45, the You tab, from the start against the server stand-in. (Job 39, the home phone, has no
-    /// page that opens it.)
+    /// Jobs 35-45, the You tab, from the start against the server stand-in.
     /// </summary>
     public class ProfileJobTests
     {
@@ -111,6 +110,24 @@ namespace GaltaNia.Tests
                 Assert.Contains("picker CityPicker: Lahore {1 Lahore | 2 Karachi", phone.Run("tap City"));
                 phone.Run("pick CityPicker 2");
                 Assert.Contains("tile: City | Karachi | >\n", phone.Run("tap Save"));
+            }
+        }
+
+        [Fact]
+        public void ANewHomePhoneIsSavedAndKeptAfterSigningInAgain()
+        {
+            using (new Server())
+            using (var phone = new Phone())
+            {
+                phone.Start();
+                Platform.SignIn(phone);
+                phone.Run("tab You");
+                phone.Run("tap \"Home Phone\"");
+                phone.Run("type 04235761234 04235769999");
+                Assert.Contains("tile: Home Phone | 04235769999 | >\n", phone.Run("tap Save"));
+                phone.Run("tap Logout");
+                Platform.SignIn(phone);
+                Assert.Contains("tile: Home Phone | 04235769999 | >\n", phone.Run("tab You"));
             }
         }
 

@@ -66,6 +66,22 @@ namespace GaltaNia.ProfileCustomer
 
         }
 
+        async void OnHomePhoneTapped(object sender, EventArgs e)
+        {
+            if (!_IsTapped)
+            {
+                _IsTapped = true;
+
+                await Navigation.PushModalAsync(new NavigationPage(new ProfileHomePhoneEdit(_Model))).ContinueWith(x =>
+                {
+                    if (x.IsCompleted)
+                    {
+                        _IsTapped = false;
+                    }
+                });
+            }
+        }
+
         async void OnCityTapped(object sender, EventArgs e)
         {
             if (!_IsTapped)

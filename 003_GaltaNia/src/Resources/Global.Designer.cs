@@ -153,6 +153,7 @@ namespace GaltaNia.Resources
         public static string HireCrew => ResourceManager.GetString("HireCrew", Culture);
         public static string HirePro => ResourceManager.GetString("HirePro", Culture);
         public static string HmmEveryoneSeemsToBeNotAvailableInATimeYouSelected => ResourceManager.GetString("HmmEveryoneSeemsToBeNotAvailableInATimeYouSelected", Culture);
+        public static string HomePhone => ResourceManager.GetString("HomePhone", Culture);
         public static string IWantToSaveWithoutLocation => ResourceManager.GetString("IWantToSaveWithoutLocation", Culture);
         public static string IfYouCannotSeeYourAccurateLocationIOnMapPleaseClickOnRefreshBelowToGetLocationAgain => ResourceManager.GetString("IfYouCannotSeeYourAccurateLocationIOnMapPleaseClickOnRefreshBelowToGetLocationAgain", Culture);
         public static string ImageDescription => ResourceManager.GetString("ImageDescription", Culture);
