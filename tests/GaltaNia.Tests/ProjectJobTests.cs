@@ -42,6 +42,23 @@ namespace GaltaNia.Tests
         }
 
         [Fact]
+        public void EachEstimateShowsItsProAndPriceAndOpensItsDetail()
+        {
+            using (new Server())
+            using (var phone = new Phone())
+            {
+                phone.Start();
+                Platform.SignIn(phone);
+                Assert.Matches(@"label: CoolTech AC Services\n.*\nlabel: Estimated: +Rs\.6,100\.00\n(.*\n)+label: Arctic Air Solutions\n.*\n"
+                    + @"label: Estimated: +Rs\.5,200\.00\n", Run(phone, "tab Projects", "pick list 1", "tab Estimate"));
+                var detail = phone.Run("tap \"CoolTech AC Services\"");
+                Assert.Contains("label: AC general service\nlabel: Estimated Labor\nlabel: 2,300.00\n", detail);
+                Assert.Contains("label: Gas top-up (if needed)\nlabel: Estimated Material\nlabel: 1,500.00\n", detail);
+                Assert.StartsWith("# Estimate (Estimate)", phone.Run("tap Cancel"));
+            }
+        }
+
+        [Fact]
         public void HiringFromAnEstimateMakesTheLeadAJobOfThatPro()
         {
             using (new Server())

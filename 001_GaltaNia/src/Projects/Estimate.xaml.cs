@@ -6,6 +6,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using GaltaNia.Crews;
 using GaltaNia.Leads;
+using GaltaNia.Leads.ViewModel;
+using GaltaNia.Helpers;
 using GaltaNia.ProfileCrew;
 using GaltaNia.Resources;
 using GaltaNia.Projects.Views.Detail;
@@ -66,21 +68,34 @@ namespace GaltaNia.Projects
             }
             else
             {
-                // Estimates are added by descending rating. A hired estimate goes to index 0,
-                // ahead of higher-rated ones already added, and the break stops the loop there.
+                // Estimates are added by descending rating, each with its actions below it. A hired
+                // estimate goes to index 0, ahead of higher-rated ones already added, and the break
+                // stops the loop there.
                 foreach (var item in model.OrderByDescending(a => a.Rating))
                 {
                     // The pro's phone comes with the crew profile, not with the estimate.
                     var crew = await Registry.Get<ICrewService>().GetCrewsById(item.EmployeeId, item.SubProgramId);
                     EstimateActionsView actionsView = new EstimateActionsView(crew.Phone, item.EmployeeId, item.SubProgramId, LeadId);
+                    EstimateView estimateView = new EstimateView(new EstimateViewModel
+                    {
+                        EstimateId = item.EstimateId,
+                        Name = item.Name,
+                        CrewImage = CommonHelper.ProfileSource(item.CrewImage),
+                        InstallDate = item.InstallDate.ToString("dd/MM/yyyy"),
+                        CustomerAmount = string.Format("Rs.{0:N2}", item.CustomerAmount),
+                        ProjectDescription = item.Description,
+                        CreatedDate = CommonHelper.TimeAgo(item.Created)
+                    });
                     if (item.IsHired)
                     {
                         stkMain.Children.Insert(0, actionsView);
+                        stkMain.Children.Insert(0, estimateView);
 
                         break;
                     }
                     else
                     {
+                        stkMain.Children.Add(estimateView);
                         stkMain.Children.Add(actionsView);
                     }
                 }

@@ -19,10 +19,11 @@ namespace GaltaNia.Projects
             BindingContext = model;
         }
         /// <summary>
-        /// Tap handler wired in the XAML; it currently does nothing.
+        /// Tap handler wired in the XAML; opens the estimate's detail modally.
         /// </summary>
         private async void OnEstimate(object sender, EventArgs e)
         {
+            await Navigation.PushModalAsync(new NavigationPage(new Pages.EstimateDetail(EstimateId)));
         }
     }
 }
