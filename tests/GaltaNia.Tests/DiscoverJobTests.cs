@@ -51,14 +51,16 @@ namespace GaltaNia.Tests
                 phone.Start();
                 Platform.SignIn(phone);
                 Choose(phone, "ContactCrewTile");
+                // The second quantity entry is found by its text, "1".
                 Assert.Contains("1. https://storage.example/profileimages-1/crew-3.jpg | Usman Tariq |",
-                    Run(phone, "tap \"Pipe leakage fix\"", "tap NextButton", "pick table 1", "tap Next", "tap NextButton"));
+                    Run(phone, "tap \"Pipe leakage fix\"", "tap \"Tap or mixer installation\"", "tap NextButton", "pick table 1", "tap Next",
+                        "type Quantity 3", "type 1 2", "tap NextButton", "tap NextButton"));
                 Assert.Contains("label: Rs.750.00\n", phone.Run("pick CrewsList 1"));
-                Assert.Contains("label: 1 Pipe leakage fix x Rs.750.00\n", phone.Run("tap NextButton"));
-                var finish = Run(phone, "tap NextButton", "type Quantity 2", "tap NextButton", "type \"Type Here..\" Kitchen sink leaks",
-                    "tap Next", "tap NextButton");
+                Assert.Contains("label: 3 Pipe leakage fix x Rs.750.00\nlabel: 2,250.00\nlabel: 2 Tap or mixer installation x Rs.560.00\n"
+                    + "label: 1,120.00\nlabel: Total\nlabel: Rs.3,370.00\n", phone.Run("tap NextButton"));
+                var finish = Run(phone, "tap NextButton", "type \"Type Here..\" Kitchen sink leaks", "tap Next", "tap NextButton");
                 Assert.Contains("label: Your job invitation has been sent successfully to the pro.\n", finish);
-                Assert.Matches(@"1\. .*Plumbing Services \| .* \| Rs\.1,500 \| just now \| In Progress\n",
+                Assert.Matches(@"1\. .*Plumbing Services \| .* \| Rs\.3,370 \| just now \| In Progress\n",
                     Run(phone, "tap Finish", "tap Cancel", "tab Projects"));
             }
         }
@@ -80,11 +82,12 @@ namespace GaltaNia.Tests
                     Run(phone, "online", "tap ContactCrewTile", "tap NextButton"));
                 Assert.Contains("dialog: Alert: Please select the address first.",
                     Run(phone, "answer OK", "tap \"Pipe leakage fix\"", "tap NextButton", "tap Next"));
-                // A free estimate skips the pro's profile; back on the list, a pro leads to the profile again.
-                Assert.StartsWith("# Summary", Run(phone, "answer OK", "pick table 1", "tap Next", "tap NextButton", "tap GetFreeEstimate"));
-                Assert.StartsWith("# CrewProfileStepPage", Run(phone, "back", "pick CrewsList 1"));
                 Assert.Contains("Pipe leakage fix value must be greater than 0.",
-                    Run(phone, "tap NextButton", "tap NextButton", "type Quantity 0", "tap NextButton"));
+                    Run(phone, "answer OK", "pick table 1", "tap Next", "type Quantity 0", "tap NextButton"));
+                // A free estimate skips the pro's profile and the summary; back on the list, a pro leads to the profile again.
+                Assert.StartsWith("# ProjectDescription",
+                    Run(phone, "answer OK", "type Quantity 1", "tap NextButton", "tap NextButton", "tap GetFreeEstimate"));
+                Assert.StartsWith("# CrewProfileStepPage", Run(phone, "back", "pick CrewsList 1"));
             }
         }
 

@@ -122,19 +122,19 @@ namespace GaltaNia.EmergencyHire
                 #endregion Survey
 
                 pages.Add(new SelectAddressPage() { Question = Global.PleaseSelectTheAddressWhereYouWantTheService, PropertyName = "SelectedAddress", DataSource = Model.AddressesList });
-                pages.Add(new DateTimePrefrences());
-                // The crew list, the chosen crew's profile and the bill summary; the date page skips
-                // to the summary when no crew list came back, and "get free estimate" skips the profile.
-                pages.Add(new SelectPro());
-                pages.Add(new CrewProfileStepPage(_Model));
-                pages.Add(new Summary());
-
-                // The description page steps back one extra page when this page is absent, so it
-                // reads the same flag.
+                // The quantities come before the crews so that the bill summary prices them.
                 if (_Model.ShowQuantityStep)
                 {
                     pages.Add(new ServicesQuantity());
                 }
+
+                pages.Add(new DateTimePrefrences());
+                // The crew list, the chosen crew's profile and the bill summary; the date page skips
+                // to the summary when no crew list came back, and "get free estimate" skips the
+                // profile and the summary.
+                pages.Add(new SelectPro());
+                pages.Add(new CrewProfileStepPage(_Model));
+                pages.Add(new Summary());
 
                 pages.Add(new ProjectDescription() { Question = Global.OptionalPleaseDescribeAboutYourProjectBelowThisWillHelpCrewsUnderstandAboutYourProject, PropertyName = "OtherDescription" });
                 pages.Add(new AddPictures() { Question = "Help pros understand the situation better – share photos of what's wrong.", PropertyName = "Pictures" });

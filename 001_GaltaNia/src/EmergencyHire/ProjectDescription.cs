@@ -14,11 +14,11 @@ namespace GaltaNia.EmergencyHire
         {
             var model = BindingContext as GaltaNia.Orders.SaveOrderModel;
 
-            if (model != null && !model.ShowQuantityStep)
+            if (model != null && model.CrewModel == null)
             {
-                // When the quantity step is hidden, this steps back over one extra page so the
-                // user is not sent to a page that does not exist.
-                Wizard.BackSkip(this, 1);
+                // With no crew, "get free estimate" skipped the pro's profile and the summary, so
+                // this steps back over them to the crew list.
+                Wizard.BackSkip(this, 3);
             }
             else
             {
@@ -34,9 +34,8 @@ namespace GaltaNia.EmergencyHire
             // Resetting the flag lets Next work again after the user comes back to this page.
             _IsTapped = false;
             var model = BindingContext as GaltaNia.Orders.SaveOrderModel;
-            // The custom back action is only hooked up when there is no crew model and the
-            // quantity step is hidden.
-            if (model != null && model.CrewModel == null && !model.ShowQuantityStep)
+            // The custom back action is only hooked up when there is no crew model.
+            if (model != null && model.CrewModel == null)
             {
                 CustomBackButtonAction = OnWizardBackSkip;
             }

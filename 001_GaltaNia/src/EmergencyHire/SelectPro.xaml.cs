@@ -95,7 +95,7 @@ namespace GaltaNia.EmergencyHire
                 // picked earlier from carrying forward past the two skipped steps.
                 saveOrderModel.CrewId = Guid.Empty;
                 saveOrderModel.CrewModel = null;
-                await Wizard.SkipToNextPage(this, 2, true);
+                await Wizard.SkipToNextPage(this, 3, true);
             }
         }
 
@@ -113,7 +113,7 @@ namespace GaltaNia.EmergencyHire
 
                 saveOrderModel.CrewId = Guid.Empty;
                 saveOrderModel.CrewModel = null;
-                await Wizard.SkipToNextPage(this, 2, true);
+                await Wizard.SkipToNextPage(this, 3, true);
             }
         }
 
