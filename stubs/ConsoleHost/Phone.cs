@@ -171,6 +171,18 @@ namespace GaltaNia.Host
                             input.Text = string.Join(" ", args.Skip(k));
                             return null;
                         }
+                        // A date picker takes yyyy-MM-dd and offers no date before its minimum.
+                        else if (Find(string.Join(" ", args.Take(k)), i => i.El is DatePicker)?.El is DatePicker picker)
+                        {
+                            if (!picker.IsEnabled)
+                                return "read-only";
+                            if (!DateTime.TryParseExact(string.Join(" ", args.Skip(k)), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day))
+                                return "type X yyyy-MM-dd";
+                            if (day < picker.MinimumDate)
+                                return "no date before " + picker.MinimumDate.ToString("yyyy-MM-dd");
+                            picker.Date = day;
+                            return null;
+                        }
                     return "no entry " + rest;
                 case "pick":
                     return args.Count < 2 || !int.TryParse(args[^1], out var n) ? "pick X N" : Pick(string.Join(" ", args.SkipLast(1)), n);

@@ -114,9 +114,11 @@ namespace GaltaNia.Tests
             {
                 phone.Start();
                 Platform.SignIn(phone);
-                Run(phone, "tab Projects", "pick list 1", "tap EditSummary", "pick table 3");
+                var day = DateTime.Today.AddDays(10);
+                Run(phone, "tab Projects", "pick list 1", "tap EditSummary", "type ProjectStartDate " + day.ToString("yyyy-MM-dd"), "pick table 3");
                 Assert.Contains("dialog: Save: Are you sure you would like to save your changes? [Yes] [No]", phone.Run("tap SaveButton"));
-                Assert.Contains("label: Afternoon (12pm - 3pm)\nlabel: Time\n", phone.Run("answer Yes"));
+                Assert.Contains("label: " + day.ToString("dd/MM/yyyy") + "\nlabel: Date\nimage: timeframe.png\nlabel: Afternoon (12pm - 3pm)\nlabel: Time\n",
+                    Run(phone, "answer Yes", "back", "pick list 1"));
             }
         }
 

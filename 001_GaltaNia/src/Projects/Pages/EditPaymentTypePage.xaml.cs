@@ -84,7 +84,7 @@ namespace GaltaNia.Projects.Pages
                 // Nothing is written to the model unless the user confirms.
                 if (await DisplayAlert("Save", "Are you sure you would like to save your changes?", "Yes", "No"))
                 {
-                    model.Date = ProjectStartDate.Date.ToLocalTime();
+                    model.Date = ProjectStartDate.Date;
                     // Reads SelectedValuesProperty, the same property CheckTimeFrameSelection
                     // tested, so the saved slot is the one that was validated.
                     model.Timeframe = Convert.ToString(TimeRadioButtons.GetValue(GaltaNia.Controls.RadioButtonList.SelectedValuesProperty));
