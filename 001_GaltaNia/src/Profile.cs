@@ -137,8 +137,7 @@ namespace GaltaNia
                 ProfileImage.Source = CommonHelper.ProfileSource(user.ProfilePicture);
             }
 
-            // This call is not inside the try block, so a failure here propagates out of async
-            // void OnAppearing.
+            // A failed load gives an empty list, so the count is 0.
             int reviewCount = (await Registry.Get<ICustomerService>().GetCustomerReviews(LoggedInUser.CustomerId)).Count;
 
             // The rating LoggedInUser holds is already the average; a zero count shows an empty
@@ -455,7 +454,9 @@ namespace GaltaNia
             txtHelp.TextColor = Color.Black;
 
             StackBody.Children.Clear();
-            StackBody.Children.Add(new EditProfileView(user));
+            // After a failed load there is no user to show.
+            if (user != null)
+                StackBody.Children.Add(new EditProfileView(user));
         }
 
         void btnAddress_Clicked(object sender, EventArgs args)

@@ -263,7 +263,8 @@ static partial class Commands
         {
             var id = c.Q.G("CustomerId");
             if (id != Guid.Empty && id != c.U.CustomerId) throw new Fail("Not allowed");
-            return new { Data = c.Db.Reviews.Where(r => r.CustomerId == c.U.CustomerId).OrderByDescending(r => r.DateCreated).Select(r => RatingModel(c.Db, r)) };
+            // Only the reviews where the pro rated the customer; the customer's own rating of the pro shares the record.
+            return new { Data = c.Db.Reviews.Where(r => r.CustomerId == c.U.CustomerId && r.CustomerRating != null).OrderByDescending(r => r.DateCreated).Select(r => RatingModel(c.Db, r)) };
         });
 
         // The customer-support message (IssueSubmission) and the problem report (SaveIssue) share one store.
@@ -416,9 +417,11 @@ static partial class Commands
         if (r == null)
             c.Db.Reviews.Add(r = new Review
             {
-                Id = Guid.NewGuid(), JobId = o.JobId, OrderId = o.Id, EmployeeId = o.EmployeeId, CustomerId = o.CustomerId, Customer = c.U.FullName
+                Id = Guid.NewGuid(), JobId = o.JobId, OrderId = o.Id, EmployeeId = o.EmployeeId, CustomerId = o.CustomerId, Customer = c.U.FullName,
+                DateCreated = Now
             });
-        (r.EmployeeRating, r.EmployeeReview, r.DateCreated) = (rating, text, Now);
+        // A record the pro already made keeps its date.
+        (r.EmployeeRating, r.EmployeeReview) = (rating, text);
     }
 
     /// <summary>The app's CrewModel, plus the crew-profile members its pages read (endpoints.md §6).</summary>

@@ -220,6 +220,13 @@ namespace GaltaNia.Tests
                 Platform.SignIn(phone);
                 phone.Run("tab You");
                 Assert.Contains("label: Deep Cleaning Service\nrating: 5\nlabel: Paid by Sara Ahmed\n", phone.Run("tap Reviews"));
+                // The customer's own review of that job's pro is not one of them, and leaves the pro's date alone.
+                foreach (var command in new[] { "tab Projects", "pick list 3", "tap ReviewProClicked", "pick Rating 4", "tap Submit", "back", "tab You" })
+                    phone.Run(command);
+                var reviews = phone.Run("tap Reviews");
+                Assert.Contains("label TotalReviewsLabel: (1) Reviews\n", reviews);
+                Assert.Contains("label: Deep Cleaning Service\nrating: 5\nlabel: Paid by Sara Ahmed\nlabel: Paid on "
+                    + DateTime.Today.AddDays(-10).ToString("dd/MM/yyyy") + "\nlabel: Friendly customer with clear instructions.", reviews);
             }
         }
 

@@ -20,12 +20,12 @@ namespace GaltaNia.Customer
         }
 
         /// <summary>
-        /// A reply without data gives an empty list.
+        /// A failed call or a reply without data gives an empty list.
         /// </summary>
         public async Task<List<JobRatingModel>> GetCustomerReviews(Guid id)
         {
             var res = await Registry.ApiService().ExecuteAsync<GetCustomerReviewsResponse>(new GetCustomerReviewsRequest() { CustomerId = id });
-            return res.Data ?? new List<JobRatingModel>();
+            return res?.Data ?? new List<JobRatingModel>();
         }
 
         /// <summary>
