@@ -185,12 +185,14 @@ namespace GaltaNia.AccountSignup
                                 else
                                 {
                                     DisplayAlert(GaltaNia.Resources.Global.Info, GaltaNia.Resources.Global.NoAreasFound, GaltaNia.Resources.Global.Cancel);
+                                    IsAreaTapped = false;
                                 }
                             }
                             else
                             {
                                 UserDialogs.Instance.HideLoading();
                                 DisplayAlert(GaltaNia.Resources.Global.Failed, GaltaNia.Resources.Global.ProcessFailedToGetDataFromServer, GaltaNia.Resources.Global.Cancel);
+                                IsAreaTapped = false;
                             }
                         });
                     });
@@ -261,6 +263,7 @@ namespace GaltaNia.AccountSignup
                 // OnAppearing clears it when the page shows again.
                 if (!IsAreaTapped)
                 {
+                    IsAreaTapped = true;
                     try
                     {
                         GetAreas();
@@ -270,7 +273,6 @@ namespace GaltaNia.AccountSignup
                     {
                         Logger.LogException("GetAreas", ex);
                     }
-                    IsAreaTapped = true;
                 }
             }
         }
