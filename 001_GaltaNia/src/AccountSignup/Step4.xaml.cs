@@ -54,7 +54,7 @@ using System.Linq;
                 {
                     // Hyphens and spaces are removed before validation, so "0300-1234567" becomes
                     // "03001234567" and matches the eleven-digit pattern.
-                    string number = MobileNumber.Text.Replace("-", "").Replace(" ", "");
+                    string number = (MobileNumber.Text ?? string.Empty).Replace("-", "").Replace(" ", "");
                     if (!IsValidPhone(number))
                     {
                         UserDialogs.Instance.HideLoading();
@@ -94,6 +94,8 @@ using System.Linq;
             }
             catch (Exception ex) {
                 _IsTapped = false;
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert(GaltaNia.Resources.Global.ExceptionMessage);
             }
         }
     }
