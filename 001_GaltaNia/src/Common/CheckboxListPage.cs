@@ -77,11 +77,9 @@ namespace GaltaNia.Common
 			};
 
 			stListquestion.Children.Add(QuestionLabel);
-			// Runs in the constructor, when Description has not been set yet, so the description
-			// label is not added at this point.
-			if (!string.IsNullOrEmpty(Description)){
-				stListquestion.Children.Add(DescriptionLabel);
-			}
+			// The description label is always added; it is shown only while Description has text.
+			DescriptionLabel.IsVisible = !string.IsNullOrEmpty(Description);
+			stListquestion.Children.Add(DescriptionLabel);
 		
 			stListquestion.Children.Add(CheckboxList);
 
@@ -147,7 +145,7 @@ namespace GaltaNia.Common
 		public string Description
 		{
 			get { return DescriptionLabel.Text; }
-			set { DescriptionLabel.Text = value; }
+			set { DescriptionLabel.Text = value; DescriptionLabel.IsVisible = !string.IsNullOrEmpty(value); }
 		}
 
 		public bool IsQuestionRequired
