@@ -269,7 +269,7 @@ namespace GaltaNia.Controls
                 // Rows are matched by the string form of their Value, and the first match wins
                 // when values repeat. An unknown value leaves SelectedItem null, so no row stays
                 // checked.
-                SelectedItem = DataSource.Where(c => Convert.ToString(c.Value) == value).FirstOrDefault();
+                SelectedItem = DataSource?.Where(c => Convert.ToString(c.Value) == value).FirstOrDefault();
             } 
 
             UpdateCheckBoxes();
