@@ -57,10 +57,10 @@ namespace GaltaNia.Controls
                 return true;
             }).ContinueWith(c =>
             {
-            // OnTapped takes precedence over ProgramCode and may be called off the UI thread.
+            // OnTapped takes precedence over ProgramCode and is called on the UI thread.
             if (OnTapped != null)
             {
-                OnTapped.Invoke(this, DataItem);
+                Device.BeginInvokeOnMainThread(() => OnTapped?.Invoke(this, DataItem));
             }
             else if (!string.IsNullOrWhiteSpace(ProgramCode))
             {
