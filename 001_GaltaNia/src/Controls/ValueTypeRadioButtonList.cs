@@ -346,9 +346,8 @@ namespace GaltaNia.Controls
             else
             {
                 // Values are compared as strings. For example, an int value 5 matches "5". If
-                // nothing matches, SelectedItem becomes null. DataSource must be non-null here
-                // when value is not blank.
-                SelectedItem = DataSource.Where(c => Convert.ToString(c.Value) == value).FirstOrDefault();
+                // nothing matches, or there is no data source yet, SelectedItem becomes null.
+                SelectedItem = DataSource?.Where(c => Convert.ToString(c.Value) == value).FirstOrDefault();
             }
 
             UpdateCheckBoxes();
