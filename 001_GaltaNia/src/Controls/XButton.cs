@@ -21,9 +21,10 @@ namespace GaltaNia.Controls
             // The button is disabled while OnTapped runs, so repeated taps during a synchronous
             // handler are not processed.
             this.IsEnabled = false;
-            // Once detached, later Clicked events from this button no longer reach OnTapped.
+            // While detached, Clicked events from this button do not reach OnTapped.
             Clicked -= XButton_Clicked;
             OnTapped?.Invoke(sender, e);
+            Clicked += XButton_Clicked;
             this.IsEnabled = true;
         }
     }
