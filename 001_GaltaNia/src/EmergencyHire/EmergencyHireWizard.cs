@@ -53,7 +53,7 @@ namespace GaltaNia.EmergencyHire
             // Without a connection, or when the metadata call reports errors, no pages are built
             // and only the alert is shown. The connectivity check runs after the metadata request
             // has already been awaited.
-            if (CrossConnectivity.Current.IsConnected && !subProgramServices.Errors.Any())
+            if (CrossConnectivity.Current.IsConnected && subProgramServices != null && (subProgramServices.Errors == null || !subProgramServices.Errors.Any()))
             {
                 #region Survey
                 if (subProgramServices != null && subProgramServices.Survey != null)
