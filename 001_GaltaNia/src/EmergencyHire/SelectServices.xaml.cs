@@ -54,9 +54,9 @@ namespace GaltaNia.EmergencyHire
                         if (g.Equals(Guid.Empty) == false)
                         {
                             // Tiles are found by the Id of their ServiceModel binding context; an
-                            // id with no matching tile is silently skipped.
-                            var decor = ServiceStack.Children.FirstOrDefault(child => child.BindingContext != null && (child.BindingContext as ServiceModel).Id.Equals(g)) as CheckBoxTile;
-                            if (decor != null)
+                            // id with no matching tile is skipped, and a tile still selected stays so.
+                            var decor = ServiceStack.Children.FirstOrDefault(child => child.BindingContext != null && (child.BindingContext as ServiceModel)?.Id.Equals(g) == true) as CheckBoxTile;
+                            if (decor != null && !((ServiceModel)decor.BindingContext).IsSelected)
                             {
                                 // This must run after TransformData has rebuilt every tile,
                                 // because the lookup searches ServiceStack.Children.
