@@ -376,6 +376,11 @@ namespace GaltaNia
 						});
 						break;
 						case "events.lead.rejectedbypro":
+						Device.BeginInvokeOnMainThread(async () =>
+						{
+							await this.Navigation.PushAsync(new ProjectDetailTabbed(args.GetObjectId(), Guid.Empty, "In Market Place", args.GetData<string>("OrderNo")));
+						});
+						break;
 						case "events.job.cancel":
 						Device.BeginInvokeOnMainThread(async () =>
 						{
