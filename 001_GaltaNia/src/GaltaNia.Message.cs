@@ -54,6 +54,7 @@ public partial class Message : global::Xamarin.Forms.ContentPage
     protected override async void OnAppearing()
     {
       base.OnAppearing ();
+      this._IsTapped = false;
       // Pages shown before sign-in skip loading, leaving the markup's initial layout in place.
       if (LoggedInUser.Id != Guid.Empty) {
         await Bind();
