@@ -100,6 +100,9 @@ namespace GaltaNia.HireCrew
 
         private async void FinishButtonClicked(object sender, EventArgs e)
         {
+            if (!FinishButton.IsEnabled)
+                return;
+            FinishButton.IsEnabled = false;
             var orderService = Registry.Get<IOrderService>();
             // This assumes the wizard has set the page's BindingContext to the HireCrewModel;
             // otherwise hireModel is null and the next line throws.
@@ -119,6 +122,7 @@ namespace GaltaNia.HireCrew
             }
             else
             {
+                FinishButton.IsEnabled = true;
                 await DisplayAlert(Global.Error, Global.SomethingWentWrong, Global.Cancel);
             }
         }
