@@ -41,7 +41,7 @@ namespace GaltaNia.HireCrew
             {
                 if (BindingContext is HireCrewModel model)
                 {
-                    model.MaterialAmount = Convert.ToDouble(MaterialAmount.Text);
+                    model.MaterialAmount = double.TryParse(MaterialAmount.Text, out double amount) ? amount : 0;
                     model.MaterialDescription = MaterialDescription.Text;
                 }
 
