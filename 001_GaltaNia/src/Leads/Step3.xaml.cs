@@ -92,8 +92,8 @@ namespace GaltaNia.Leads
     public List<ServiceModel> Services { get; set; }
     private async void NextButton_Clicked(object sender, EventArgs e)
     {
-      // Disabled so repeated taps cannot run this twice during the awaits. Only the error and
-      // offline paths turn it back on.
+      // Disabled so repeated taps cannot run this twice during the awaits; every path turns it
+      // back on once they end.
       NextButton.IsEnabled = false;
       if (CrossConnectivity.Current.IsConnected)
       {
@@ -126,13 +126,12 @@ namespace GaltaNia.Leads
               model.LaborDescription = LaborDescription.Text;
             }
             await this.Wizard.NextAsync(this);
+            NextButton.IsEnabled = true;
           }
         }
       }
       else
       {
-        // Lets the next appearance of the page load the services again.
-        IsLoaded = false;
         await this.DisplayAlert(GaltaNia.Resources.Global.NoInternet, GaltaNia.Resources.Global.PleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Ok);
         NextButton.IsEnabled = true;
       }
