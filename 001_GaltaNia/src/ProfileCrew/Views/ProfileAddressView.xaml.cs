@@ -2,6 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using GaltaNia.Crews;
 using GaltaNia.Helpers;
 
@@ -31,7 +32,7 @@ namespace GaltaNia.ProfileCrew.Views
             // point on the equator or prime meridian shows the placeholder.
             if (model.Latitude.GetValueOrDefault() != 0 && model.Longitude.GetValueOrDefault() != 0)
             {
-                var url = String.Format("https://maps.googleapis.com/maps/api/staticmap?center={0},{1}&markers=color:{2}%7C{0},{1}&zoom=16&size=100x100&key=YOUR_GOOGLE_MAPS_API_KEY", model.Latitude, model.Longitude, "Green");
+                var url = String.Format(CultureInfo.InvariantCulture, "https://maps.googleapis.com/maps/api/staticmap?center={0},{1}&markers=color:{2}%7C{0},{1}&zoom=16&size=100x100&key=YOUR_GOOGLE_MAPS_API_KEY", model.Latitude, model.Longitude, "Green");
                 MapImage.Source = url;
             }
             else
