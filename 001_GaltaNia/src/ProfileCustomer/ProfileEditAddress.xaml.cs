@@ -194,7 +194,8 @@ namespace GaltaNia.ProfileCustomer {
                  }
               }
               catch (Exception ex) {
-
+                Logger.LogException ("SaveButton_Clicked", ex);
+                await DisplayAlert ("ERROR", GaltaNia.Resources.Global.ExceptionMessage, GaltaNia.Resources.Global.Cancel);
               }
         }
 
@@ -230,6 +231,8 @@ namespace GaltaNia.ProfileCustomer {
                                                                                                          NavigateToAreaSearch (_Areas);
                                                                                                      });
                                                    });
+                } else {
+                    IsAreaTapped = false;
                 }
             } catch (Exception e) {
                 Logger.LogException ("GetCities", e);
