@@ -199,7 +199,7 @@ namespace GaltaNia.Projects.Pages
         {
             // _IsTapped guards against double taps pushing several AddAddressPage instances. It is
             // cleared when the push completes or the user declines location access. If the user
-            // accepts the prompt, it stays set after AccessLocationAsync returns.
+            // accepts the prompt, it is cleared after AccessLocationAsync returns.
             if (!_IsTapped)
             {
                 _IsTapped = true;
@@ -236,6 +236,7 @@ namespace GaltaNia.Projects.Pages
                     if (needAccessingLocation)
                     {
                         await PermissionHelper.AccessLocationAsync(this);
+                        _IsTapped = false;
                          
                     }
                     else
