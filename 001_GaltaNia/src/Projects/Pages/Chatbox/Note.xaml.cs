@@ -55,7 +55,7 @@ namespace GaltaNia.Projects.Pages.Chatbox
         }
         protected override void OnDisappearing()
         {
-            MessagingCenter.Unsubscribe<PushNotificationHandler>(this, "events.system.notificationreceived");
+            MessagingCenter.Unsubscribe<PushNotificationHandler, AzurePushNotificationDataEventArgs>(this, "events.system.notificationreceived");
             base.OnDisappearing();
         }
 
