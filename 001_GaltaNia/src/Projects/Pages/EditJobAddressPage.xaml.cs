@@ -39,8 +39,8 @@ namespace GaltaNia.Projects.Pages
             AreaTapGesture.Tapped += AreaSearchTapGesture_Tapped;
             lblAreaSearch.GestureRecognizers.Add(AreaTapGesture);
             AddressTypePicker.ItemsSource = new List<string> { "Home", "Office", "Temp", "Offshore", "Branch", "Shop", "Store", "Other" };
-            // Overrides the model's address type set above, so the picker always starts at "Home".
-            AddressTypePicker.SelectedItem = "Home";
+            // Restores the model's address type once the items exist, starting at "Home" when none is stored.
+            AddressTypePicker.SelectedItem = !string.IsNullOrEmpty(model.AddressType) ? model.AddressType : "Home";
         }
 
 
@@ -142,9 +142,9 @@ namespace GaltaNia.Projects.Pages
 
         private void AreaSearchTapGesture_Tapped(object sender, System.EventArgs e)
         {
-            // Checks the picker rather than _SelectedCity; the two can differ when the city came
-            // from the model, in which case _SelectedCity is still null.
-            if(CityPicker.SelectedItem == null)
+            // Checks _SelectedCity, which only a city picked from the list sets; the city restored
+            // from the model is a name, not a City, so it has to be picked again.
+            if(_SelectedCity == null)
             {
                 DisplayAlert(GaltaNia.Resources.Global.PleaseCorrectFollowing, GaltaNia.Resources.Global.PleaseSelectCityFirst, GaltaNia.Resources.Global.Cancel);
                 return;
@@ -258,6 +258,11 @@ namespace GaltaNia.Projects.Pages
             if (locator.IsListening == false)
             {
                 var location = await locator.GetLastKnownLocationAsync();
+                if (location == null)
+                {
+                    await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.LocationupdatefailedPleaseremoveKamkajfrominBackgroundlocationpermissionandretry, GaltaNia.Resources.Global.Cancel);
+                    return;
+                }
                 _Model.Latitude = location.Latitude;
                 _Model.Longitude = location.Longitude;
             }
