@@ -55,10 +55,10 @@ namespace GaltaNia.Projects.Views.Detail
                 catch (Exception ex)
                 {
 
-                    // The connection alert is awaited before the exception is rethrown, so the
-                    // user sees it before the exception leaves this async void handler.
+                    // The connection alert is awaited so the user sees it; the exception is
+                    // handled here and does not leave this async void handler.
                     await this.DisplayAlert(GaltaNia.Resources.Global.Failed, GaltaNia.Resources.Global.SomethingWentWrongPleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Cancel);
-                    throw ex;
+                    System.Diagnostics.Debug.WriteLine(ex);
                 }
             }
         }
