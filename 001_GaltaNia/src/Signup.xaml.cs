@@ -112,7 +112,7 @@ namespace GaltaNia
             }
             catch 
             { 
-                
+                await DisplayAlert(GaltaNia.Resources.Global.Error, GaltaNia.Resources.Global.RegisteringUser, GaltaNia.Resources.Global.Cancel);
             }
         }
 
