@@ -145,7 +145,7 @@ namespace GaltaNia
         /// </summary>
         public static DateTime FirstDayOfWeek(this DateTime date)
         {
-            var diff = 1 - (int)date.DayOfWeek;
+            var diff = -(((int)date.DayOfWeek + 6) % 7);
             return date.AddDays(diff).Date;
         }
 
