@@ -17,7 +17,7 @@ namespace GaltaNia.Data.Storage
             {
                 MetaData[item.Key] = item.Value;
             }
-            Size = blob.StreamWriteSizeInBytes;
+            Size = (int)blob.Properties.Length;
         }
 
         public string FileName { get; set; }
