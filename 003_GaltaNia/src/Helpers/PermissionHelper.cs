@@ -113,7 +113,8 @@ namespace GaltaNia.Helpers
 			await RequestLocationPermissionAsync(page);
 			if (await Plugin.Permissions.CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Location) == PermissionStatus.Granted)
 				return;
-			await AccessLocationAsync(page);
+			if (Device.RuntimePlatform != Device.iOS && await Plugin.Permissions.CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Location))
+				await AccessLocationAsync(page);
 		}
 	}
 }
