@@ -721,6 +721,8 @@ namespace GaltaNia.Identity
             }
             LoggedInUser.Prefix = results.prefix;
             LoggedInUser.ProfilePicture = results.profilePicture;
+            LoggedInUser.CustomerId = !string.IsNullOrEmpty(results.customerId) ? Guid.Parse(results.customerId) : Guid.Empty;
+            LoggedInUser.Id = !string.IsNullOrEmpty(results.userId) ? Guid.Parse(results.userId) : Guid.Empty;
             LoggedInUser.LastDbSendDate = UpdateUser(results, string.Empty);
 
             Registry.InMemoryDb();
