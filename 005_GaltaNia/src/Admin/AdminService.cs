@@ -118,8 +118,7 @@ namespace GaltaNia.Admin
 
                 var existingSubPrograms = db.Query<SubProgram>(x => x.Id != emptyGuid).ToArray();
                 // Only sub-programs visible to customers are inserted or updated. The deletion
-                // pass below, however, checks against the full server list, including hidden
-                // items.
+                // pass below checks against the visible items only, so hidden ones are removed.
                 foreach (var item in response.Data.SubPrograms.Where(p=>p.IsVisibleForCustomer))
                 {
                     SubProgram existingOne = existingSubPrograms.Where(x => x.Id == item.Id).FirstOrDefault();
@@ -170,7 +169,7 @@ namespace GaltaNia.Admin
                 }
                 //remove any Sub program  , if deleted at server
 
-                var deletedSubPrograms = existingSubPrograms.Where(p => !(response.Data.SubPrograms.Select(x => x.Id).ToArray().Contains(p.Id))).ToArray();
+                var deletedSubPrograms = existingSubPrograms.Where(p => !(response.Data.SubPrograms.Where(x => x.IsVisibleForCustomer).Select(x => x.Id).ToArray().Contains(p.Id))).ToArray();
                 foreach (var each in deletedSubPrograms)
                 {
                     //remove from local db
@@ -393,9 +392,8 @@ namespace GaltaNia.Admin
             // Only Ids are needed here, and they serve as the filter for sub-programs below.
             var programIds = db.Query<Program>(x => x.Id != emptyGuid && x.ProgramCategoryId==Id).Select(c => c.Id).ToArray();
             var allSubPrograms = db.Query<SubProgram>(x => x.Id != emptyGuid).ToArray();
-            // ProgramId.Value throws for any stored sub-program that has no ProgramId. Every
-            // sub-program must carry one before this is called.
-            var subPrograms = allSubPrograms.Where(x => programIds.Contains(x.ProgramId.Value)).OrderBy(x => x.SortingOrder).ToArray();
+            // Stored sub-programs that have no ProgramId are skipped.
+            var subPrograms = allSubPrograms.Where(x => x.ProgramId.HasValue && programIds.Contains(x.ProgramId.Value)).OrderBy(x => x.SortingOrder).ToArray();
             return subPrograms;
         }
 
