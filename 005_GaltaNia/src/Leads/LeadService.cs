@@ -451,7 +451,7 @@ namespace GaltaNia.Leads
         }
 
         /// <summary>
-        /// Always returns false, whatever the backend answers; failures still surface as
+        /// Returns the backend's Result as is; failures still surface as
         /// exceptions.
         /// </summary>
         public async Task<bool> EditLaborDetail(LaborDetailModel model)
@@ -462,6 +462,7 @@ namespace GaltaNia.Leads
             try
             {
                 var response = await service.ExecuteAsync<EditLaborDetailResponse>(new EditLaborDetailRequest() { Model = model });
+                result = response.Result;
 
             }
             catch (Exception ex)
