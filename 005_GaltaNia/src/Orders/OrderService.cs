@@ -66,12 +66,12 @@ namespace GaltaNia.Orders
 
         /// <summary>
         /// The install date shown on every row comes from the first order only, and an empty list
-        /// throws here. A missing StartDate formats as the default date rather than "NA", because
+        /// yields an empty result. A missing StartDate formats as the default date rather than "NA", because
         /// the formatted string is never null.
         /// </summary>
         List<HireViewModel> TransformToHireViewModel(List<CustomerOrder> model)
         {
-            string installDate = model.FirstOrDefault().StartDate.GetValueOrDefault().ToString("dd/MM/yyyy");
+            string installDate = model.FirstOrDefault()?.StartDate.GetValueOrDefault().ToString("dd/MM/yyyy");
             return model.Select(m => new HireViewModel
 
             {
@@ -257,8 +257,8 @@ namespace GaltaNia.Orders
 
         /// <summary>
         /// Builds the estimate view: profile, summary, job detail, address with a static map image,
-        /// and an itemised bill. JobStart must have a value, and both detail lists must be
-        /// non-null.
+        /// and an itemised bill. A missing JobStart leaves the date part of JobTime blank, and both
+        /// detail lists must be non-null.
         /// </summary>
         OrderEstimateDetailViewModel TransformOrderDetail(HireDetailViewModel model)
         {
@@ -291,7 +291,7 @@ namespace GaltaNia.Orders
                     JobAppt=model.JobAppt,
                     JobStart=model.JobStart,
                     JobEnd=model.JobEnd,
-                    JobTime=string.Format("{0}, {1}",model.JobStart.Value.ToString("dd/MM/yyyy"),model.JobTime)
+                    JobTime=string.Format("{0}, {1}",model.JobStart?.ToString("dd/MM/yyyy"),model.JobTime)
                 },
                 JobAddress=new JobAddressModel()
                 {
