@@ -60,12 +60,9 @@ namespace GaltaNia.Common
             CheckboxList = new CheckboxList() { };
 
             stListquestion.Children.Add(QuestionLabel);
-            // Checked before Description can be assigned, so the description label is not added
-            // here.
-            if (!string.IsNullOrEmpty(Description))
-            {
-                stListquestion.Children.Add(DescriptionLabel);
-            }    
+            // The description label is always added; it is shown only while Description has text.
+            DescriptionLabel.IsVisible = !string.IsNullOrEmpty(Description);
+            stListquestion.Children.Add(DescriptionLabel);
 
             // The free-text entry is not added to the layout here; it is placed as the last row of
             // the list when DataSource is set.
@@ -152,7 +149,7 @@ namespace GaltaNia.Common
         public string Description
         {
             get { return DescriptionLabel.Text; }
-            set { DescriptionLabel.Text = value; }
+            set { DescriptionLabel.Text = value; DescriptionLabel.IsVisible = !string.IsNullOrEmpty(value); }
         }
 
         public bool IsQuestionRequired
