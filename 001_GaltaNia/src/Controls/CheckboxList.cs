@@ -233,9 +233,8 @@ namespace GaltaNia.Controls
                 var tokens = values.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 // Only tokens that match a Value in DataSource become selected items, so unknown
                 // values are dropped. With values "2,,5", empty entries are removed and the tokens
-                // are "2" and "5". This needs DataSource to be non-null whenever the string is not
-                // blank.
-                this.SelectedItems = this.DataSource
+                // are "2" and "5". With no DataSource yet, nothing is selected.
+                this.SelectedItems = (this.DataSource ?? Enumerable.Empty<DropDownItem>())
                         .Where(c => tokens.Contains(c.Value)).ToArray();
             }
             this.UpdateCheckBoxes();
