@@ -56,7 +56,7 @@ namespace GaltaNia
             var allResults = (from c
                                               in _SubPrograms
                               where(c.Name.ToLowerInvariantSafe().Contains(term)
-                              || matchingPrograms.Contains(c.ProgramId.Value)
+                              || (c.ProgramId.HasValue && matchingPrograms.Contains(c.ProgramId.Value))
                               || c.Keywords.ToLowerInvariantSafe().Contains(term)
                               )
                               orderby c.SortingOrder, c.Name
