@@ -166,7 +166,7 @@ namespace GaltaNia.Leads
                     AddressType = model.AddressType,
                     Address = model.Address,
                     CityPlusCountry = model.City,
-                    LocationImage = string.Format("https://maps.googleapis.com/maps/api/staticmap?center={0},{1}&markers=color:{2}%7Clabel:S%7C{0},{1}&zoom=17&size=400x400", model.Latitude, model.Longitude, "Green"),
+                    LocationImage = string.Format(System.Globalization.CultureInfo.InvariantCulture, "https://maps.googleapis.com/maps/api/staticmap?center={0},{1}&markers=color:{2}%7Clabel:S%7C{0},{1}&zoom=17&size=400x400", model.Latitude, model.Longitude, "Green"),
                     LeadId = model.LeadId,
                     AddressId = model.AddressId,
                     HasEstimate = model.HasEstimate,
