@@ -297,7 +297,7 @@ namespace GaltaNia.Orders
                 {
                     Address=model.JobAddress,
                     CityPlusCountry=model.JobCity,
-                    LocationImage= string.Format("https://maps.googleapis.com/maps/api/staticmap?center={0},{1}&markers=color:{2}%7Clabel:S%7C{0},{1}&zoom=17&size=400x400", model.Latitude, model.Longitude, "Green")
+                    LocationImage= string.Format(System.Globalization.CultureInfo.InvariantCulture, "https://maps.googleapis.com/maps/api/staticmap?center={0},{1}&markers=color:{2}%7Clabel:S%7C{0},{1}&zoom=17&size=400x400", model.Latitude, model.Longitude, "Green")
                 },
                 JobId=model.JobId,
                 OrderId=model.OrderId,
