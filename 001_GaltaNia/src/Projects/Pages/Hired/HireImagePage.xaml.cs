@@ -83,7 +83,6 @@ namespace GaltaNia.Projects.Pages.Hired
             catch (Exception)
             {
                 await DisplayAlert(GaltaNia.Resources.Global.Failed, GaltaNia.Resources.Global.SomethingWentWrongPleaseCheckYourInternetConnection, GaltaNia.Resources.Global.Cancel);
-                throw;
             }
         }
     }
