@@ -91,6 +91,7 @@ namespace GaltaNia.Projects
 
         protected override async void OnAppearing()
         {
+                _IsTapped = false;
                 // Binds on every appearance, with no connectivity check, unlike the refresh
                 // button.
                 await BindData();
@@ -111,8 +112,8 @@ namespace GaltaNia.Projects
 
         private async void StartAProjectButton_Clicked(object sender, EventArgs e)
         {
-            // Guards against a double tap pushing two search pages; the flag is only cleared when
-            // a refresh finds no connection.
+            // Guards against a double tap pushing two search pages; the flag is cleared when the
+            // page appears again or a refresh finds no connection.
             if (!_IsTapped)
             {
                 _IsTapped = true;
