@@ -87,6 +87,7 @@ namespace GaltaNia.Tests
                 phone.Start();
                 Platform.SignIn(phone);
                 Assert.Contains("label: 100001\n", phone.Run("notify events.lead.estimatereceived b0000000-0000-0000-0000-000000000001"));
+                Assert.Contains("label: 100001\n", phone.Run("notify events.lead.rejectedbypro b0000000-0000-0000-0000-000000000001"));
                 Assert.Contains("tabs: Details | *Notes | Images", phone.Run("notify events.note.proaddedorder " + order));
                 Run(phone, "notify events.job.accept " + order, "tap SMS");
                 CrossAzurePushNotification.Current.RaiseNotificationReceived(new Dictionary<string, object> { ["event"] = "events.note.proaddedorder", ["id"] = order, ["body"] = "On our way" });

@@ -80,8 +80,10 @@ namespace GaltaNia.Tests
                 Assert.DoesNotContain("\n! ", stays);
                 Assert.Contains("dialog: Please correct the following: Please select at least one service.",
                     Run(phone, "online", "tap ContactCrewTile", "tap NextButton"));
-                Assert.Contains("dialog: Alert: Please select the address first.",
-                    Run(phone, "answer OK", "tap \"Pipe leakage fix\"", "tap NextButton", "tap Next"));
+                var services = Run(phone, "answer OK", "tap \"Pipe leakage fix\"", "tap NextButton", "back");
+                Assert.Contains("tile: Pipe leakage fix | Starting from  Rs: 800 | on\n", services);
+                Assert.DoesNotContain("\n! ", services);
+                Assert.Contains("dialog: Alert: Please select the address first.", Run(phone, "tap NextButton", "tap Next"));
                 Assert.Contains("Pipe leakage fix value must be greater than 0.",
                     Run(phone, "answer OK", "pick table 1", "tap Next", "type Quantity 0", "tap NextButton"));
                 // A free estimate skips the pro's profile and the summary; back on the list, a pro leads to the profile again.
@@ -100,7 +102,8 @@ namespace GaltaNia.Tests
                 phone.Start();
                 Platform.SignIn(phone);
                 Choose(phone, "ContactCustomerTile");
-                var finish = Run(phone, "tap \"Tap or mixer installation\"", "tap NextButton", "tap NextButton",
+                Assert.StartsWith("# ServicesQuantity", Run(phone, "tap \"Tap or mixer installation\"", "tap NextButton", "back", "tap NextButton"));
+                var finish = Run(phone, "tap NextButton",
                     "type \"Type Here..\" Replace the bathroom mixer", "tap Next", "pick table 1", "tap Next", "tap NextButton",
                     "pick table 2", "tap NextButton", "tap NextButton");
                 Assert.Contains("label: Thank You!\n", finish);
@@ -143,7 +146,7 @@ namespace GaltaNia.Tests
                 Assert.Contains("dialog: Please correct the following: Other description is required.",
                     Run(phone, "answer \"AC Install and Repair Services\"", "tap NextButton"));
                 var finish = Run(phone, "answer OK", "type OtherDescription Service both split ACs", "tap NextButton",
-                    "pick PickerPaymentType 1", "tap NextButton", "type LaborAmount 5000", "tap NextButton", "tap NextButton", "tap NextButton");
+                    "pick PickerPaymentType 1", "tap NextButton", "type LaborAmount 5000", "tap NextButton", "type MaterialAmount x", "tap NextButton", "tap NextButton");
                 Assert.Contains("label: Thank you! The crew has been hired successfully.\n", finish);
                 Assert.Matches(@"1\. .*AC Install and Repair Services \| .* \| Rs\.5,000 \| just now \| In Progress\n",
                     Run(phone, "tap Finish", "back", "back"));
