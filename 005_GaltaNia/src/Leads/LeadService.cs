@@ -166,7 +166,7 @@ namespace GaltaNia.Leads
                     AddressType = model.AddressType,
                     Address = model.Address,
                     CityPlusCountry = model.City,
-                    LocationImage = string.Format("https://maps.googleapis.com/maps/api/staticmap?center={0},{1}&markers=color:{2}%7Clabel:S%7C{0},{1}&zoom=17&size=400x400", model.Latitude, model.Longitude, "Green"),
+                    LocationImage = string.Format(System.Globalization.CultureInfo.InvariantCulture, "https://maps.googleapis.com/maps/api/staticmap?center={0},{1}&markers=color:{2}%7Clabel:S%7C{0},{1}&zoom=17&size=400x400", model.Latitude, model.Longitude, "Green"),
                     LeadId = model.LeadId,
                     AddressId = model.AddressId,
                     HasEstimate = model.HasEstimate,
@@ -451,7 +451,7 @@ namespace GaltaNia.Leads
         }
 
         /// <summary>
-        /// Always returns false, whatever the backend answers; failures still surface as
+        /// Returns the backend's Result as is; failures still surface as
         /// exceptions.
         /// </summary>
         public async Task<bool> EditLaborDetail(LaborDetailModel model)
@@ -462,6 +462,7 @@ namespace GaltaNia.Leads
             try
             {
                 var response = await service.ExecuteAsync<EditLaborDetailResponse>(new EditLaborDetailRequest() { Model = model });
+                result = response.Result;
 
             }
             catch (Exception ex)
