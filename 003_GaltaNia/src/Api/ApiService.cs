@@ -72,24 +72,24 @@ namespace GaltaNia.Api
                 // as GET.
                 if (request.Method == Method.Post)
                 {
-                    var semitone = string.Empty;
+                    var body = string.Empty;
                     if (request is CommandRequest)
                     {
                         // Commands are posted as their own JSON. Other requests are wrapped: their
                         // JSON becomes a string inside Data, giving {"Data":"..."}.
-                        semitone = JsonSerializer.SerializeObjectSafe(request);
+                        body = JsonSerializer.SerializeObjectSafe(request);
                     }
                     else
                     {
-                        semitone = JsonSerializer.SerializeObjectSafe(new RequestData { Data = JsonSerializer.SerializeObjectSafe(request) });
+                        body = JsonSerializer.SerializeObjectSafe(new RequestData { Data = JsonSerializer.SerializeObjectSafe(request) });
                         // Strips every occurrence of this text anywhere in the body, not only
                         // inside date values.
-                        if (semitone.Contains("+05:00"))
+                        if (body.Contains("+05:00"))
                         {
-                            semitone = semitone.Replace("+05:00", "");
+                            body = body.Replace("+05:00", "");
                         }
                     }
-                    var content = new StringContent(semitone, Encoding.UTF8, "application/json");
+                    var content = new StringContent(body, Encoding.UTF8, "application/json");
                     response = await RestClient.PostAsync(uri, content);
                 }
                 else
