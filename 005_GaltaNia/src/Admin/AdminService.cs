@@ -330,7 +330,7 @@ namespace GaltaNia.Admin
 
             // The Id != Guid.Empty filter leaves out any row stored with an empty Id.
             var categories = db.Query<ProgramCategory>(x => x.Id != emptyGuid).ToArray();
-            var films = db.Query<FeaturedProgram>(x => x.Id != emptyGuid).ToArray();
+            var featuredPrograms = db.Query<FeaturedProgram>(x => x.Id != emptyGuid).ToArray();
             var subPrograms = db.Query<SubProgram>(x => x.Id != emptyGuid).ToArray();
 
             result.Categories = categories.Select(x => new ProgramCategoryModel
@@ -345,7 +345,7 @@ namespace GaltaNia.Admin
             }).ToList();
 
 
-            result.FeaturePrograms = films.Select(x => new FeatureProgramModel
+            result.FeaturePrograms = featuredPrograms.Select(x => new FeatureProgramModel
             {
                 Id = x.Id,
                 Name = x.Name,
