@@ -424,9 +424,9 @@ namespace GaltaNia.Admin
 
                 // Comparing nullable ProgramId with == matches nothing when ProgramId is null, so
                 // such sub-programs are silently left out here rather than throwing.
-                var childSubFilimPrograms = subPrograms.Where(c => c.ProgramId == program.Id).OrderBy(c => c.SortingOrder).ThenBy(c=>c.Name).ToArray();
+                var childSubPrograms = subPrograms.Where(c => c.ProgramId == program.Id).OrderBy(c => c.SortingOrder).ThenBy(c=>c.Name).ToArray();
 
-                foreach (var item in childSubFilimPrograms)
+                foreach (var item in childSubPrograms)
                 {
                     newGroup.Add(new SubProgramListModel
                     {
@@ -472,11 +472,11 @@ namespace GaltaNia.Admin
                 newGroup.SortingOrder = program.SortingOrder;
                 newGroup.Id = program.Id;
 
-                var childSubFilimPrograms = subPrograms.Where(c => c.ProgramId == program.Id).OrderBy(c => c.SortingOrder).ThenBy(c => c.Name).ToArray();
+                var childSubPrograms = subPrograms.Where(c => c.ProgramId == program.Id).OrderBy(c => c.SortingOrder).ThenBy(c => c.Name).ToArray();
                 // Only programs with at least one sub-program are added to the result.
-                if (childSubFilimPrograms.Any())
+                if (childSubPrograms.Any())
                 {
-                    foreach (var item in childSubFilimPrograms)
+                    foreach (var item in childSubPrograms)
                     {
                         newGroup.SubPrograms.Add(new SubProgramViewListModel
                         {
