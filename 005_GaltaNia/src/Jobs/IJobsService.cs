@@ -7,7 +7,7 @@ namespace GaltaNia.Jobs {
 	/// </summary>
 	public interface IJobsService {
 		Task<Boolean> CompleteJob(CompleteJobModel model);
-		Task<Boolean> BustJob(CancelJobModel model);
+		Task<Boolean> CancelJob(CancelJobModel model);
 		Task<Boolean> AddNote(AddJobNoteModel model);
 	}
 }

@@ -10,7 +10,7 @@ namespace GaltaNia.Jobs
             return res.IsSuccess;
         }
 
-        public async Task<bool> BustJob(CancelJobModel model)
+        public async Task<bool> CancelJob(CancelJobModel model)
         {
             var res = await Registry.ApiService().ExecuteAsync<CancelJobResponse>(new CancelJobRequest() { Model = model });
             return res.IsSuccess;
