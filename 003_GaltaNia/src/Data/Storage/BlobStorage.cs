@@ -59,9 +59,9 @@ namespace GaltaNia.Data.Storage
         public async Task<List<StoredFileDetails>> GetImagesAsync(string container)
         {
             var result = new List<StoredFileDetails>();
-            var blobClient = await GetContainerAsync(container.ToLowerInvariant(), true);
+            var containerRef = await GetContainerAsync(container.ToLowerInvariant(), true);
             var token = new BlobContinuationToken();
-            var allBlobs = await blobClient.ListBlobsSegmentedAsync(token);
+            var allBlobs = await containerRef.ListBlobsSegmentedAsync(token);
             foreach (CloudBlockBlob item in allBlobs.Results)
             {
                 var exists = await item.ExistsAsync();
