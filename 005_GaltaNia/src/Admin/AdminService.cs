@@ -14,9 +14,6 @@ namespace GaltaNia.Admin
     {
         public async Task<bool> SyncMobileHomeData()
         {
-            MobileHomeModel result = new MobileHomeModel();
-            bool success = false;
-
             Guid emptyGuid = Guid.Empty;
 
 
@@ -311,8 +308,7 @@ namespace GaltaNia.Admin
 
             }
 
-            success = true;
-            return success;
+            return true;
         }
 
         /// <summary>
@@ -381,8 +377,7 @@ namespace GaltaNia.Admin
             IInMemoryDb db = Registry.InMemoryDb();
             Guid emptyGuid = Guid.Empty;
             // Categories come back ordered by SortingOrder. Ties keep the store's order.
-            var categories = db.Query<ProgramCategory>(x => x.Id != emptyGuid).OrderBy(x => x.SortingOrder).ToArray();
-            return categories;
+            return db.Query<ProgramCategory>(x => x.Id != emptyGuid).OrderBy(x => x.SortingOrder).ToArray();
         }
 
         public SubProgram[] GetSubProgramsByCategory(Guid Id)
@@ -393,8 +388,7 @@ namespace GaltaNia.Admin
             var programIds = db.Query<Program>(x => x.Id != emptyGuid && x.ProgramCategoryId==Id).Select(c => c.Id).ToArray();
             var allSubPrograms = db.Query<SubProgram>(x => x.Id != emptyGuid).ToArray();
             // Stored sub-programs that have no ProgramId are skipped.
-            var subPrograms = allSubPrograms.Where(x => x.ProgramId.HasValue && programIds.Contains(x.ProgramId.Value)).OrderBy(x => x.SortingOrder).ToArray();
-            return subPrograms;
+            return allSubPrograms.Where(x => x.ProgramId.HasValue && programIds.Contains(x.ProgramId.Value)).OrderBy(x => x.SortingOrder).ToArray();
         }
 
 
