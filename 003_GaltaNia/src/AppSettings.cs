@@ -26,9 +26,7 @@ namespace GaltaNia
         {
             get
             {
-                bool returnValue = false;
-                returnValue = ServerUrl.Contains(":");
-                return returnValue;
+                return ServerUrl.Contains(":");
             }
         }
      
