@@ -150,8 +150,7 @@ namespace GaltaNia
 
         public async Task<GetValidMobileNoCustomerResponse> GetValidMobileNoAsync(string mobileNo)
         {
-            var response = await Registry.ApiService().ExecuteAsync<GetValidMobileNoCustomerResponse>(new GetValidMobileNoCustomerRequest { mobileNo = mobileNo });
-            return response;
+            return await Registry.ApiService().ExecuteAsync<GetValidMobileNoCustomerResponse>(new GetValidMobileNoCustomerRequest { mobileNo = mobileNo });
         }
 
         /// <summary>
