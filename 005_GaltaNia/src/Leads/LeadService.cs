@@ -65,8 +65,7 @@ namespace GaltaNia.Leads
         public GaltaNia.Identity.Address GetInstallationAddress(Guid Id)
         {
             var dbContext = Registry.DbContext();
-            var record = dbContext.Query<GaltaNia.Identity.Address>(c => c.Id == Id).FirstOrDefault();
-            return record;
+            return dbContext.Query<GaltaNia.Identity.Address>(c => c.Id == Id).FirstOrDefault();
         }
 
         // customer
@@ -98,8 +97,7 @@ namespace GaltaNia.Leads
         public CustomerLead GetCustomerLeadById(Guid Id)
         {
             var dbContext = Registry.InMemoryDb();
-            var record = dbContext.Query<CustomerLead>(c => c.Id == Id).FirstOrDefault();
-            return record;
+            return dbContext.Query<CustomerLead>(c => c.Id == Id).FirstOrDefault();
         }
 
         /// <summary>
