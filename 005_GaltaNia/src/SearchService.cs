@@ -88,11 +88,9 @@ namespace GaltaNia
         /// </summary>
         public SearchResults[] Search()
         {
-            var tempGuid = Guid.Empty;
-
             var allResults = (from c
                                               in _SubPrograms
-                              where c.Id != tempGuid
+                              where c.Id != Guid.Empty
                               orderby c.Program.SortingOrder,c.SortingOrder, c.Name
                               select new SearchResults
                               {
@@ -112,12 +110,11 @@ namespace GaltaNia
         /// </summary>
         public SearchResults[] SearchTopFive()
         {
-            var tempGuid = Guid.Empty;
             string[] programNames = new string[] { "Geyser Install or Repair", "Electrician Services", "AC Install and Repair Services", "Pest Control", "Deep Cleaning Service", "Plumbing Services" };
 
             var allResults = (from c
                                               in _SubPrograms
-                              where c.Id != tempGuid && programNames.Contains(c.Name)
+                              where c.Id != Guid.Empty && programNames.Contains(c.Name)
                               orderby c.Program.SortingOrder,c.SortingOrder, c.Name
                               select new SearchResults
                               {
