@@ -88,22 +88,20 @@ namespace GaltaNia
         /// </summary>
         public SearchResults[] Search()
         {
-            var allResults = (from c
-                                              in _SubPrograms
-                              where c.Id != Guid.Empty
-                              orderby c.Program.SortingOrder,c.SortingOrder, c.Name
-                              select new SearchResults
-                              {
-                                  Id = c.Id,
-                                  Name = c.Name,
-                                  UrduName = Resources.Language.IsEnglish() ? string.Empty : c.UrduName,
-                                  ProgramId = c.ProgramId,
-                                  Description = c.Description,
-                                  Code = c.AccountCode,
-                                  ShowQuantityStep = c.ShowQuantityStep
-                              }).Take(5).ToArray();
-
-            return allResults;
+            return (from c
+                                    in _SubPrograms
+                    where c.Id != Guid.Empty
+                    orderby c.Program.SortingOrder,c.SortingOrder, c.Name
+                    select new SearchResults
+                    {
+                        Id = c.Id,
+                        Name = c.Name,
+                        UrduName = Resources.Language.IsEnglish() ? string.Empty : c.UrduName,
+                        ProgramId = c.ProgramId,
+                        Description = c.Description,
+                        Code = c.AccountCode,
+                        ShowQuantityStep = c.ShowQuantityStep
+                    }).Take(5).ToArray();
         }
         /// <summary>
         /// Returns up to 6 subprograms whose names match this list exactly, including case.
@@ -112,22 +110,20 @@ namespace GaltaNia
         {
             string[] programNames = new string[] { "Geyser Install or Repair", "Electrician Services", "AC Install and Repair Services", "Pest Control", "Deep Cleaning Service", "Plumbing Services" };
 
-            var allResults = (from c
-                                              in _SubPrograms
-                              where c.Id != Guid.Empty && programNames.Contains(c.Name)
-                              orderby c.Program.SortingOrder,c.SortingOrder, c.Name
-                              select new SearchResults
-                              {
-                                  Id = c.Id,
-                                  Name = c.Name,
-                                  UrduName = Resources.Language.IsEnglish() ? string.Empty : c.UrduName,
-                                  ProgramId = c.ProgramId,
-                                  Description = c.Description,
-                                  Code = c.AccountCode,
-                                  ShowQuantityStep = c.ShowQuantityStep
-                              }).Take(6).ToArray();
-
-            return allResults;
+            return (from c
+                                    in _SubPrograms
+                    where c.Id != Guid.Empty && programNames.Contains(c.Name)
+                    orderby c.Program.SortingOrder,c.SortingOrder, c.Name
+                    select new SearchResults
+                    {
+                        Id = c.Id,
+                        Name = c.Name,
+                        UrduName = Resources.Language.IsEnglish() ? string.Empty : c.UrduName,
+                        ProgramId = c.ProgramId,
+                        Description = c.Description,
+                        Code = c.AccountCode,
+                        ShowQuantityStep = c.ShowQuantityStep
+                    }).Take(6).ToArray();
         }
     }
 }
