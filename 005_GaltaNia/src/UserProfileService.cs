@@ -128,8 +128,7 @@ namespace GaltaNia
         }
 
         /// <summary>
-        /// Snapshot of LoggedInUser as a User. ClientId and IsAdministrator go through Convert, so
-        /// a value that cannot be parsed throws here.
+        /// Snapshot of LoggedInUser as a User.
         /// </summary>
         private User Tansform()
         {
@@ -137,14 +136,14 @@ namespace GaltaNia
             if (user != null)
             {
                 user.Area = LoggedInUser.Area;
-                user.ClientId = Convert.ToInt32(LoggedInUser.ClientId);
+                user.ClientId = LoggedInUser.ClientId;
                 user.ClientName = LoggedInUser.ClientName;
                 user.Country = LoggedInUser.Country;
                 user.Email = LoggedInUser.Email;
                 user.FirstName = LoggedInUser.FirstName;
                 user.LastName = LoggedInUser.LastName;
                 user.HomePhone = LoggedInUser.HomePhone;
-                user.IsAdministrator = Convert.ToBoolean(LoggedInUser.IsAdministrator);
+                user.IsAdministrator = LoggedInUser.IsAdministrator;
                 user.Mobile = LoggedInUser.Mobile;
                 user.Street = LoggedInUser.Street;
                 user.Street2 = LoggedInUser.Street2;
