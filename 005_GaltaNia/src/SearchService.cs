@@ -88,49 +88,42 @@ namespace GaltaNia
         /// </summary>
         public SearchResults[] Search()
         {
-            var tempGuid = Guid.Empty;
-
-            var allResults = (from c
-                                              in _SubPrograms
-                              where c.Id != tempGuid
-                              orderby c.Program.SortingOrder,c.SortingOrder, c.Name
-                              select new SearchResults
-                              {
-                                  Id = c.Id,
-                                  Name = c.Name,
-                                  UrduName = Resources.Language.IsEnglish() ? string.Empty : c.UrduName,
-                                  ProgramId = c.ProgramId,
-                                  Description = c.Description,
-                                  Code = c.AccountCode,
-                                  ShowQuantityStep = c.ShowQuantityStep
-                              }).Take(5).ToArray();
-
-            return allResults;
+            return (from c
+                                    in _SubPrograms
+                    where c.Id != Guid.Empty
+                    orderby c.Program.SortingOrder,c.SortingOrder, c.Name
+                    select new SearchResults
+                    {
+                        Id = c.Id,
+                        Name = c.Name,
+                        UrduName = Resources.Language.IsEnglish() ? string.Empty : c.UrduName,
+                        ProgramId = c.ProgramId,
+                        Description = c.Description,
+                        Code = c.AccountCode,
+                        ShowQuantityStep = c.ShowQuantityStep
+                    }).Take(5).ToArray();
         }
         /// <summary>
         /// Returns up to 6 subprograms whose names match this list exactly, including case.
         /// </summary>
         public SearchResults[] SearchTopFive()
         {
-            var tempGuid = Guid.Empty;
             string[] programNames = new string[] { "Geyser Install or Repair", "Electrician Services", "AC Install and Repair Services", "Pest Control", "Deep Cleaning Service", "Plumbing Services" };
 
-            var allResults = (from c
-                                              in _SubPrograms
-                              where c.Id != tempGuid && programNames.Contains(c.Name)
-                              orderby c.Program.SortingOrder,c.SortingOrder, c.Name
-                              select new SearchResults
-                              {
-                                  Id = c.Id,
-                                  Name = c.Name,
-                                  UrduName = Resources.Language.IsEnglish() ? string.Empty : c.UrduName,
-                                  ProgramId = c.ProgramId,
-                                  Description = c.Description,
-                                  Code = c.AccountCode,
-                                  ShowQuantityStep = c.ShowQuantityStep
-                              }).Take(6).ToArray();
-
-            return allResults;
+            return (from c
+                                    in _SubPrograms
+                    where c.Id != Guid.Empty && programNames.Contains(c.Name)
+                    orderby c.Program.SortingOrder,c.SortingOrder, c.Name
+                    select new SearchResults
+                    {
+                        Id = c.Id,
+                        Name = c.Name,
+                        UrduName = Resources.Language.IsEnglish() ? string.Empty : c.UrduName,
+                        ProgramId = c.ProgramId,
+                        Description = c.Description,
+                        Code = c.AccountCode,
+                        ShowQuantityStep = c.ShowQuantityStep
+                    }).Take(6).ToArray();
         }
     }
 }

@@ -14,9 +14,6 @@ namespace GaltaNia.Admin
     {
         public async Task<bool> SyncMobileHomeData()
         {
-            MobileHomeModel result = new MobileHomeModel();
-            bool success = false;
-
             Guid emptyGuid = Guid.Empty;
 
 
@@ -311,8 +308,7 @@ namespace GaltaNia.Admin
 
             }
 
-            success = true;
-            return success;
+            return true;
         }
 
         /// <summary>
@@ -330,7 +326,7 @@ namespace GaltaNia.Admin
 
             // The Id != Guid.Empty filter leaves out any row stored with an empty Id.
             var categories = db.Query<ProgramCategory>(x => x.Id != emptyGuid).ToArray();
-            var films = db.Query<FeaturedProgram>(x => x.Id != emptyGuid).ToArray();
+            var featuredPrograms = db.Query<FeaturedProgram>(x => x.Id != emptyGuid).ToArray();
             var subPrograms = db.Query<SubProgram>(x => x.Id != emptyGuid).ToArray();
 
             result.Categories = categories.Select(x => new ProgramCategoryModel
@@ -345,7 +341,7 @@ namespace GaltaNia.Admin
             }).ToList();
 
 
-            result.FeaturePrograms = films.Select(x => new FeatureProgramModel
+            result.FeaturePrograms = featuredPrograms.Select(x => new FeatureProgramModel
             {
                 Id = x.Id,
                 Name = x.Name,
@@ -381,8 +377,7 @@ namespace GaltaNia.Admin
             IInMemoryDb db = Registry.InMemoryDb();
             Guid emptyGuid = Guid.Empty;
             // Categories come back ordered by SortingOrder. Ties keep the store's order.
-            var categories = db.Query<ProgramCategory>(x => x.Id != emptyGuid).OrderBy(x => x.SortingOrder).ToArray();
-            return categories;
+            return db.Query<ProgramCategory>(x => x.Id != emptyGuid).OrderBy(x => x.SortingOrder).ToArray();
         }
 
         public SubProgram[] GetSubProgramsByCategory(Guid Id)
@@ -393,8 +388,7 @@ namespace GaltaNia.Admin
             var programIds = db.Query<Program>(x => x.Id != emptyGuid && x.ProgramCategoryId==Id).Select(c => c.Id).ToArray();
             var allSubPrograms = db.Query<SubProgram>(x => x.Id != emptyGuid).ToArray();
             // Stored sub-programs that have no ProgramId are skipped.
-            var subPrograms = allSubPrograms.Where(x => x.ProgramId.HasValue && programIds.Contains(x.ProgramId.Value)).OrderBy(x => x.SortingOrder).ToArray();
-            return subPrograms;
+            return allSubPrograms.Where(x => x.ProgramId.HasValue && programIds.Contains(x.ProgramId.Value)).OrderBy(x => x.SortingOrder).ToArray();
         }
 
 
@@ -424,9 +418,9 @@ namespace GaltaNia.Admin
 
                 // Comparing nullable ProgramId with == matches nothing when ProgramId is null, so
                 // such sub-programs are silently left out here rather than throwing.
-                var childSubFilimPrograms = subPrograms.Where(c => c.ProgramId == program.Id).OrderBy(c => c.SortingOrder).ThenBy(c=>c.Name).ToArray();
+                var childSubPrograms = subPrograms.Where(c => c.ProgramId == program.Id).OrderBy(c => c.SortingOrder).ThenBy(c=>c.Name).ToArray();
 
-                foreach (var item in childSubFilimPrograms)
+                foreach (var item in childSubPrograms)
                 {
                     newGroup.Add(new SubProgramListModel
                     {
@@ -472,11 +466,11 @@ namespace GaltaNia.Admin
                 newGroup.SortingOrder = program.SortingOrder;
                 newGroup.Id = program.Id;
 
-                var childSubFilimPrograms = subPrograms.Where(c => c.ProgramId == program.Id).OrderBy(c => c.SortingOrder).ThenBy(c => c.Name).ToArray();
+                var childSubPrograms = subPrograms.Where(c => c.ProgramId == program.Id).OrderBy(c => c.SortingOrder).ThenBy(c => c.Name).ToArray();
                 // Only programs with at least one sub-program are added to the result.
-                if (childSubFilimPrograms.Any())
+                if (childSubPrograms.Any())
                 {
-                    foreach (var item in childSubFilimPrograms)
+                    foreach (var item in childSubPrograms)
                     {
                         newGroup.SubPrograms.Add(new SubProgramViewListModel
                         {
