@@ -13,7 +13,7 @@ namespace GaltaNia
         private readonly SearchService _Service;
 
         public bool IsSubProgramSelected { get; set; }
-        public bool _Tabbed { get; set; }
+        public bool IsCancelTapped { get; set; }
 
         public Search()
         {
@@ -33,7 +33,7 @@ namespace GaltaNia
 
         protected override void OnAppearing()
         {
-            _Tabbed = false;
+            IsCancelTapped = false;
             IsSubProgramSelected = false;
             SearchEntry.Focus();
         }
@@ -82,9 +82,9 @@ namespace GaltaNia
         {
             // Repeated toolbar taps would pop the modal more than once; the flag lets only the
             // first through until OnAppearing resets it.
-            if (!_Tabbed)
+            if (!IsCancelTapped)
             {
-                _Tabbed = true;
+                IsCancelTapped = true;
                 await Navigation.PopModalAsync();
             }
         }
