@@ -44,7 +44,7 @@ namespace GaltaNia.ForgotPassword
                     _IsTapped = true;
                     NextButton.IsEnabled = false;
 
-                    if (IsValidPhone(txtMobileNumber.Text) && await IsNewMobileNo())
+                    if (IsValidPhone(txtMobileNumber.Text) && await IsRegisteredMobileNo())
                     {
                         // The code goes on the wizard's model, where the next step checks it; the
                         // number names the account.
@@ -96,7 +96,7 @@ namespace GaltaNia.ForgotPassword
             }
         }
 
-        private async System.Threading.Tasks.Task<bool> IsNewMobileNo()
+        private async System.Threading.Tasks.Task<bool> IsRegisteredMobileNo()
         {
             bool isValid = false;
 
