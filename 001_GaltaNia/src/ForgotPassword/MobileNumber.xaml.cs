@@ -98,25 +98,25 @@ namespace GaltaNia.ForgotPassword
 
         private async System.Threading.Tasks.Task<bool> IsRegisteredMobileNo()
         {
-            bool isValid = false;
+            bool isRegistered = false;
 
             try
             {
-                var isValidationNumber = await Registry.Get<IMobileService>().GetValidMobileNoAsync(txtMobileNumber.Text);
+                var response = await Registry.Get<IMobileService>().GetValidMobileNoAsync(txtMobileNumber.Text);
 
                 // The password is reset for an account, so the number must be in use; the server
                 // finds a number valid only when no customer uses it yet.
-                if (!isValidationNumber.IsValid)
-                    isValid = true;
+                if (!response.IsValid)
+                    isRegistered = true;
                 else
-                    isValid = false;
+                    isRegistered = false;
             }
             catch (TaskCanceledException)
             {
                 await Wizard.NextAsync(this);
             }
 
-            return isValid;
+            return isRegistered;
         }
 
         private string FixNumberForSendingSms(string phone)
