@@ -34,14 +34,14 @@ namespace GaltaNia.Projects.Pages
             };
 
             // Must run after DataSource is set, so the saved timeframe can match one of the items.
-            SelectPaymentType();
+            SelectTimeframe();
 
         }
 
         /// <summary>
         /// Preselects the radio button whose value equals the saved timeframe.
         /// </summary>
-        public void SelectPaymentType()
+        public void SelectTimeframe()
         {
             String time = model.Timeframe;
             switch (time)
