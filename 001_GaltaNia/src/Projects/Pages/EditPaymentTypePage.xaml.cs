@@ -43,8 +43,7 @@ namespace GaltaNia.Projects.Pages
         /// </summary>
         public void SelectTimeframe()
         {
-            String time = model.Timeframe;
-            switch (time)
+            switch (model.Timeframe)
             {
                 // The case labels must match the Value strings set in the constructor exactly,
                 // otherwise the saved slot is not preselected.
