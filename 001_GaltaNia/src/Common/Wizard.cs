@@ -85,10 +85,10 @@ namespace GaltaNia.Common
         {
             try
             {
-                bool isLogoutUser = await page.DisplayAlert(GaltaNia.Resources.Global.WouldYouLikeToCancel, GaltaNia.Resources.Global.YouWillLossAllInformationsUponCanceling, GaltaNia.Resources.Global.Yes, GaltaNia.Resources.Global.No);
+                bool confirmed = await page.DisplayAlert(GaltaNia.Resources.Global.WouldYouLikeToCancel, GaltaNia.Resources.Global.YouWillLossAllInformationsUponCanceling, GaltaNia.Resources.Global.Yes, GaltaNia.Resources.Global.No);
                 // Closes the wizard's modal only when the user confirms; declining leaves all
                 // steps and entered data in place.
-                if (isLogoutUser)
+                if (confirmed)
                 {
                     await page.Navigation.PopModalAsync();
                 }
