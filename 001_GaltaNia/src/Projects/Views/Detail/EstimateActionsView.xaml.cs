@@ -142,12 +142,12 @@ namespace GaltaNia.Projects.Views.Detail
 
         private void Sms_Clicked(object sender, EventArgs e)
         {
-            ISmsTask phoneDialer = CrossMessaging.Current.SmsMessenger;
+            ISmsTask smsMessenger = CrossMessaging.Current.SmsMessenger;
             // As with calling, device capability is checked before the number, and an empty number
             // only shows an alert.
-            if (phoneDialer.CanSendSms)
+            if (smsMessenger.CanSendSms)
             {
-                if (!string.IsNullOrEmpty(PhoneNumber)) phoneDialer.SendSms(PhoneNumber);
+                if (!string.IsNullOrEmpty(PhoneNumber)) smsMessenger.SendSms(PhoneNumber);
                 else Application.Current.MainPage.DisplayAlert(Global.Info, Global.ProPhoneNumberIsNotAvailable, Global.Ok);
             }
             else
