@@ -49,9 +49,7 @@ namespace GaltaNia.Projects.Views.Detail
                             // page is pushed instead and the handler stops.
                             if (c == null)
                                 {
-                                    var pg = new GaltaNia.Login();
-                        
-                                    await Application.Current.MainPage.Navigation.PushAsync(pg);
+                                    await Application.Current.MainPage.Navigation.PushAsync(new GaltaNia.Login());
                         
                         
                                     return;
@@ -111,9 +109,7 @@ namespace GaltaNia.Projects.Views.Detail
             // and skips the lookup.
             if (c == null)
             {
-                var pg = new GaltaNia.Login();
-
-                await Application.Current.MainPage.Navigation.PushAsync(pg);
+                await Application.Current.MainPage.Navigation.PushAsync(new GaltaNia.Login());
 
 
                 return;
