@@ -32,7 +32,7 @@ namespace GaltaNia.ProfileCustomer
         async void BindData()
         {
             var jobReviews = await Registry.Get<ICustomerService>().GetCustomerReviews(LoggedInUser.CustomerId);
-            List<string> GetMessages = new List<string>();
+            List<string> jobIds = new List<string>();
             if (jobReviews != null && jobReviews.Count > 0)
             {
                 ReviewsStack.IsVisible = true;
@@ -40,8 +40,8 @@ namespace GaltaNia.ProfileCustomer
                 {
                     // Several reviews can share one job; this keeps each job id once for the
                     // message lookup below.
-                    if(!GetMessages.Any(x=>x == review.JobId.ToString()))
-                        GetMessages.Add(review.JobId.ToString());
+                    if(!jobIds.Any(x=>x == review.JobId.ToString()))
+                        jobIds.Add(review.JobId.ToString());
                     var starLayout = new Grid();
                     // Read-only display: the user sees the rating the crew gave, but cannot change it.
                     var starRating = new Syncfusion.SfRating.XForms.SfRating { IsReadOnly = true, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start, ReadOnlyFillColor = Constants.ThemeColor, RatingSettings = new Syncfusion.SfRating.XForms.SfRatingSettings() { RatedFill = Constants.ThemeColor }, Value = (double)review.CustomerRating.GetValueOrDefault() };
@@ -100,9 +100,9 @@ namespace GaltaNia.ProfileCustomer
                 NoDataLayout.IsVisible = true;
             }
 
-            GetMessages = GetMessages.Distinct().ToList();
+            jobIds = jobIds.Distinct().ToList();
             // Skips the message request entirely when no job ids were collected.
-            if(GetMessages.Count > 0)
+            if(jobIds.Count > 0)
             {
                 var messages = await Registry.Get<IOrderService>().GetMessagesByOrder();
             }
