@@ -379,12 +379,12 @@ namespace GaltaNia.Controls
                                     // Items are compared by reference, so only the exact instance
                                     // from DataSource counts as selected. An equal copy from
                                     // elsewhere leaves every box unchecked.
-                                    var yes = (checkBoxDataContext == SelectedItem);
+                                    var isSelected = (checkBoxDataContext == SelectedItem);
                                     // SetChecked is called only when the state differs, which
                                     // keeps the number of property-change events down.
-                                    if (yes != checkbox.Checked)
+                                    if (isSelected != checkbox.Checked)
                                     {
-                                        checkbox.SetChecked(yes);
+                                        checkbox.SetChecked(isSelected);
                                     }
                                 }
                             }
