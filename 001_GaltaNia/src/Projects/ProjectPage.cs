@@ -136,11 +136,11 @@ namespace GaltaNia.Projects
                 {
                     // Only LeadOrderCombinationModel rows open the project detail. Other item types
                     // are ignored.
-                    var commandpro = e.Item as LeadOrderCombinationModel;
+                    var project = e.Item as LeadOrderCombinationModel;
 
-                    if (commandpro != null)
+                    if (project != null)
                     {
-                        await Navigation.PushAsync(new ProjectDetailTabbed(commandpro.LeadId, commandpro.OrderId, commandpro.Type, commandpro.OrderNbr ?? commandpro.LeadNbr));
+                        await Navigation.PushAsync(new ProjectDetailTabbed(project.LeadId, project.OrderId, project.Type, project.OrderNbr ?? project.LeadNbr));
                     }
                 }
 
