@@ -38,9 +38,9 @@ namespace GaltaNia
 			InitializeComponent();
 			SearchTapped.Tapped += SearchTapped_Tapped;
 
-			TapGestureRecognizer Ele = new TapGestureRecognizer();
-			Ele.Tapped += SearchTapGesture_Tapped;
-			SearchBottomButton.GestureRecognizers.Add(Ele);
+			TapGestureRecognizer searchTapGesture = new TapGestureRecognizer();
+			searchTapGesture.Tapped += SearchTapGesture_Tapped;
+			SearchBottomButton.GestureRecognizers.Add(searchTapGesture);
 			// The English/Urdu toggle redraws this page and tells the others through UpdateLanguage.
 			new GaltaNia.Common.PageBuilder(this).AddUrduToolBarItem(UpdateLanguage);
 			UpdateLanguage();
