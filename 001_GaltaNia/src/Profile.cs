@@ -448,7 +448,7 @@ namespace GaltaNia
             imgReviews.Source = "profile_reviews.png";
             imgHelp.Source = "profile_support.png";
 
-            txtProfile.TextColor = Color.FromHex("#f96302");
+            txtProfile.TextColor = GaltaNia.Common.Constants.ThemeColor;
             txtReviews.TextColor = Color.Black;
             txtAddress.TextColor = Color.Black;
             txtHelp.TextColor = Color.Black;
@@ -468,7 +468,7 @@ namespace GaltaNia
 
             txtProfile.TextColor = Color.Black;
             txtReviews.TextColor = Color.Black;
-            txtAddress.TextColor = Color.FromHex("#f96302");
+            txtAddress.TextColor = GaltaNia.Common.Constants.ThemeColor;
             txtHelp.TextColor = Color.Black;
 
             // Shows and hides the loading dialog within one synchronous method, so it may never be
@@ -502,7 +502,7 @@ namespace GaltaNia
 
             txtProfile.TextColor = Color.Black;
             txtAddress.TextColor = Color.Black;
-            txtReviews.TextColor = Color.FromHex("#f96302");
+            txtReviews.TextColor = GaltaNia.Common.Constants.ThemeColor;
             txtHelp.TextColor = Color.Black;
 
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
@@ -534,7 +534,7 @@ namespace GaltaNia
             txtProfile.TextColor = Color.Black;
             txtAddress.TextColor = Color.Black;
             txtReviews.TextColor = Color.Black;
-            txtHelp.TextColor = Color.FromHex("#f96302");
+            txtHelp.TextColor = GaltaNia.Common.Constants.ThemeColor;
             CustomerSupport customerSupport = new CustomerSupport();
             StackBody.Children.Clear();
             StackBody.Children.Add(customerSupport);
