@@ -34,17 +34,16 @@ namespace GaltaNia.Projects.Pages
             };
 
             // Must run after DataSource is set, so the saved timeframe can match one of the items.
-            SelectPaymentType();
+            SelectTimeframe();
 
         }
 
         /// <summary>
         /// Preselects the radio button whose value equals the saved timeframe.
         /// </summary>
-        public void SelectPaymentType()
+        public void SelectTimeframe()
         {
-            String time = model.Timeframe;
-            switch (time)
+            switch (model.Timeframe)
             {
                 // The case labels must match the Value strings set in the constructor exactly,
                 // otherwise the saved slot is not preselected.

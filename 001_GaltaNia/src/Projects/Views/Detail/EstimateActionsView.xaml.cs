@@ -49,9 +49,7 @@ namespace GaltaNia.Projects.Views.Detail
                             // page is pushed instead and the handler stops.
                             if (c == null)
                                 {
-                                    var pg = new GaltaNia.Login();
-                        
-                                    await Application.Current.MainPage.Navigation.PushAsync(pg);
+                                    await Application.Current.MainPage.Navigation.PushAsync(new GaltaNia.Login());
                         
                         
                                     return;
@@ -111,9 +109,7 @@ namespace GaltaNia.Projects.Views.Detail
             // and skips the lookup.
             if (c == null)
             {
-                var pg = new GaltaNia.Login();
-
-                await Application.Current.MainPage.Navigation.PushAsync(pg);
+                await Application.Current.MainPage.Navigation.PushAsync(new GaltaNia.Login());
 
 
                 return;
@@ -142,12 +138,12 @@ namespace GaltaNia.Projects.Views.Detail
 
         private void Sms_Clicked(object sender, EventArgs e)
         {
-            ISmsTask phoneDialer = CrossMessaging.Current.SmsMessenger;
+            ISmsTask smsMessenger = CrossMessaging.Current.SmsMessenger;
             // As with calling, device capability is checked before the number, and an empty number
             // only shows an alert.
-            if (phoneDialer.CanSendSms)
+            if (smsMessenger.CanSendSms)
             {
-                if (!string.IsNullOrEmpty(PhoneNumber)) phoneDialer.SendSms(PhoneNumber);
+                if (!string.IsNullOrEmpty(PhoneNumber)) smsMessenger.SendSms(PhoneNumber);
                 else Application.Current.MainPage.DisplayAlert(Global.Info, Global.ProPhoneNumberIsNotAvailable, Global.Ok);
             }
             else
