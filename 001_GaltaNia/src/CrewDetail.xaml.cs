@@ -151,7 +151,7 @@ namespace GaltaNia
                         WidthRequest = 65,
                     };
 
-                    Label count = new Label
+                    Label caption = new Label
                     {
                         Text = skill,
                         TextColor = Color.White,
@@ -162,7 +162,7 @@ namespace GaltaNia
                     {
                         Orientation = StackOrientation.Vertical,
                         Margin = new Thickness(0, 5, 0, 5),
-                        Children = { img, count },
+                        Children = { img, caption },
                     };
 
                     TapGestureRecognizer tap = new TapGestureRecognizer();
@@ -247,7 +247,7 @@ namespace GaltaNia
                         WidthRequest = 75,
                     };
 
-                    Label count = new Label
+                    Label caption = new Label
                     {
                         Text = row.Name,
                         TextColor = Color.White,
@@ -258,7 +258,7 @@ namespace GaltaNia
                     {
                         Orientation = StackOrientation.Vertical,
                         Margin = new Thickness(0, 5, 0, 5),
-                        Children = { img, count },
+                        Children = { img, caption },
                     };
 
                     TapGestureRecognizer tap = new TapGestureRecognizer();
@@ -313,7 +313,7 @@ namespace GaltaNia
                                     },
                     };
 
-                    Label count = new Label
+                    Label caption = new Label
                     {
                         Text = row.Description,
                         TextColor = Color.White,
@@ -324,7 +324,7 @@ namespace GaltaNia
                     {
                         Orientation = StackOrientation.Vertical,
                         Margin = new Thickness(0, 5, 0, 5),
-                        Children = { img, count },
+                        Children = { img, caption },
                     };
 
                     TapGestureRecognizer tap = new TapGestureRecognizer();
