@@ -216,14 +216,14 @@ namespace GaltaNia
 
             // The catalogue services for the current sub-program are kept only when the crew has
             // a rate for the same service.
-            var tmpServices = await Registry.Get<IOrderService>().GetSubprogramServices(this.SubProgramId);
+            var subProgramServices = await Registry.Get<IOrderService>().GetSubprogramServices(this.SubProgramId);
 
             var alrdyGetServices = new List<ServiceModel>();
 
-            if (tmpServices != null)
+            if (subProgramServices != null)
             {
                 var _services = new List<ServiceModel>();
-                _services.AddRange(tmpServices.Where(x => this.CrewVm.CrewServices != null && this.CrewVm.CrewServices.Where(s => s.ServiceId == x.Id).Any()));
+                _services.AddRange(subProgramServices.Where(x => this.CrewVm.CrewServices != null && this.CrewVm.CrewServices.Where(s => s.ServiceId == x.Id).Any()));
 
                 if (this.CrewVm != null && _services.Count > 0)
                 {
