@@ -218,7 +218,7 @@ namespace GaltaNia
             // a rate for the same service.
             var subProgramServices = await Registry.Get<IOrderService>().GetSubprogramServices(this.SubProgramId);
 
-            var alrdyGetServices = new List<ServiceModel>();
+            var offeredServices = new List<ServiceModel>();
 
             if (subProgramServices != null)
             {
@@ -229,16 +229,16 @@ namespace GaltaNia
                 {
                     ServiceParentStack.IsVisible = true;
 
-                    alrdyGetServices.AddRange(_services);
+                    offeredServices.AddRange(_services);
 
                     ServiceStack.Children.Clear();
 
                     ServiceScroll.IsVisible = true;
                 }
 
-                // When nothing matched, alrdyGetServices is empty. The loop adds nothing and the
+                // When nothing matched, offeredServices is empty. The loop adds nothing and the
                 // section stays hidden.
-                foreach (var row in alrdyGetServices)
+                foreach (var row in offeredServices)
                 {
                     ImageButton img = new ImageButton
                     {
