@@ -288,10 +288,8 @@ namespace GaltaNia
             {
                 PhotosParentStack.IsVisible = true;
 
-                foreach (var row in this.CrewVm.Portfolio)
+                foreach (var portfolioImage in this.CrewVm.Portfolio)
                 {
-                    var portfolioImage = row;
-
                     // The image is shown as a circle and cached for two days. no_photo.jpg is
                     // shown while it loads, on error, and when there is no source.
                     var img = new CachedImage
@@ -315,7 +313,7 @@ namespace GaltaNia
 
                     Label caption = new Label
                     {
-                        Text = row.Description,
+                        Text = portfolioImage.Description,
                         TextColor = Color.White,
                         Font = Font.SystemFontOfSize(14),
                     };
@@ -330,7 +328,7 @@ namespace GaltaNia
                     TapGestureRecognizer tap = new TapGestureRecognizer();
                     tap.Tapped += (s, e) =>
                         {
-                            Navigation.PushModalAsync(new NavigationPage(new ImageViewPage(Source(portfolioImage.PhotoPath), row.Description)));
+                            Navigation.PushModalAsync(new NavigationPage(new ImageViewPage(Source(portfolioImage.PhotoPath), portfolioImage.Description)));
                         };
                     stackItem.GestureRecognizers.Add(tap);
 
