@@ -24,7 +24,7 @@ namespace GaltaNia.Leads
             NavigationPage.SetHasBackButton(this, false);
             NavigationPage.SetTitleIcon(this, "");
 
-            StackLayout c = new StackLayout{HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand, Padding = 0};
+            StackLayout root = new StackLayout{HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand, Padding = 0};
 
             StackLayout d = new StackLayout { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand};
 
@@ -42,9 +42,9 @@ namespace GaltaNia.Leads
             d.Children.Add(ThankYouLabel);
             d.Children.Add(detaile);
 
-            c.Children.Add(d);
-            c.Children.Add(FinishButton);
-            Content = c;
+            root.Children.Add(d);
+            root.Children.Add(FinishButton);
+            Content = root;
 
             roundImage.Source = "finish.png";
             WizardProgressBar = new ProgressBar { MinimumHeightRequest = 1 };
