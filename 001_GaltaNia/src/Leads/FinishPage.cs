@@ -26,7 +26,7 @@ namespace GaltaNia.Leads
 
             StackLayout root = new StackLayout{HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand, Padding = 0};
 
-            StackLayout d = new StackLayout { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand};
+            StackLayout content = new StackLayout { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand};
 
             Image roundImage = new Image{VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalOptions = LayoutOptions.CenterAndExpand};
 
@@ -38,11 +38,11 @@ namespace GaltaNia.Leads
             FinishButton = new Button { Text = Global.Finish, Style = _NextButtonStyle, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.EndAndExpand};
             FinishButton.Clicked += FinishButtonClicked;
 
-            d.Children.Add(roundImage);
-            d.Children.Add(ThankYouLabel);
-            d.Children.Add(detaile);
+            content.Children.Add(roundImage);
+            content.Children.Add(ThankYouLabel);
+            content.Children.Add(detaile);
 
-            root.Children.Add(d);
+            root.Children.Add(content);
             root.Children.Add(FinishButton);
             Content = root;
 
