@@ -32,7 +32,7 @@ namespace GaltaNia.Leads
 
             ThankYouLabel = new Label{ HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalTextAlignment = TextAlignment.Center, LineBreakMode = LineBreakMode.WordWrap, FontSize = 21};
             ThankYouLabel.Style = (Style)Application.Current.Resources["Heading"];
-            Label detaile = new Label { HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalTextAlignment = TextAlignment.Center, LineBreakMode = LineBreakMode.WordWrap, 
+            Label detailLabel = new Label { HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalTextAlignment = TextAlignment.Center, LineBreakMode = LineBreakMode.WordWrap, 
                 Text = "We are sorry to see you go. Your feedback has been registered and we will tailor our services accordingly. Thank you for using GaltaNia and we hope to see you again soon!" };
 
             FinishButton = new Button { Text = Global.Finish, Style = _NextButtonStyle, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.EndAndExpand};
@@ -40,7 +40,7 @@ namespace GaltaNia.Leads
 
             content.Children.Add(roundImage);
             content.Children.Add(ThankYouLabel);
-            content.Children.Add(detaile);
+            content.Children.Add(detailLabel);
 
             root.Children.Add(content);
             root.Children.Add(FinishButton);
