@@ -37,12 +37,12 @@ namespace GaltaNia.EmergencyHire
             else
                 TransformData(itemSource);
 
-            var args = base.BindingContext as SaveOrderModel;
-            if (args != null)
+            var model = base.BindingContext as SaveOrderModel;
+            if (model != null)
             {
                 //iterate over the selected service
 
-                string _srv = args.SelectedService;
+                string _srv = model.SelectedService;
                 if (!string.IsNullOrEmpty(_srv))
                 {
                     string[] _Services = _srv.Split(',');
