@@ -42,10 +42,10 @@ namespace GaltaNia.EmergencyHire
             {
                 //iterate over the selected service
 
-                string _srv = model.SelectedService;
-                if (!string.IsNullOrEmpty(_srv))
+                string selectedServices = model.SelectedService;
+                if (!string.IsNullOrEmpty(selectedServices))
                 {
-                    string[] _Services = _srv.Split(',');
+                    string[] _Services = selectedServices.Split(',');
                     foreach (var itm in _Services)
                     {
                         // Entries are expected to be GUID text; Guid.Parse throws on anything
