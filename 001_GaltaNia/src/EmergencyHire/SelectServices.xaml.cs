@@ -45,8 +45,8 @@ namespace GaltaNia.EmergencyHire
                 string selectedServices = model.SelectedService;
                 if (!string.IsNullOrEmpty(selectedServices))
                 {
-                    string[] _Services = selectedServices.Split(',');
-                    foreach (var itm in _Services)
+                    string[] serviceIds = selectedServices.Split(',');
+                    foreach (var itm in serviceIds)
                     {
                         // Entries are expected to be GUID text; Guid.Parse throws on anything
                         // else, and empty GUIDs are ignored.
