@@ -46,11 +46,11 @@ namespace GaltaNia.EmergencyHire
                 if (!string.IsNullOrEmpty(selectedServices))
                 {
                     string[] serviceIds = selectedServices.Split(',');
-                    foreach (var itm in serviceIds)
+                    foreach (var id in serviceIds)
                     {
                         // Entries are expected to be GUID text; Guid.Parse throws on anything
                         // else, and empty GUIDs are ignored.
-                        Guid g = Guid.Parse(itm);
+                        Guid g = Guid.Parse(id);
                         if (g.Equals(Guid.Empty) == false)
                         {
                             // Tiles are found by the Id of their ServiceModel binding context; an
