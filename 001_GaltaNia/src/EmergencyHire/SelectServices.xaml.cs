@@ -50,12 +50,12 @@ namespace GaltaNia.EmergencyHire
                     {
                         // Entries are expected to be GUID text; Guid.Parse throws on anything
                         // else, and empty GUIDs are ignored.
-                        Guid g = Guid.Parse(id);
-                        if (g.Equals(Guid.Empty) == false)
+                        Guid serviceId = Guid.Parse(id);
+                        if (serviceId.Equals(Guid.Empty) == false)
                         {
                             // Tiles are found by the Id of their ServiceModel binding context; an
                             // id with no matching tile is skipped, and a tile still selected stays so.
-                            var decor = ServiceStack.Children.FirstOrDefault(child => child.BindingContext != null && (child.BindingContext as ServiceModel)?.Id.Equals(g) == true) as CheckBoxTile;
+                            var decor = ServiceStack.Children.FirstOrDefault(child => child.BindingContext != null && (child.BindingContext as ServiceModel)?.Id.Equals(serviceId) == true) as CheckBoxTile;
                             if (decor != null && !((ServiceModel)decor.BindingContext).IsSelected)
                             {
                                 // This must run after TransformData has rebuilt every tile,
