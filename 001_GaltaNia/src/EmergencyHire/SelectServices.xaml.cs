@@ -55,12 +55,12 @@ namespace GaltaNia.EmergencyHire
                         {
                             // Tiles are found by the Id of their ServiceModel binding context; an
                             // id with no matching tile is skipped, and a tile still selected stays so.
-                            var decor = ServiceStack.Children.FirstOrDefault(child => child.BindingContext != null && (child.BindingContext as ServiceModel)?.Id.Equals(serviceId) == true) as CheckBoxTile;
-                            if (decor != null && !((ServiceModel)decor.BindingContext).IsSelected)
+                            var tile = ServiceStack.Children.FirstOrDefault(child => child.BindingContext != null && (child.BindingContext as ServiceModel)?.Id.Equals(serviceId) == true) as CheckBoxTile;
+                            if (tile != null && !((ServiceModel)tile.BindingContext).IsSelected)
                             {
                                 // This must run after TransformData has rebuilt every tile,
                                 // because the lookup searches ServiceStack.Children.
-                                decor.ToggleSelection(); //be aware this method should be called after all the elements has been added into the tree to avoid manny null referenence.
+                                tile.ToggleSelection(); //be aware this method should be called after all the elements has been added into the tree to avoid manny null referenence.
                             }
                         }
                     }
