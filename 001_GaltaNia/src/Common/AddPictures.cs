@@ -137,7 +137,7 @@ namespace GaltaNia.Common
         private async void OpenCameraApp()
         {
             var imageInfo = new ImageInfo();
-            string mystring = string.Empty;
+            string base64Image = string.Empty;
 
             if (await CrossMedia.Current.RequestPermissionAsync(Plugin.Media.Abstractions.StorageAction.Create))
             {
@@ -165,7 +165,7 @@ namespace GaltaNia.Common
                         // about a third: a 300,000-byte JPEG becomes a 400,000-character string.
                         byte[] result = new byte[source.Length];
                         await source.ReadAsync(result, 0, (int)source.Length);
-                        mystring = Convert.ToBase64String(result);
+                        base64Image = Convert.ToBase64String(result);
                     }
 
                     // Each photo gets a new GUID blob name under the image blob URL, so repeated
@@ -199,7 +199,7 @@ namespace GaltaNia.Common
                     // The continuation swallows the upload fault and shows the alert itself, so
                     // awaiting t completes normally; the catch blocks below only see exceptions
                     // thrown by the continuation.
-                    Task t = UploadImage(mystring, imageInfo.ServerImageUrl).ContinueWith((x) =>
+                    Task t = UploadImage(base64Image, imageInfo.ServerImageUrl).ContinueWith((x) =>
                     {
                         if (x.IsCompleted)
                         {
@@ -247,7 +247,7 @@ namespace GaltaNia.Common
         private async void OpenGalleryPhotos()
         {
             var imageInfo = new ImageInfo();
-            string mystring = string.Empty;
+            string base64Image = string.Empty;
 
             if (!CrossMedia.Current.IsPickPhotoSupported)
             {
@@ -273,7 +273,7 @@ namespace GaltaNia.Common
                         {
                             byte[] result = new byte[source.Length];
                             await source.ReadAsync(result, 0, (int)source.Length);
-                            mystring = Convert.ToBase64String(result);
+                            base64Image = Convert.ToBase64String(result);
                         }
 
                         imageInfo.ServerImageUrl = $"{AppSettings.ImagePath}{Guid.NewGuid()}.jpg";
@@ -297,7 +297,7 @@ namespace GaltaNia.Common
 
                         // Same pattern as the camera path: the continuation handles upload faults,
                         // so awaiting t normally does not throw.
-                        Task t = UploadImage(mystring, imageInfo.ServerImageUrl).ContinueWith((x) =>
+                        Task t = UploadImage(base64Image, imageInfo.ServerImageUrl).ContinueWith((x) =>
                         {
                             if (x.IsCompleted)
                             {
