@@ -201,7 +201,7 @@ namespace GaltaNia.Leads
             // This cast throws if the page was bound to anything other than SaveLeadModel.
             var context = (SaveLeadModel)BindingContext;
 
-            bool changeData = false;
+            bool saved = false;
 
             // Every photo is uploaded under its own name, which the lead then carries.
             var storage = Registry.ApiService();
@@ -243,10 +243,10 @@ namespace GaltaNia.Leads
             // The chosen address is copied onto the lead before saving, so the lead carries it
             // together with the photos.
             context.Prepare();
-            changeData = await Registry.Get<ILeadService>().SaveLead(context);
+            saved = await Registry.Get<ILeadService>().SaveLead(context);
 
             // If the lead is not saved, Next does nothing and the wizard does not advance.
-            if (changeData)
+            if (saved)
             {
                 await Wizard.NextAsync(this);
             }
