@@ -229,8 +229,7 @@ namespace GaltaNia.Leads
                     using (FileStream fs = new FileStream(path, FileMode.Open))
                     {
                         //upload photo
-                        Task<bool> taskTaskCreateVideo = storage.UploadAsync(imageName, fs);
-                        bool result = await taskTaskCreateVideo;
+                        bool result = await storage.UploadAsync(imageName, fs);
 
 
                         if (result)
