@@ -97,9 +97,9 @@ namespace GaltaNia
                     return;
                 }
 
-                var cr = await userService.Save(_Model);
+                var saved = await userService.Save(_Model);
 
-                if (cr)
+                if (saved)
                 {
                     await DisplayAlert(GaltaNia.Resources.Global.Success, GaltaNia.Resources.Global.UserRegistered, GaltaNia.Resources.Global.Ok);
                     // Returns to the previous page only after the success alert is dismissed.
