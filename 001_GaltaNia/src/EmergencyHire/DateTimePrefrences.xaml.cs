@@ -127,8 +127,7 @@ namespace GaltaNia.EmergencyHire
         {
             var selectedDate = ProjectStartDate.Date.Date;
             var selectedTime = Convert.ToString(TimeRadioButtons.GetValue(RadioButtonList.SelectedValuesProperty));
-            Page page = this;
-            page.IsBusy = true;
+            IsBusy = true;
             var saveOrderModel = BindingContext as SaveOrderModel;
             var selectedServices = saveOrderModel.ServiceList.Where(c => c.IsSelected).Select(x => x.Id).ToArray();
             var area = saveOrderModel.AddressesList.First(x => Equals(x.Value, saveOrderModel.SelectedAddress)).Name;
@@ -137,7 +136,7 @@ namespace GaltaNia.EmergencyHire
             saveOrderModel.Timeframe = selectedTime;
             saveOrderModel.Crews = employees;
            
-            page.IsBusy = false;
+            IsBusy = false;
             return saveOrderModel;
         }
         
