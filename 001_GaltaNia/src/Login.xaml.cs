@@ -134,13 +134,9 @@ namespace GaltaNia
 
                             GaltaNia.Identity.IAuthenticationService auth = Registry.Get<GaltaNia.Identity.IAuthenticationService>();
 
-                            NavigationPage np;
-
-                            np = new NavigationPage(new Main());
-
                             // Replacing MainPage drops this page from the stack, so Back cannot
                             // return to sign-in.
-                            Application.Current.MainPage = np;
+                            Application.Current.MainPage = new NavigationPage(new Main());
 
                         }
                         else
@@ -243,11 +239,7 @@ namespace GaltaNia
 
 					GaltaNia.Identity.IAuthenticationService auth = Registry.Get<GaltaNia.Identity.IAuthenticationService>();
 
-					NavigationPage np;
-
-					np = new NavigationPage(new Main());
-
-					Application.Current.MainPage = np;
+					Application.Current.MainPage = new NavigationPage(new Main());
 
 
 				}
