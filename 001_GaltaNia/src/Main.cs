@@ -26,13 +26,11 @@ namespace GaltaNia
                 // The Projects tab gets no Title, so it shows only its icon unless the page sets
                 // one itself.
                 Padding = 0;                 
-                Explore mExplore = new Explore()
+                base.Children.Add(new Explore()
                 {
                     Icon = "explore.png",
                     Title = GaltaNia.Resources.Global.Explore
-                };
-
-                base.Children.Add(mExplore);
+                });
                 base.Children.Add(new Projects.ProjectPage()
                 {
                     Icon = "projects.png"
