@@ -34,8 +34,7 @@ namespace GaltaNia.Leads
           // second load. It stays false when offline, so the next appearance tries again.
           IsLoaded = true;
           await GoForwardAnimation();
-          var data = Services;
-          TransformData(data);
+          TransformData(Services);
           // Next stays off from the XAML until the services are shown.
           NextButton.IsEnabled = true;
           await BackwardForwardAnimation();
