@@ -66,9 +66,7 @@ namespace GaltaNia.HireCrew
         {
             // These are the enum member names, in order of their underlying values. The chosen
             // name is stored as the payment type.
-            List<string> paymentType = Enum.GetValues(typeof(PaymentType)).Cast<PaymentType>().Select(v => v.ToString()).ToList();
-
-            return paymentType;
+            return Enum.GetValues(typeof(PaymentType)).Cast<PaymentType>().Select(v => v.ToString()).ToList();
         }
     }
 }
