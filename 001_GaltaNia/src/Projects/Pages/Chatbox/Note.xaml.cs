@@ -142,9 +142,9 @@ namespace GaltaNia.Projects.Pages.Chatbox
                 var dtNow = DateTime.Now;
                 // An order thread takes the note on the order, any other on the lead.
                 if (_OrderId != Guid.Empty)
-                    result = await Registry.Get<Orders.IOrderService>().SaveOrderNote(new Orders.AddOrderNoteModel { OrderId = _OrderId, Description = EntryMessage.Text.ToString() });
+                    result = await Registry.Get<Orders.IOrderService>().SaveOrderNote(new Orders.AddOrderNoteModel { OrderId = _OrderId, Description = EntryMessage.Text });
                 else
-                    result = await Registry.Get<ILeadService>().SaveLeadNote(new AddLeadNoteModel { LeadId = _LeadId, Description = EntryMessage.Text.ToString() });
+                    result = await Registry.Get<ILeadService>().SaveLeadNote(new AddLeadNoteModel { LeadId = _LeadId, Description = EntryMessage.Text });
                 this.HideLoading();
                 // The bubble is added and the box cleared only on success, so a failed send keeps
                 // the text for another try.
