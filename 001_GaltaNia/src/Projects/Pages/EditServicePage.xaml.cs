@@ -75,7 +75,7 @@ namespace GaltaNia.Projects.Pages
                         service.IsSelected = true;
                         // The quantity comes from the job's existing line, or is 1 for a service
                         // that has no line yet.
-                        service.Quantity = obj != null ? Convert.ToDecimal(obj.Quantity) : Convert.ToDecimal(1);
+                        service.Quantity = obj != null ? Convert.ToDecimal(obj.Quantity) : 1m;
                         ServicesLayout.Children.Add(new ServiceQuantityCell(service, OnServiceRemoved));
                     }
                 }
