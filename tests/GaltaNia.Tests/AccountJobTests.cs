@@ -9,8 +9,8 @@ using Xunit;
 namespace GaltaNia.Tests
 {
     /// <summary>
-    /// Jobs 3, 4, 5, 8 and 9 (Facebook sign-in, sign-up, forgot password, push notifications, language), from the
-    /// start against the server stand-in.
+    /// Facebook sign-in, sign-up, forgot password, push notifications and language, from the start against the server
+    /// stand-in.
     /// </summary>
     public class AccountJobTests
     {

@@ -7,8 +7,8 @@ using Xunit;
 namespace GaltaNia.Tests
 {
     /// <summary>
-    /// Jobs 10-17: the home screen, a category, search, the quick hire and lead wizards, a pro's profile, hiring and
-    /// contacting that pro, from the start against the server stand-in.
+    /// The home screen, a category, search, the quick hire and lead wizards, a pro's profile, hiring and contacting
+    /// that pro, from the start against the server stand-in.
     /// </summary>
     public class DiscoverJobTests
     {

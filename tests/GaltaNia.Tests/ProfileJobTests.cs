@@ -8,7 +8,7 @@ using Xunit;
 namespace GaltaNia.Tests
 {
     /// <summary>
-    /// Jobs 35-45, the You tab, from the start against the server stand-in.
+    /// The You tab, from the start against the server stand-in.
     /// </summary>
     public class ProfileJobTests
     {

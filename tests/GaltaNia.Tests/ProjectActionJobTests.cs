@@ -5,9 +5,9 @@ using Xunit;
 namespace GaltaNia.Tests
 {
     /// <summary>
-    /// Jobs 29 to 34 (cancel a lead, cancel a hired job, complete a job, review the pro, report a problem, messages),
-    /// from the start against the server stand-in. Projects row 1 is the seed lead in the marketplace, 2 the hired job,
-    /// 3 the done one.
+    /// The project actions (cancel a lead, cancel a hired job, complete a job, review the pro, report a problem,
+    /// messages), from the start against the server stand-in. Projects row 1 is the seed lead in the marketplace, 2 the
+    /// hired job, 3 the done one.
     /// </summary>
     public class ProjectActionJobTests
     {

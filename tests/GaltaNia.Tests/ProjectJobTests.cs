@@ -9,8 +9,8 @@ using Xunit;
 namespace GaltaNia.Tests
 {
     /// <summary>
-    /// Jobs 18-28, the Projects tab (list, detail tabs, estimates, notes, images, the edits of a lead, its location), from
-    /// the start against the server stand-in. Row 1 is the seed lead in the marketplace, 2 the hired job, 3 the done one.
+    /// The Projects tab (list, detail tabs, estimates, notes, images, the edits of a lead, its location), from the
+    /// start against the server stand-in. Row 1 is the seed lead in the marketplace, 2 the hired job, 3 the done one.
     /// </summary>
     public class ProjectJobTests
     {

@@ -4,7 +4,8 @@ using Xunit;
 namespace GaltaNia.Tests
 {
     /// <summary>
-    /// Jobs 1, 2, 6 and 7, from the start (new App() in the phone) against the server stand-in.
+    /// Opening the app, signing in, logging out and going offline, from the start (new App() in the phone) against the
+    /// server stand-in.
     /// </summary>
     public class StartJobTests
     {
