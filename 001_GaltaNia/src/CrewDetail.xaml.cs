@@ -151,7 +151,7 @@ namespace GaltaNia
                         WidthRequest = 65,
                     };
 
-                    Label count = new Label
+                    Label caption = new Label
                     {
                         Text = skill,
                         TextColor = Color.White,
@@ -162,7 +162,7 @@ namespace GaltaNia
                     {
                         Orientation = StackOrientation.Vertical,
                         Margin = new Thickness(0, 5, 0, 5),
-                        Children = { img, count },
+                        Children = { img, caption },
                     };
 
                     TapGestureRecognizer tap = new TapGestureRecognizer();
@@ -216,29 +216,29 @@ namespace GaltaNia
 
             // The catalogue services for the current sub-program are kept only when the crew has
             // a rate for the same service.
-            var tmpServices = await Registry.Get<IOrderService>().GetSubprogramServices(this.SubProgramId);
+            var subProgramServices = await Registry.Get<IOrderService>().GetSubprogramServices(this.SubProgramId);
 
-            var alrdyGetServices = new List<ServiceModel>();
+            var offeredServices = new List<ServiceModel>();
 
-            if (tmpServices != null)
+            if (subProgramServices != null)
             {
                 var _services = new List<ServiceModel>();
-                _services.AddRange(tmpServices.Where(x => this.CrewVm.CrewServices != null && this.CrewVm.CrewServices.Where(s => s.ServiceId == x.Id).Any()));
+                _services.AddRange(subProgramServices.Where(x => this.CrewVm.CrewServices != null && this.CrewVm.CrewServices.Where(s => s.ServiceId == x.Id).Any()));
 
                 if (this.CrewVm != null && _services.Count > 0)
                 {
                     ServiceParentStack.IsVisible = true;
 
-                    alrdyGetServices.AddRange(_services);
+                    offeredServices.AddRange(_services);
 
                     ServiceStack.Children.Clear();
 
                     ServiceScroll.IsVisible = true;
                 }
 
-                // When nothing matched, alrdyGetServices is empty. The loop adds nothing and the
+                // When nothing matched, offeredServices is empty. The loop adds nothing and the
                 // section stays hidden.
-                foreach (var row in alrdyGetServices)
+                foreach (var row in offeredServices)
                 {
                     ImageButton img = new ImageButton
                     {
@@ -247,7 +247,7 @@ namespace GaltaNia
                         WidthRequest = 75,
                     };
 
-                    Label count = new Label
+                    Label caption = new Label
                     {
                         Text = row.Name,
                         TextColor = Color.White,
@@ -258,7 +258,7 @@ namespace GaltaNia
                     {
                         Orientation = StackOrientation.Vertical,
                         Margin = new Thickness(0, 5, 0, 5),
-                        Children = { img, count },
+                        Children = { img, caption },
                     };
 
                     TapGestureRecognizer tap = new TapGestureRecognizer();
@@ -288,10 +288,8 @@ namespace GaltaNia
             {
                 PhotosParentStack.IsVisible = true;
 
-                foreach (var row in this.CrewVm.Portfolio)
+                foreach (var portfolioImage in this.CrewVm.Portfolio)
                 {
-                    var portfolioImage = row;
-
                     // The image is shown as a circle and cached for two days. no_photo.jpg is
                     // shown while it loads, on error, and when there is no source.
                     var img = new CachedImage
@@ -313,9 +311,9 @@ namespace GaltaNia
                                     },
                     };
 
-                    Label count = new Label
+                    Label caption = new Label
                     {
-                        Text = row.Description,
+                        Text = portfolioImage.Description,
                         TextColor = Color.White,
                         Font = Font.SystemFontOfSize(14),
                     };
@@ -324,13 +322,13 @@ namespace GaltaNia
                     {
                         Orientation = StackOrientation.Vertical,
                         Margin = new Thickness(0, 5, 0, 5),
-                        Children = { img, count },
+                        Children = { img, caption },
                     };
 
                     TapGestureRecognizer tap = new TapGestureRecognizer();
                     tap.Tapped += (s, e) =>
                         {
-                            Navigation.PushModalAsync(new NavigationPage(new ImageViewPage(Source(portfolioImage.PhotoPath), row.Description)));
+                            Navigation.PushModalAsync(new NavigationPage(new ImageViewPage(Source(portfolioImage.PhotoPath), portfolioImage.Description)));
                         };
                     stackItem.GestureRecognizers.Add(tap);
 

@@ -37,30 +37,30 @@ namespace GaltaNia.EmergencyHire
             else
                 TransformData(itemSource);
 
-            var args = base.BindingContext as SaveOrderModel;
-            if (args != null)
+            var model = base.BindingContext as SaveOrderModel;
+            if (model != null)
             {
                 //iterate over the selected service
 
-                string _srv = args.SelectedService;
-                if (!string.IsNullOrEmpty(_srv))
+                string selectedServices = model.SelectedService;
+                if (!string.IsNullOrEmpty(selectedServices))
                 {
-                    string[] _Services = _srv.Split(',');
-                    foreach (var itm in _Services)
+                    string[] serviceIds = selectedServices.Split(',');
+                    foreach (var id in serviceIds)
                     {
                         // Entries are expected to be GUID text; Guid.Parse throws on anything
                         // else, and empty GUIDs are ignored.
-                        Guid g = Guid.Parse(itm);
-                        if (g.Equals(Guid.Empty) == false)
+                        Guid serviceId = Guid.Parse(id);
+                        if (serviceId.Equals(Guid.Empty) == false)
                         {
                             // Tiles are found by the Id of their ServiceModel binding context; an
                             // id with no matching tile is skipped, and a tile still selected stays so.
-                            var decor = ServiceStack.Children.FirstOrDefault(child => child.BindingContext != null && (child.BindingContext as ServiceModel)?.Id.Equals(g) == true) as CheckBoxTile;
-                            if (decor != null && !((ServiceModel)decor.BindingContext).IsSelected)
+                            var tile = ServiceStack.Children.FirstOrDefault(child => child.BindingContext != null && (child.BindingContext as ServiceModel)?.Id.Equals(serviceId) == true) as CheckBoxTile;
+                            if (tile != null && !((ServiceModel)tile.BindingContext).IsSelected)
                             {
                                 // This must run after TransformData has rebuilt every tile,
                                 // because the lookup searches ServiceStack.Children.
-                                decor.ToggleSelection(); //be aware this method should be called after all the elements has been added into the tree to avoid manny null referenence.
+                                tile.ToggleSelection(); //be aware this method should be called after all the elements has been added into the tree to avoid manny null referenence.
                             }
                         }
                     }

@@ -24,27 +24,27 @@ namespace GaltaNia.Leads
             NavigationPage.SetHasBackButton(this, false);
             NavigationPage.SetTitleIcon(this, "");
 
-            StackLayout c = new StackLayout{HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand, Padding = 0};
+            StackLayout root = new StackLayout{HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand, Padding = 0};
 
-            StackLayout d = new StackLayout { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand};
+            StackLayout content = new StackLayout { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand};
 
             Image roundImage = new Image{VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalOptions = LayoutOptions.CenterAndExpand};
 
             ThankYouLabel = new Label{ HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalTextAlignment = TextAlignment.Center, LineBreakMode = LineBreakMode.WordWrap, FontSize = 21};
             ThankYouLabel.Style = (Style)Application.Current.Resources["Heading"];
-            Label detaile = new Label { HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalTextAlignment = TextAlignment.Center, LineBreakMode = LineBreakMode.WordWrap, 
+            Label detailLabel = new Label { HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalTextAlignment = TextAlignment.Center, LineBreakMode = LineBreakMode.WordWrap, 
                 Text = "We are sorry to see you go. Your feedback has been registered and we will tailor our services accordingly. Thank you for using GaltaNia and we hope to see you again soon!" };
 
             FinishButton = new Button { Text = Global.Finish, Style = _NextButtonStyle, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.EndAndExpand};
             FinishButton.Clicked += FinishButtonClicked;
 
-            d.Children.Add(roundImage);
-            d.Children.Add(ThankYouLabel);
-            d.Children.Add(detaile);
+            content.Children.Add(roundImage);
+            content.Children.Add(ThankYouLabel);
+            content.Children.Add(detailLabel);
 
-            c.Children.Add(d);
-            c.Children.Add(FinishButton);
-            Content = c;
+            root.Children.Add(content);
+            root.Children.Add(FinishButton);
+            Content = root;
 
             roundImage.Source = "finish.png";
             WizardProgressBar = new ProgressBar { MinimumHeightRequest = 1 };
