@@ -55,16 +55,16 @@ namespace GaltaNia.ProfileCustomer
                     MessagingCenter.Send<ProfileNameEdit>(this, "ProfileNameEdit");
 
                     var pageInstances = Navigation.NavigationStack.ToArray();
-                    bool isWelcomePage = false;
+                    bool hasPageOtherThanWelcome = false;
                     for (int i = 0; i < pageInstances.Length; i++)
                     {
                         if (pageInstances[i].GetType() != typeof(WelcomePage))
                         {
-                            isWelcomePage = true;
+                            hasPageOtherThanWelcome = true;
                         }
                     }
 
-                    if (isWelcomePage)
+                    if (hasPageOtherThanWelcome)
                     {
                         await Navigation.PopModalAsync();
 
