@@ -340,6 +340,7 @@ namespace GaltaNia
 						// events as the second.
 						case "events.lead.estimatereceived":
 						case "events.lead.approved":
+						case "events.lead.rejectedbypro":
 						Device.BeginInvokeOnMainThread(async () =>
 						{
 							await this.Navigation.PushAsync(new ProjectDetailTabbed(args.GetObjectId(), Guid.Empty, "In Market Place", args.GetData<string>("OrderNo")));
@@ -373,12 +374,6 @@ namespace GaltaNia
 						Device.BeginInvokeOnMainThread(async () =>
 						{
 							await this.Navigation.PushAsync(new ProjectDetailTabbed(Guid.Empty, args.GetObjectId(), "Hired", args.GetData<string>("OrderNo")));
-						});
-						break;
-						case "events.lead.rejectedbypro":
-						Device.BeginInvokeOnMainThread(async () =>
-						{
-							await this.Navigation.PushAsync(new ProjectDetailTabbed(args.GetObjectId(), Guid.Empty, "In Market Place", args.GetData<string>("OrderNo")));
 						});
 						break;
 						case "events.job.cancel":
