@@ -119,9 +119,9 @@ namespace GaltaNia
                                 {
                                     Command = new Command(() =>
                                     {
-                                        // The Uri constructor throws for a relative or malformed
-                                        // address, such as one without a scheme.
-                                        Device.OpenUri(new Uri(this.CrewVm.Website));
+                                        // UriBuilder puts http:// before an address stored
+                                        // without a scheme, such as a bare host name.
+                                        Device.OpenUri(new UriBuilder(this.CrewVm.Website).Uri);
                                     })
                                 });                
             }
@@ -545,9 +545,9 @@ namespace GaltaNia
 
         private void Mail_Clicked(object sender, EventArgs e)
         {
-            // Without an e-mail address the tap does nothing. The address is put after "mailto:"
-            // without being escaped.
-            if (!string.IsNullOrEmpty(this.CrewVm.Email))
+            // Without an e-mail address, or before the crew has loaded, the tap does nothing. The
+            // address is put after "mailto:" without being escaped.
+            if (!string.IsNullOrEmpty(this.CrewVm?.Email))
             {
                 Device.OpenUri(new Uri("mailto:" + this.CrewVm.Email));
             }

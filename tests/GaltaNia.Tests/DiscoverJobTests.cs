@@ -127,9 +127,9 @@ namespace GaltaNia.Tests
                 var printed = new StringWriter();
                 var console = Console.Out;
                 Console.SetOut(printed);
-                try { Run(phone, "tap phone.png", "tap sms.png", "tap email.png"); }
+                try { Run(phone, "tap phone.png", "tap sms.png", "tap email.png", "tap Website"); }
                 finally { Console.SetOut(console); }
-                Assert.Equal("[phone] call 03214561202\n[sms] to 03214561202\n[open] mailto:cooltechacserv@galtania.test\n",
+                Assert.Equal("[phone] call 03214561202\n[sms] to 03214561202\n[open] mailto:cooltechacserv@galtania.test\n[open] http://cooltech.example/\n",
                     printed.ToString().Replace("\r", ""));
             }
         }
