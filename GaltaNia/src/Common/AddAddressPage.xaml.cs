@@ -242,12 +242,13 @@ namespace GaltaNia.Common {
       Address address = service.GetAddresById(Id);
       if(address != null) {
         AddressEntry.Text = address.AddressLine1;
-        lblAreaSearch.Text = address.Area;
         LandmarkEntry.Text = address.AddressLine2;
         // Cities are matched by name, ignoring case. With no match this yields null and the picker
         // shows no selection.
         _SelectedCity = _Cites.Where(c => c.Name.ToLower() == address.City.ToLower()).FirstOrDefault();
         CityPicker.SelectedItem = _SelectedCity;
+        // Set after the picker, whose change handler clears the area label.
+        lblAreaSearch.Text = address.Area;
         _Id = address.Id;
       }
     }
