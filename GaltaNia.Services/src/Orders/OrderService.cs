@@ -65,13 +65,10 @@ namespace GaltaNia.Orders
         }
 
         /// <summary>
-        /// The install date shown on every row comes from the first order only, and an empty list
-        /// yields an empty result. A missing StartDate formats as the default date rather than "NA", because
-        /// the formatted string is never null.
+        /// Each row shows its own order's install date, or "NA" when the order has no StartDate.
         /// </summary>
         List<HireViewModel> TransformToHireViewModel(List<CustomerOrder> model)
         {
-            string installDate = model.FirstOrDefault()?.StartDate.GetValueOrDefault().ToString("dd/MM/yyyy");
             return model.Select(m => new HireViewModel
 
             {
@@ -80,7 +77,7 @@ namespace GaltaNia.Orders
                 CreatedDate=CommonHelper.TimeAgo(m.Created),
                 Crew = m.Name,
                 EstimatedAmount="Rs." + m.EstimatedAmount.ToString(),
-                InstallDate= string.Format("{0}, {1}",  installDate!=null?"Install: "+ installDate:"NA", m.TimeFrame),
+                InstallDate= string.Format("{0}, {1}",  m.StartDate!=null?"Install: "+ m.StartDate.Value.ToString("dd/MM/yyyy"):"NA", m.TimeFrame),
                 ProjectDesc=string.IsNullOrEmpty(m.Description)?"NA":m.Description,
                 CrewImage=string.IsNullOrEmpty(m.CrewImage)?"noimage.jpg":CommonHelper.ProfileSource(m.CrewImage),
                 Type=m.Type,
