@@ -13,9 +13,9 @@ namespace GaltaNia {
 	public interface IUserProfileService {
 
 		/// <summary>
-		/// Synchronous, unlike IAdminService.ChangePassword, and it takes a different model.
+		/// Unlike IAdminService.ChangePassword, a failed request is not caught.
 		/// </summary>
-		bool ChangePassword(Admin.ChangePasswordModel vm);
+		Task<bool> ChangePassword(Admin.ChangePasswordModel vm);
 
 		Task UploadProfileToServer(string fileName, Stream stream);
 

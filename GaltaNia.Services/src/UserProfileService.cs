@@ -16,13 +16,13 @@ namespace GaltaNia
     public class UserProfileService : IUserProfileService
     {
         /// <summary>
-        /// Returns true whatever the server says; the request task is started but never awaited, so
-        /// its outcome and any exception are not observed here.
+        /// True only when the server reports the password as changed; a failed request throws to
+        /// the caller.
         /// </summary>
-        public bool ChangePassword(Admin.ChangePasswordModel vm)
+        public async Task<bool> ChangePassword(Admin.ChangePasswordModel vm)
         {
-            var response = Registry.ApiService().ExecuteAsync<ChangePasswordResponse>(new ChangePasswordRequest() { Model = vm });
-            return true;
+            var response = await Registry.ApiService().ExecuteAsync<ChangePasswordResponse>(new ChangePasswordRequest() { Model = vm });
+            return response.Success;
         }
 
         /// <summary>
